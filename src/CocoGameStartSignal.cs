@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CocoGameStartSignal : strange.extensions.signal.impl.Signal
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DesignDanceEffectData {
+    public Transform fromTrans ;
+    public Transform toTrans ;
+    public int targetIndex ;
+    public Texture2D targetImage ;
+    public int targetAnimIndex ;
+    public bool isAdvanced = false ;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ZenmeNia;
+
+public class GameContactPhoneHand : MonoBehaviour 
+{
+	void Start ()
+	{
+	}
+	
+	void Update ()
+	{
+	}
+}

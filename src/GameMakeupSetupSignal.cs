@@ -1,0 +1,8 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+using TabTale;
+
+public class GameMakeupSetupSignal : Signal<AssetCategoryType, Texture2D>
+{
+
+}

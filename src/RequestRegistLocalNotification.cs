@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RequestRegistLocalNotification
+{
+    public RequestRegistLocalNotification()
+    {
+    }
+
+    public static void RegistNotification()
+    {
+    }
+}

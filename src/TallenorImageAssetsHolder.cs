@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TallenorImageAssetsHolder
+{
+    public string imagePath = string.Empty;
+    public string assetBundlePath = string.Empty;
+}

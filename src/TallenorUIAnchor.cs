@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class TallenorUIAnchor : MonoBehaviour
+{
+    public UIAnchorPos anchorPos = UIAnchorPos.Middle;
+}
