@@ -167,9 +167,9 @@ public class GameCoverPageManager : GameSceneManagerBase
             GameCoverPagePlayerControl tPlayerControl = transform.GetComponent<GameCoverPagePlayerControl>();
             if (tPlayerControl.introAnimEnd)
             {
-                if (tPlayerControl.cocoDialogManager.timeCount > Time.time)
+                if (tPlayerControl.tallenorDialogManager.timeCount > Time.time)
                 {
-                    tPlayerControl.cocoDialogManager.timeCount = 0;
+                    tPlayerControl.tallenorDialogManager.timeCount = 0;
                 }
                 return true;
             }

@@ -29,6 +29,8 @@ public class GameSceneManagerBase : GameView, IBackButtonListener
     public TallenorDialogManager tallenorDialogManager { get; set; }
     [Inject]
     public TallenorAssetsManager tallenorAssetsManager { get; set; }
+    protected CocoAssetsManager cocoAssetsManager => tallenorAssetsManager;
+    protected CocoDialogManager cocoDialogManager => tallenorDialogManager;
 
     protected override void OnRegister()
     {

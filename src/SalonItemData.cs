@@ -12,7 +12,7 @@ public enum SalonItemType
     Nose,
     HairColor,
     Hair,
-    BangsType
+    BangsType, None, Color, HairType
 }
 
 //店的商品数据结构 

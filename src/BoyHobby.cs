@@ -1,0 +1,22 @@
+public enum BoyHobby
+{
+    Reading,
+    Sports,
+    Technology,
+    Fashion,
+    Gardening,
+    Travel,
+    Dance,
+    Hiking,
+    Bakery,
+    Arts,
+    Cooking,
+    Camping,
+    Singing,
+    Painting,
+    Food,
+    Writing,
+    Fitness,
+    Drawing,
+    Music,
+}

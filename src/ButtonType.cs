@@ -1,0 +1,6 @@
+public enum ButtonType
+{
+    None,
+    One,
+    Double,
+}

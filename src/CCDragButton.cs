@@ -1,0 +1,5 @@
+using TabTale;
+
+public class CCDragButton : GameView
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CSCameraControl : MonoBehaviour
+{
+    public bool NORotate { get; set; } = true;
+
+    public void MoveIn(int pStep)
+    {
+        throw new System.NotImplementedException();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CSStartPopup : MonoBehaviour
+{
+    public SkatingType skatingType { get; set; }
+}

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+public class ChooseSkatingModePopup : MonoBehaviour
+{
+    public Action<SkatingType> SkatingTypeFun;
+}

@@ -1,0 +1,23 @@
+public enum ContactGiftName
+{
+    Pen = 101,
+    Books,
+    SportsBracelet,
+    Shoes,
+    Keyboard,
+    Mobile,
+    Rose,
+    Perfume,
+    Watch,
+    Chocklate,
+    Cake,
+    Backpack,
+    Camera,
+    CDPlayer,
+    Earphone,
+    Speaker,
+    Drawingbook,
+    Watercolor,
+    Pottedcactus,
+    FishTank,
+}

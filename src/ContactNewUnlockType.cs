@@ -1,0 +1,6 @@
+public enum ContactNewUnlockType
+{
+    Locked,
+    CanUnlock,
+    Unlocked,
+}

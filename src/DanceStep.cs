@@ -1,0 +1,12 @@
+public enum DanceStep
+{
+    None,
+    Start,
+    DesignDance,
+    PlayDance,
+    Finished,
+    ShowFinalScore,
+    ShowMedal,
+    ShowStorePack,
+    ViewVideo,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DesignDanceSkillItemView : MonoBehaviour
+{
+    public SkatingType skatingType;
+}

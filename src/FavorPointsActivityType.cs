@@ -1,0 +1,7 @@
+public enum FavorPointsActivityType
+{
+    DanceWin,
+    DanceLose,
+    Photo,
+    Gym,
+}

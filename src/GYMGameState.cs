@@ -1,0 +1,7 @@
+public enum GYMGameState
+{
+    None,
+    Start,
+    Stop,
+    Over,
+}

@@ -1,0 +1,7 @@
+public enum GYMGrade
+{
+    None,
+    Easy,
+    Normal,
+    Hard,
+}

@@ -1,0 +1,6 @@
+public enum GYMType
+{
+    Jump,
+    Ballance,
+    Rotate,
+}

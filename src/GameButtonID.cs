@@ -1,0 +1,5 @@
+public enum GameButtonID
+{
+    Photo_Photoshot,
+    Next_Screen,
+}

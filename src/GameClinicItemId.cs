@@ -1,0 +1,11 @@
+public enum GameClinicItemId
+{
+    Corron,
+    IceBag,
+    Injector,
+    Pill,
+    Spray,
+    Stethoscope,
+    Termomete,
+    Perspective,
+}

@@ -1,0 +1,253 @@
+using System.Collections.Generic;
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+public class GameData : TabTale.Zenmenia.GameData
+{
+    private static GameData _instance;
+    public static GameData Instance
+    {
+        get
+        {
+            if (_instance == null)
+                _instance = new GameData();
+            return _instance;
+        }
+    }
+
+    public string version = "0.0.2";
+
+    // scenes
+    public GameSceneID CurSceneID { get; set; }
+    public GameSceneID lastSceneId = GameSceneID.None;
+    public List<GameSceneID> RateusSceneList = new List<GameSceneID>();
+    public EnteySceneClickType ClickEnteySceneType { get; set; }
+    public bool delayEndScene = false;
+    public Signal<GameSceneID> endSceneSignal = new Signal<GameSceneID>();
+    public Signal<bool> loadLevelDelaySignal = new Signal<bool>();
+    public Signal loadLevelFinishedSignal = new Signal();
+    public Signal playGameMusicSignal = new Signal();
+    public Signal GameOver = new Signal();
+    public Signal HideBubbleSignal = new Signal();
+    public Signal ReshowBubbleSignal = new Signal();
+    public Signal<bool> pauseGameSignal = new Signal<bool>();
+    public Signal<Transform> setTargetMorphValueSignal = new Signal<Transform>();
+    public Signal<string> playAnimSignal = new Signal<string>();
+    private List<GameSceneID> completeScenes = new List<GameSceneID>();
+
+    // store
+    public TallenorStoreType curCocoStoreType;
+    public TallenorStoreType curTallenorStoreType { get { return curCocoStoreType; } set { curCocoStoreType = value; } }
+    public MapPopupStatus curMapPopupStatus;
+    public bool isRVorIAPUsed = false;
+    private List<string> rvGetButtonDatas = new List<string>();
+
+    // categories
+    public List<TallenorUICategoryData> SceneUIBigCategoryGroup = new List<TallenorUICategoryData>();
+    public TallenorUICategoryData lastSceneUICategoryData;
+    public bool processNewCategoryItem = false;
+    public bool dressCanDrag = true;
+    public Signal<bool> isTouched = new Signal<bool>();
+    public bool ShowGetStarMobile = false;
+
+    // character
+    public GameCharacterTypes curRole;
+    public string curCharacterName = string.Empty;
+    public string characterNameKey = "characterName";
+    public Signal<string> characterNameChangeSingal = new Signal<string>();
+
+    // shaping
+    public Signal<string> curShapingCategorySelectSignal = new Signal<string>();
+    public Signal<string> curDanceButtonUIPressSignal = new Signal<string>();
+    public Signal<DesignFaceStep, string, int> curDesignFaceItemSelectSignal = new Signal<DesignFaceStep, string, int>();
+    public Signal<DesignFaceStep, string, int> ChangeSkinOtherSignal = new Signal<DesignFaceStep, string, int>();
+
+    // makeup
+    public Signal<AssetCategoryType, bool, bool> ShowOrDestroy = new Signal<AssetCategoryType, bool, bool>();
+    public Signal<bool> makeupClearItemFinihedSignal = new Signal<bool>();
+    public List<AssetCategoryType> MakeupToolsRecordList = new List<AssetCategoryType>();
+    public List<string> MakeupToolsRecordNameList = new List<string>();
+    public string curItemId = string.Empty;
+    public string curItemIdOld = string.Empty;
+
+    // spa
+    public List<Vector2> listSpaNozzlePos = new List<Vector2>();
+    public List<Vector2> listSpaPaintPos = new List<Vector2>();
+    public List<Vector3> listSpaPutPos = new List<Vector3>();
+    public List<AssetCategoryType> listSpaOverCategory = new List<AssetCategoryType>();
+    public List<AssetCategoryType> listTipCategoryDatas = new List<AssetCategoryType>();
+    public List<Transform> listNoseStripTrans = new List<Transform>();
+    public bool spaDropItemInUse = false;
+
+    // hair salon
+    public SalonItemType curSalonItemType = SalonItemType.None;
+    public SalonItemData mCurColorSelectData;
+    public SalonItemData mCurHairTypeSelectdata;
+
+    // restaurant
+    public RestaurantEatType curRestaurantEatType;
+    public GameRestaurantItemId curRestaurrantItemId;
+    public GameObject curFeedAddFoodParent;
+    public GameObject curFeedDragModelItem;
+    public SaladDecorateType curFeedSaladType;
+    public List<SaladDecorateType> SaladTypeRecords = new List<SaladDecorateType>();
+    public List<GameObject> porridgeAddFoods = new List<GameObject>();
+    public GameObject restaurantCurDragItem;
+    public GameObject restaurantJuiceCup;
+    public GameObject restaurantJuiceFruit;
+    public GameObject restaurantJuiceStraw;
+    public GameObject restaurantJuiceYinying;
+    public bool isJuiceCanDrag = true;
+    public bool isJuiceMoving = false;
+    public Signal<int, Vector3> dragUISignal = new Signal<int, Vector3>();
+
+    // gym
+    public GYMGrade GymCrtGrade = GYMGrade.None;
+    public bool isCanCreateGymBtn = false;
+    public int CombooNum = 0;
+    public int MaxCombooNum = 0;
+    public int PerfectNum = 0;
+    public int ScoreNum = 0;
+
+    // dance show
+    public SkatingType curSkatingType = SkatingType.Sole;
+    public bool IsTeachStep { get; set; }
+    public bool canPlayDanceEffect = true;
+    public bool isPlayingRecord = false;
+    public bool leftFootSkating = false;
+    public bool rightFootSkating = false;
+    public int curTimeIndex = 0;
+    public int curDanceListIndex = 0;
+    public int curDanceSkillIndex = 0;
+    public int[] designDanceDataArray = new int[0];
+    public List<DesignDanceEffectData> listAvailableDanceItem = new List<DesignDanceEffectData>();
+    public List<string> listRecordDanceEffect = new List<string>();
+    public int EffectsScore = 0;
+    public int styleScore = 0;
+    public int fitnessScore = 0;
+    public int danceScore = 0;
+    public int partnerScore = 0;
+    public int getStarNum = 0;
+    public bool getStarNumFinish = false;
+    public RecordVideoData curRecordVideoData = new RecordVideoData();
+    public RecordVideoData curRandomVideoData;
+    public int curRandomVideoIndex = 0;
+    public Signal<DanceStep, string> curDanceCategorySelectSignal = new Signal<DanceStep, string>();
+    public Signal<DanceStep, string> curDanceItemSelectSignal = new Signal<DanceStep, string>();
+    public Signal<int> curDanceSkillSelectSignal = new Signal<int>();
+    public Signal<DesignDanceEffectData> initDanceListItemDataSignal = new Signal<DesignDanceEffectData>();
+    public Signal<int, Texture2D, int, bool> initDanceListItemSignal = new Signal<int, Texture2D, int, bool>();
+    public Signal checkDesignDanceOverSignal = new Signal();
+    public Signal stopPlayDanceEffectSignal = new Signal();
+    public Signal showEffectUISingal = new Signal();
+    public Signal<int> showEffectRoseSingal = new Signal<int>();
+    public Signal<int, bool, Vector3[]> showFeedTipHandSignal = new Signal<int, bool, Vector3[]>();
+    public Signal<int> hideFeedTipHandSignal = new Signal<int>();
+
+    public void AddCompleteScene(GameSceneID pSceneId)
+    {
+        if (!completeScenes.Contains(pSceneId))
+            completeScenes.Add(pSceneId);
+    }
+
+    public void AddSceneFinishStar(GameSceneID pSceneId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void AddRvGetButtonDatas(string pAssetId)
+    {
+        if (!rvGetButtonDatas.Contains(pAssetId))
+            rvGetButtonDatas.Add(pAssetId);
+    }
+
+    public bool GetExistRvButtonData(string pAssetId)
+    {
+        return rvGetButtonDatas.Contains(pAssetId);
+    }
+
+    public bool IsDefaultDress(string pAssetId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public string GetProductBundleIdentifier(GameProductId pProductId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SceneStarScore GetSceneStarInfo(int pSceneFinishTimes)
+    {
+        return new SceneStarScore(null, CurSceneID, pSceneFinishTimes);
+    }
+
+    public SceneStarScore GetSceneStarInfo(TallenorAssetData pAssetData, int pSceneFinishTimes)
+    {
+        return new SceneStarScore(pAssetData, CurSceneID, pSceneFinishTimes);
+    }
+
+    public void AddDesignFaceData(DesignFaceStep pStep, int pIndex)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public List<string> GetDesingFaceDataList()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public List<string> GetCharacterDressRecord(GameCharacterTypes pRole)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public string GetNextSpaCategoryName(AssetCategoryType pCategoryType)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void InitClinicData()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public bool GetClinicItemState(GameClinicItemId pItemId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public List<SalonItemData> GetSalonItemDatas(SalonItemType pType)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SalonItemData GetSalonItemdataInHairColorByColorIndex(int pColorIndex)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SalonItemData GetSalonItemdataInHairTypeByHairModel(string pModelName)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public TallenorDanceOneButtonClickData getDanceOneButtonData()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public TallenorDanceTwoButtonClickData getDanceTwoButtonData()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public DanceAnimData GetDanceAnimDataByIndex(int pDanceIndex, SkatingType pType)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public string GetChangeFrontBackState(int pFromDance, int pToDance, SkatingType pType)
+    {
+        throw new System.NotImplementedException();
+    }
+}

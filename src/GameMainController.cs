@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using UnityEngine;
+using TabTale;
+
+public class GameMainController : MonoBehaviour
+{
+    public static GameMainController Instance;
+    public static bool useIceGround;
+
+    // true while no scene change is running
+    public bool SceneTranstionFinished { get; set; } = true;
+    // the first-time flow (tutorial) is done
+    public bool isGuideOver { get; set; }
+    public string CurPopupName { get; set; }
+
+    // products bought; empty unless a test's own call adds one
+    public List<GameProductId> purchasedProducts = new List<GameProductId>();
+
+    private bool mTouchEnable = true;
+
+    public string AgeGateAgeKey
+    {
+        get { return "AgeGateAge"; }
+    }
+
+    public string AgeGatePopupKey
+    {
+        get { return "AgeGatePopup"; }
+    }
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    public bool IsPurchased(GameProductId pProductId)
+    {
+        return purchasedProducts.Contains(pProductId);
+    }
+
+    public void SetTouchEnable(bool pEnable)
+    {
+        mTouchEnable = pEnable;
+    }
+
+    public bool GetTouchEnable()
+    {
+        return mTouchEnable;
+    }
+
+    public bool GetSceneIsLocked(GameSceneID pSceneId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public bool getCurSceneLock
+    {
+        get { throw new System.NotImplementedException(); }
+    }
+
+    public int curRankLevel
+    {
+        get { throw new System.NotImplementedException(); }
+    }
+
+    public bool IsUITouched
+    {
+        get { throw new System.NotImplementedException(); }
+    }
+
+    public void ShowPopup(string pPrefabPath, IModalMaskType pMaskType = IModalMaskType.NonMasked)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public T ShowPopup<T>(string pPrefabPath, IModalMaskType pMaskType) where T : Component
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void ShowAgeGatePopup()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void ProcessAuthenticateGameCenter()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void SaveImageAndRecord()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void SetMakeupAchievements(string pAssetId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void SetGymAchievements(int pValue)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void SetHairSalonAchievements(int pValue)
+    {
+        throw new System.NotImplementedException();
+    }
+}

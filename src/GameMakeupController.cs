@@ -1,0 +1,152 @@
+using UnityEngine;
+
+public class GameMakeupController
+{
+    // paint kits: face (lips layer 1, cheek layer 2), eyes (eyeshadow 3, eyeline 4), eyelash, painting, spa
+    public TallenorMakeupPaintKit mMakeupKit;
+    public TallenorMakeupPaintKit mMainMakeupKit;
+    public TallenorMakeupPaintKit mMakeupEyeShadowKit;
+    public TallenorMakeupPaintKit mMakeupEyeLashKit;
+    public TallenorMakeupPaintKit mMakeupPaintingKit;
+    public TallenorMakeupPaintKit mSpaKit;
+
+    public MakeupStepData mCurrMakeupStepData;
+    public MakeupStepData mCurrEyeShadowMakeupStepData;
+    public MakeupStepData mCurrEyeLashMakeupStepData;
+    public MakeupStepData mCurrPaintingMakeupStepData;
+
+    public Transform MakeupTargetTrans { get; set; }
+    public Transform MakeupEyeShadowTarget { get; set; }
+    public Transform MakeupEyeLashTarget { get; set; }
+    public Transform MakeupPaintingTarget { get; set; }
+    public Transform SpaTargetTrans { get; set; }
+
+    public TallenorMakeupPaintKit MakeupKit
+    {
+        get { return mMakeupKit; }
+    }
+
+    public void SetMakeupTarget(Transform pTarget, string pMaterialProperty)
+    {
+        MakeupTargetTrans = pTarget;
+        mMakeupKit = new TallenorMakeupPaintKit();
+    }
+
+    public void SetMakeupPaintingTarget(Transform pTarget, string pMaterialProperty)
+    {
+        MakeupPaintingTarget = pTarget;
+        mMakeupPaintingKit = new TallenorMakeupPaintKit();
+    }
+
+    public void SetMakeupEyeShadowTarget(Transform pTarget, string pMaterialProperty)
+    {
+        MakeupEyeShadowTarget = pTarget;
+        mMakeupEyeShadowKit = new TallenorMakeupPaintKit();
+    }
+
+    public void SetMakeupEyeLashTarget(Transform pTarget, string pMaterialProperty)
+    {
+        MakeupEyeLashTarget = pTarget;
+        mMakeupEyeLashKit = new TallenorMakeupPaintKit();
+    }
+
+    public void SetMakeupData(MakeupStepData pData)
+    {
+        mCurrMakeupStepData = pData;
+        SetKitStep(mMakeupKit, pData);
+    }
+
+    public void SetMakeupEyeShadowData(MakeupStepData pData)
+    {
+        mCurrEyeShadowMakeupStepData = pData;
+        SetKitStep(mMakeupEyeShadowKit, pData);
+    }
+
+    public void SetMakeupEyeLashData(MakeupStepData pData)
+    {
+        mCurrEyeLashMakeupStepData = pData;
+        SetKitStep(mMakeupEyeLashKit, pData);
+    }
+
+    public void SetMakeupPaintingData(MakeupStepData pData)
+    {
+        mCurrPaintingMakeupStepData = pData;
+        SetKitStep(mMakeupPaintingKit, pData);
+    }
+
+    public void SetNailData(MakeupStepData pData)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    private void SetKitStep(TallenorMakeupPaintKit pKit, MakeupStepData pData)
+    {
+        pKit.IsEraseMode = false;
+        pKit.CurrentStepType = pData.stepType;
+        pKit.SetCurrentCanvasLayer(pData.layerId);
+        pKit.CurrentPaintMask = new TallenorMakeupMask(pData.canvasMask);
+        pKit.CurrentPattern = new TallenorMakeupPattern(pData.patternMask, pData.patternFillMode);
+        pKit.CurrentBrush = new TallenorMakeupBrush(pData.brushMask);
+    }
+
+    public void UpdateBrushSize(float pSize)
+    {
+        mMakeupKit.CurrentBrush.Size = pSize;
+    }
+
+    public void UpdateEyeShadowBrushSize(float pSize)
+    {
+        mMakeupEyeShadowKit.CurrentBrush.Size = pSize;
+    }
+
+    public void UpdateEyeLashBrushSize(float pSize)
+    {
+        mMakeupEyeLashKit.CurrentBrush.Size = pSize;
+    }
+
+    public void UpdatePaintingBrushSize(float pSize)
+    {
+        mMakeupPaintingKit.CurrentBrush.Size = pSize;
+    }
+
+    public void UpdateNailBrushSize(float pSize)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void ClearMakeupData()
+    {
+        mCurrMakeupStepData = null;
+        mCurrEyeShadowMakeupStepData = null;
+        mCurrEyeLashMakeupStepData = null;
+        mCurrPaintingMakeupStepData = null;
+    }
+
+    public void Clean()
+    {
+        MakeupTargetTrans = null;
+        MakeupEyeShadowTarget = null;
+        MakeupEyeLashTarget = null;
+        MakeupPaintingTarget = null;
+        mMakeupKit = null;
+        mMainMakeupKit = null;
+        mMakeupEyeShadowKit = null;
+        mMakeupEyeLashKit = null;
+        mMakeupPaintingKit = null;
+    }
+
+    public void ResetSpa()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void ClearMakupDataAssets()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void ResetCurrentStepType()
+    {
+        throw new System.NotImplementedException();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GamePlayerShadowController : MonoBehaviour
+{
+    public Vector3 offsetPos;
+}

@@ -1,0 +1,7 @@
+public enum GameProductId
+{
+    NoAds,
+    AllItems,
+    FullVersion,
+    UltimateDance,
+}

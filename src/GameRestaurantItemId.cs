@@ -1,0 +1,9 @@
+public enum GameRestaurantItemId
+{
+    None,
+    Oatmeal,
+    BoiledEgg,
+    Salad,
+    Banana,
+    Juice,
+}

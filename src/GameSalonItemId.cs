@@ -1,0 +1,10 @@
+public enum GameSalonItemId
+{
+    Scissors,
+    Shampo,
+    Shower,
+    Drier,
+    Bacteria,
+    Dye,
+    Comb,
+}

@@ -1,0 +1,9 @@
+using TabTale;
+
+public class GameSpaPlateToolView : GameView
+{
+    public void StarScore(AssetCategoryType pType, int pValue)
+    {
+        throw new System.NotImplementedException();
+    }
+}

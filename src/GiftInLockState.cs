@@ -1,0 +1,5 @@
+public enum GiftInLockState
+{
+    Free,
+    RV,
+}

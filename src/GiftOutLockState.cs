@@ -1,0 +1,7 @@
+public enum GiftOutLockState
+{
+    Free,
+    TimeLock,
+    IAPLock,
+    IAPUnlock,
+}

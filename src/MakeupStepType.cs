@@ -1,0 +1,12 @@
+public enum MakeupStepType
+{
+    LipStick,
+    LipGloss,
+    Cheek,
+    EyeLine,
+    EyeShadow,
+    Eyelash,
+    painting,
+    Nail_Polish,
+    FacePainting,
+}

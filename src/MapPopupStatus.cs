@@ -1,0 +1,5 @@
+public enum MapPopupStatus
+{
+    None,
+    Coupler,
+}

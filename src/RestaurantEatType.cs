@@ -1,0 +1,5 @@
+public enum RestaurantEatType
+{
+    Raw = 1,
+    Cooked = 2,
+}

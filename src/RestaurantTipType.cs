@@ -1,0 +1,12 @@
+public enum RestaurantTipType
+{
+    BananaPeelCutDown,
+    EggClick,
+    JuiceDrag,
+    SaladDecorateLeftDown,
+    SaladCutVertical,
+    SaladCutHorizontal,
+    SaladDragLeft,
+    SaladCheeseLeftRight,
+    SaladSauceLeft,
+}

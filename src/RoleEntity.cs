@@ -1,0 +1,4 @@
+public class RoleEntity
+{
+    public GameCharacterController dress;
+}

@@ -1,0 +1,7 @@
+public enum SaladDecorateType
+{
+    Cucumber,
+    Onions,
+    Orange,
+    Tomato,
+}

@@ -1,0 +1,9 @@
+using strange.extensions.command.impl;
+
+public class SaveImageCommand : Command
+{
+    public override void Execute()
+    {
+        throw new System.NotImplementedException();
+    }
+}

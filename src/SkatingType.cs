@@ -1,0 +1,6 @@
+public enum SkatingType
+{
+    None,
+    Sole,
+    Couple,
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+public class TallenorAssetsHolder
+{
+    public string id = string.Empty;
+    public AssetCategoryType categoryType;
+    public int index;
+    public string scene = string.Empty;
+    public bool iconChangeColor;
+    public bool useRvLock;
+    public bool useRankLock;
+    public int rankLevel;
+    public List<TallenorImageAssetsHolder> imageHolderList = new List<TallenorImageAssetsHolder>();
+    public List<TallenorMaterialAssetsHolder> materialHolderList = new List<TallenorMaterialAssetsHolder>();
+}

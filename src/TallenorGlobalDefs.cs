@@ -1,0 +1,5 @@
+public static class TallenorGlobalDefs
+{
+    public static bool RvIsPlaying;
+    public static bool GamePlayIsStarted;
+}

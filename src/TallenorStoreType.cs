@@ -1,0 +1,6 @@
+public enum TallenorStoreType
+{
+    Mini,
+    MapButtonStore,
+    map_phone_gift_popup,
+}

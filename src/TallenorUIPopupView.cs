@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TallenorUIPopupView : MonoBehaviour
+{
+    public void DisappearPopupView()
+    {
+        throw new System.NotImplementedException();
+    }
+}

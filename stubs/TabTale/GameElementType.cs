@@ -1,0 +1,8 @@
+// Stand-in for the TabTale framework: GameElementType, the kind of a GameElementData.
+namespace TabTale
+{
+    public enum GameElementType
+    {
+        State
+    }
+}

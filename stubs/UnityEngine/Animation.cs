@@ -1,0 +1,132 @@
+// Stand-in for UnityEngine (Unity engine): Animator, AnimatorStateInfo, AnimatorClipInfo, RuntimeAnimatorController, StateMachineBehaviour, Animation, AnimationState, AnimationClip
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class RuntimeAnimatorController : Object { }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string m_Name;
+        internal float m_Length;
+        internal float m_NormalizedTime;
+        public bool IsName(string name) { return m_Name == name || (m_Name != null && m_Name.EndsWith("." + name)) || name.EndsWith("." + m_Name); }
+        public float length { get { return m_Length; } }
+        public float normalizedTime { get { return m_NormalizedTime; } }
+    }
+
+    public struct AnimatorClipInfo
+    {
+        internal AnimationClip m_Clip;
+        public AnimationClip clip { get { return m_Clip; } }
+    }
+
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    // Plain state: the state last played, its start time, and the parameters.
+    public class Animator : Behaviour
+    {
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public float speed = 1f;
+        Dictionary<string, object> m_Params = new Dictionary<string, object>();
+        Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
+        string m_State = "";
+        float m_StateStart;
+        float m_StateOffset;
+
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            m_State = stateName;
+            m_StateStart = Time.time;
+            m_StateOffset = normalizedTime;
+        }
+
+        public void SetBool(string name, bool value) { m_Params[name] = value; }
+        public bool GetBool(string name) { return m_Params.TryGetValue(name, out var v) && v is bool b && b; }
+        public void SetFloat(string name, float value) { m_Params[name] = value; }
+        public void SetTrigger(string name) { m_Params[name] = true; }
+
+        AnimationClip Clip()
+        {
+            if (!m_Clips.TryGetValue(m_State, out var c)) { c = new AnimationClip { name = m_State }; m_Clips[m_State] = c; }
+            return c;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            var len = Clip().length;
+            return new AnimatorStateInfo
+            {
+                m_Name = m_State,
+                m_Length = len,
+                m_NormalizedTime = m_StateOffset + (len > 0f ? (Time.time - m_StateStart) * speed / len : 0f)
+            };
+        }
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            return new[] { new AnimatorClipInfo { m_Clip = Clip() } };
+        }
+    }
+
+    public class AnimationState
+    {
+        internal float m_Start;
+        public AnimationClip clip;
+        public float speed = 1f;
+        public float normalizedTime
+        {
+            get { return clip.length > 0f ? (Time.time - m_Start) * speed / clip.length : 1f; }
+            set { m_Start = Time.time - value * clip.length / (speed == 0f ? 1f : speed); }
+        }
+    }
+
+    // Legacy animation: named clips (any name is a clip), the one playing and since when.
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+        List<AnimationClip> m_Animations = new List<AnimationClip>();
+        Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+        AnimationState m_Playing;
+
+        public AnimationClip GetClip(string name)
+        {
+            foreach (var c in m_Animations) if (c != null && c.name == name) return c;
+            if (clip != null && clip.name == name) return clip;
+            var nc = new AnimationClip { name = name };
+            m_Animations.Add(nc);
+            return nc;
+        }
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                if (!m_States.TryGetValue(name, out var s)) { s = new AnimationState { clip = GetClip(name) }; m_States[name] = s; }
+                return s;
+            }
+        }
+
+        public bool Play() { return clip != null && Play(clip.name); }
+        public bool Play(string animation)
+        {
+            m_Playing = this[animation];
+            m_Playing.m_Start = Time.time;
+            return true;
+        }
+        public void Stop() { m_Playing = null; }
+
+        public bool isPlaying { get { return m_Playing != null && m_Playing.normalizedTime < 1f; } }
+        public bool IsPlaying(string name) { return isPlaying && m_Playing.clip.name == name; }
+    }
+}

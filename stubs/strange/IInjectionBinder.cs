@@ -1,0 +1,13 @@
+// Stand-in for StrangeIoC (injector): IInjectionBinder, the type-to-instance map of a context.
+using System;
+
+namespace strange.extensions.injector.api
+{
+    public interface IInjectionBinder
+    {
+        IInjector injector { get; }
+        IInjectionBinding Bind<T>();
+        T GetInstance<T>();
+        object GetInstance(Type type);
+    }
+}
