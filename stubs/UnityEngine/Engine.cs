@@ -26,6 +26,7 @@ namespace UnityEngine
         internal class Invocation { internal MonoBehaviour m_Owner; internal string m_Method; internal float m_Due; }
         internal static List<Invocation> s_Invokes = new List<Invocation>();
 
+        // Set by Application.Quit (after OnApplicationQuit was sent).
         public static bool QuitRequested { get; internal set; }
 
         // One frame: time, Start, Update, coroutines, LateUpdate, end-of-frame coroutines, deferred Destroy.

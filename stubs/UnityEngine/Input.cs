@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Input, KeyCode
+// Stand-in for UnityEngine (Unity engine): Input (keys, mouse position, touch count), KeyCode
 namespace UnityEngine
 {
     public enum KeyCode { None = 0, Escape = 27, W = 119 }

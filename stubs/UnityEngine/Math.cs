@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Vector2, Vector3, Quaternion, Mathf, Color, Color32, Rect
+// Stand-in for UnityEngine (Unity engine): Vector2, Vector3, Quaternion, Mathf, Color, Color32, Rect, Bounds, Ray
 using System;
 
 namespace UnityEngine

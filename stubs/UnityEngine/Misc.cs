@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Random, Screen, GUI, WWW
+// Stand-in for UnityEngine (Unity engine): Random, Screen, GUI, CustomYieldInstruction, WaitUntil, WWW
 using System;
 using System.IO;
 

@@ -68,14 +68,6 @@ namespace UnityEngine
         internal static Object Clone(Object original, bool setPose, Vector3 pos, Quaternion rot)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is ScriptableObject so)
-            {
-                var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-                var map0 = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-                CopyFields(so, copy, map0);
-                copy.name = so.name + "(Clone)";
-                return copy;
-            }
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)
             {
@@ -119,7 +111,6 @@ namespace UnityEngine
                     go.m_Components.Add(nc);
                     pairs.Add(new KeyValuePair<Component, Component>(c, nc));
                 }
-                nc.name = c.name;
                 map[c] = nc;
             }
             foreach (var child in src.transform.m_Children)
@@ -135,10 +126,10 @@ namespace UnityEngine
         {
             for (var ty = t; ty != null && ty != typeof(object) && ty != typeof(Object); ty = ty.BaseType)
             {
-                if (ty.Assembly == typeof(Object).Assembly && ty.Namespace == "UnityEngine" && (ty == typeof(Component) || ty == typeof(Behaviour) || ty == typeof(MonoBehaviour) || ty == typeof(ScriptableObject))) break;
+                if (ty == typeof(Component) || ty == typeof(Behaviour) || ty == typeof(MonoBehaviour) || ty == typeof(ScriptableObject)) break;
                 foreach (var f in ty.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                     if (f.Name.Contains("k__BackingField")) continue;
                     bool stub = f.DeclaringType.Assembly == typeof(Object).Assembly && f.DeclaringType.Namespace != null && f.DeclaringType.Namespace.StartsWith("UnityEngine");
                     if (!stub && ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || !Serializable(f.FieldType))) continue;
@@ -162,7 +153,7 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { var e = t.GetGenericArguments()[0]; return Serializable(e) && !e.IsArray && !(e.IsGenericType && e.GetGenericTypeDefinition() == typeof(List<>)); }
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract) return false;
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return false;
-            return t.IsSerializable || (t.IsValueType && t.Namespace == "UnityEngine");
+            return t.IsDefined(typeof(SerializableAttribute), false) || (t.IsValueType && t.Namespace == "UnityEngine");
         }
 
         internal static void CopyFields(object from, object to, Dictionary<object, object> map)
@@ -195,7 +186,7 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in (IDictionary)v) nd[e.Key] = CopyValue(e.Value, map);
                 return nd;
             }
-            if (t.IsSerializable && !(v is IEnumerable))
+            if (t.IsDefined(typeof(SerializableAttribute), false) && !(v is IEnumerable))
             {
                 var n = New(t);
                 CopyFields(v, n, map);
