@@ -48,14 +48,15 @@ public class GameMainController : MonoBehaviour
         return mTouchEnable;
     }
 
+    // Only the Show is locked (by stars, in GameSceneManagerBase); no other scene has a lock.
     public bool GetSceneIsLocked(GameSceneID pSceneId)
     {
-        throw new System.NotImplementedException();
+        return false;
     }
 
     public bool getCurSceneLock
     {
-        get { throw new System.NotImplementedException(); }
+        get { return GetSceneIsLocked(GameData.Instance.CurSceneID); }
     }
 
     public int curRankLevel
