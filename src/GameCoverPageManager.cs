@@ -167,9 +167,9 @@ public class GameCoverPageManager : GameSceneManagerBase
             GameCoverPagePlayerControl tPlayerControl = transform.GetComponent<GameCoverPagePlayerControl>();
             if (tPlayerControl.introAnimEnd)
             {
-                if (tPlayerControl.tallenorDialogManager.timeCount > Time.time)
+                if (tPlayerControl.cocoDialogManager.timeCount > Time.time)
                 {
-                    tPlayerControl.tallenorDialogManager.timeCount = 0;
+                    tPlayerControl.cocoDialogManager.timeCount = 0;
                 }
                 return true;
             }

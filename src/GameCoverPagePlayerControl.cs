@@ -79,6 +79,7 @@ public class GameCoverPagePlayerControl:GameView
 	public GameData gameData { get;set;}
 	[Inject]
 	public TallenorDialogManager tallenorDialogManager { get;set;}
+	public CocoDialogManager cocoDialogManager => tallenorDialogManager;
 	[Inject]
 	public GameLoadLevelSignal loadLevelSignal { get; set;}
 	[Inject]

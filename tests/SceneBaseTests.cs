@@ -75,4 +75,21 @@ public class SceneBaseTests
         Assert.True(manager.nextButton.transform.localScale.x > 0.9f);
         Assert.True(manager.bubble.activeSelf);
     }
+
+    [Fact]
+    public void BackKeyOnlyClosesAnOpenDialog()
+    {
+        IInjectionBinder binder = Host.Boot();
+        PlaceScene(binder, GameSceneID.Clinic);
+        var loads = new List<GameSceneID>();
+        binder.GetInstance<GameLoadLevelSignal>().AddListener(loads.Add);
+        TallenorDialogManager dialogs = binder.GetInstance<TallenorDialogManager>();
+        dialogs.timeCount = Time.time + 5f;
+
+        Engine.PressKey(KeyCode.Escape);
+        Host.Frames(1);
+
+        Assert.Empty(loads);
+        Assert.Equal(0f, dialogs.timeCount);
+    }
 }

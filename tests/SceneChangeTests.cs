@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using strange.extensions.injector.api;
 using TabTale.Publishing;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -43,5 +44,48 @@ public class SceneChangeTests
         Assert.Empty(((LocationManager)binder.GetInstance<ILocationManager>()).shownLocations);
         Assert.Equal(GameSceneID.Dress, gameData.CurSceneID);
         Assert.True(mainCtrl.SceneTranstionFinished);
+    }
+
+    [Fact]
+    public void InterstitialShowsOnlyWhenReadyAfterTheGuideAndNotBought()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameMainController mainCtrl = binder.GetInstance<GameMainController>();
+        LocationManager locations = (LocationManager)binder.GetInstance<ILocationManager>();
+        GameLoadLevelSignal loadLevel = binder.GetInstance<GameLoadLevelSignal>();
+        ZenmeNia.TallenorAudio.IsOn = true;
+        mainCtrl.isGuideOver = true;
+
+        locations.SetReady(ApplicationLocation.SceneTransitions, true);
+        loadLevel.Dispatch(GameSceneID.CoverShoot);
+        Host.FinishSceneChange(binder);
+        Assert.Empty(locations.shownLocations);
+
+        loadLevel.Dispatch(GameSceneID.Map);
+        Host.FinishSceneChange(binder);
+        Assert.Equal(new[] { ApplicationLocation.SceneTransitions }, locations.shownLocations);
+        Assert.True(ZenmeNia.TallenorAudio.IsOn);
+
+        mainCtrl.purchasedProducts.Add(GameProductId.NoAds);
+        locations.SetReady(ApplicationLocation.SceneTransitions, true);
+        loadLevel.Dispatch(GameSceneID.Dress);
+        Host.FinishSceneChange(binder);
+        Assert.Single(locations.shownLocations);
+    }
+
+    [Fact]
+    public void NewSceneCanHoldTheTransition()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameData gameData = binder.GetInstance<GameData>();
+        GameMainController mainCtrl = binder.GetInstance<GameMainController>();
+        Engine.RegisterScene("HairSalon", () => gameData.loadLevelDelaySignal.Dispatch(true));
+
+        binder.GetInstance<GameLoadLevelSignal>().Dispatch(GameSceneID.HairSalon);
+        Host.Frames(500);
+        Assert.False(mainCtrl.SceneTranstionFinished);
+
+        gameData.loadLevelDelaySignal.Dispatch(false);
+        Host.FinishSceneChange(binder);
     }
 }
