@@ -35,7 +35,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public float speed = 1f;
         Dictionary<string, object> m_Params = new Dictionary<string, object>();
         Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
         string m_State = "";
@@ -68,7 +67,7 @@ namespace UnityEngine
             {
                 m_Name = m_State,
                 m_Length = len,
-                m_NormalizedTime = m_StateOffset + (len > 0f ? (Time.time - m_StateStart) * speed / len : 0f)
+                m_NormalizedTime = m_StateOffset + (len > 0f ? (Time.time - m_StateStart) / len : 0f)
             };
         }
 

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine (Unity engine): Component, Behaviour
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object

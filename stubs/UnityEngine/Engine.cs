@@ -26,9 +26,6 @@ namespace UnityEngine
         internal class Invocation { internal MonoBehaviour m_Owner; internal string m_Method; internal float m_Due; }
         internal static List<Invocation> s_Invokes = new List<Invocation>();
 
-        // Set by Application.Quit (after OnApplicationQuit was sent).
-        public static bool QuitRequested { get; internal set; }
-
         // One frame: time, Start, Update, coroutines, LateUpdate, end-of-frame coroutines, deferred Destroy.
         public static void Step(float deltaTime)
         {
@@ -109,7 +106,6 @@ namespace UnityEngine
             Input.mousePosition = Vector3.zero;
             Input.touchCount = 0;
             Input.multiTouchEnabled = true;
-            QuitRequested = false;
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.smoothDeltaTime = 0f;
             Time.timeScale = 1f;
             Time.frameCount = 0;
@@ -355,7 +351,6 @@ namespace UnityEngine
         public static void Log(object message) { Console.Error.WriteLine(message); }
         public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
@@ -371,7 +366,6 @@ namespace UnityEngine
         public static void Quit()
         {
             Engine.Broadcast("OnApplicationQuit");
-            Engine.QuitRequested = true;
         }
     }
 }

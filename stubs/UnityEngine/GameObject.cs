@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine (Unity engine): GameObject (components, activation, Find)
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -78,7 +77,6 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() { return m_Transform.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_Transform.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_Transform.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_Transform.GetComponentInParent<T>(); }
 
         public static GameObject Find(string name)

@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine (Unity engine): MonoBehaviour, coroutines and yield instructions
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {

@@ -3,32 +3,28 @@ namespace UnityEngine
 {
     public struct ParticleCollisionEvent
     {
-        internal Vector3 m_Intersection;
-        public Vector3 intersection { get { return m_Intersection; } }
+        public Vector3 intersection { get; }
     }
 
     public class ParticleSystem : Component
     {
         public struct MinMaxCurve
         {
-            internal float m_Constant;
-            public MinMaxCurve(float constant) { m_Constant = constant; }
+            public MinMaxCurve(float constant) { }
         }
 
         public struct EmissionModule
         {
-            internal ParticleSystem m_System;
-            public MinMaxCurve rate { get { return m_System.m_Rate; } set { m_System.m_Rate = value; } }
+            public MinMaxCurve rate { set { } }
         }
 
         public bool playOnAwake = true;
-        internal MinMaxCurve m_Rate = new MinMaxCurve(10f);
         bool m_Playing;
         bool m_Paused;
 
         void Awake() { if (playOnAwake) m_Playing = true; }
 
-        public EmissionModule emission { get { return new EmissionModule { m_System = this }; } }
+        public EmissionModule emission { get { return new EmissionModule(); } }
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
 
         public void Play() { Play(true); }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Vector2 textureCoord;
-        public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
     }
 
@@ -20,20 +19,19 @@ namespace UnityEngine
     {
         public bool enabled = true;
 
-        // Box in local space; the world bounds are the box of its transformed corners.
-        internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
+        // Box in local space, centred on the transform; the world bounds are the box of its transformed corners.
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
 
         public Bounds bounds
         {
             get
             {
-                Vector3 c = LocalCenter, h = LocalSize * 0.5f;
+                Vector3 h = LocalSize * 0.5f;
                 var min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
                 var max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
                 for (int i = 0; i < 8; i++)
                 {
-                    var p = transform.TransformPoint(c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z));
+                    var p = transform.TransformPoint(new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z));
                     min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
                     max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
                 }
@@ -76,21 +74,12 @@ namespace UnityEngine
         }
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public Vector3 size = Vector3.one;
-        internal override Vector3 LocalCenter { get { return center; } }
-        internal override Vector3 LocalSize { get { return size; } }
-    }
+    public class BoxCollider : Collider { }
 
+    // Unity's default capsule: radius 0.5, height 2.
     public class CapsuleCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        public float height = 2f;
-        internal override Vector3 LocalCenter { get { return center; } }
-        internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f); } }
+        internal override Vector3 LocalSize { get { return new Vector3(1f, 2f, 1f); } }
     }
 
     public class MeshCollider : Collider { }

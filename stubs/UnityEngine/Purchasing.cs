@@ -1,5 +1,8 @@
-// Stand-in for UnityEngine.Purchasing (Unity IAP): only imported by src, so one type makes the namespace exist
+// Stand-in for UnityEngine.Purchasing (Unity IAP): only the namespace is imported by src (nothing from it is used)
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    // Placeholder so that `using UnityEngine.Purchasing;` compiles; src names nothing in this namespace.
+    internal static class Placeholder
+    {
+    }
 }

@@ -82,7 +82,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public enum SkinQuality { Auto, Bone1, Bone2, Bone4 }
+    public enum SkinQuality { Bone4 = 4 }
 
     public class SkinnedMeshRenderer : Renderer
     {

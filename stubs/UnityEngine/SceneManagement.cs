@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine.SceneManagement (Unity engine): SceneManager, Scene, LoadSceneMode
-using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -17,11 +16,10 @@ namespace UnityEngine.SceneManagement
         static string s_Active = "";
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static Scene GetActiveScene() { return new Scene { m_Name = s_Active }; }
         public static void LoadScene(string sceneName) { Engine.RequestSceneLoad(sceneName); }
 
         internal static void SetActive(string name) { s_Active = name; }
-        internal static void RaiseLoaded() { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }
+        internal static void RaiseLoaded() { sceneLoaded?.Invoke(new Scene { m_Name = s_Active }, LoadSceneMode.Single); }
         internal static void ResetState() { s_Active = ""; sceneLoaded = null; }
     }
 }

@@ -52,7 +52,7 @@ namespace UnityEngine.UI
     // Dragging moves the content by the pointer delta.
     public class ScrollRect : Behaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
+        public enum MovementType { Elastic = 1 }
 
         public RectTransform content;
         public Vector2 velocity;

@@ -7,7 +7,6 @@ namespace strange.extensions.signal.impl
     public class BaseSignal
     {
         private readonly List<Delegate> listeners = new List<Delegate>();
-        private readonly List<Delegate> onceListeners = new List<Delegate>();
         private readonly List<Action<object[]>> commandListeners = new List<Action<object[]>>();
         internal readonly Type[] payloadTypes;
 
@@ -19,7 +18,6 @@ namespace strange.extensions.signal.impl
         public void RemoveAllListeners()
         {
             listeners.Clear();
-            onceListeners.Clear();
         }
 
         internal void AddCommandListener(Action<object[]> listener)
@@ -34,26 +32,16 @@ namespace strange.extensions.signal.impl
                 listeners.Add(listener);
         }
 
-        protected void AddOnceListener(Delegate listener)
-        {
-            if (listener != null && !onceListeners.Contains(listener))
-                onceListeners.Add(listener);
-        }
-
         protected void Remove(Delegate listener)
         {
             listeners.Remove(listener);
-            onceListeners.Remove(listener);
         }
 
-        // The listeners to call for one dispatch, in the order they were added; once-listeners are dropped here.
+        // The listeners to call for one dispatch, in the order they were added.
         // Listeners added or removed while the dispatch runs don't change this copy.
         protected Delegate[] TakeListeners()
         {
-            List<Delegate> all = new List<Delegate>(listeners);
-            all.AddRange(onceListeners);
-            onceListeners.Clear();
-            return all.ToArray();
+            return listeners.ToArray();
         }
 
         protected void DispatchToCommands(params object[] payload)

@@ -1,6 +1,4 @@
 // Stand-in for StrangeIoC (injector): IInjectionBinder, the type-to-instance map of a context.
-using System;
-
 namespace strange.extensions.injector.api
 {
     public interface IInjectionBinder
@@ -8,6 +6,5 @@ namespace strange.extensions.injector.api
         IInjector injector { get; }
         IInjectionBinding Bind<T>();
         T GetInstance<T>();
-        object GetInstance(Type type);
     }
 }

@@ -14,11 +14,6 @@ namespace strange.extensions.signal.impl
             Add(callback);
         }
 
-        public void AddOnce(Action callback)
-        {
-            AddOnceListener(callback);
-        }
-
         public void RemoveListener(Action callback)
         {
             Remove(callback);

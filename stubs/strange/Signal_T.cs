@@ -14,11 +14,6 @@ namespace strange.extensions.signal.impl
             Add(callback);
         }
 
-        public void AddOnce(Action<T> callback)
-        {
-            AddOnceListener(callback);
-        }
-
         public void RemoveListener(Action<T> callback)
         {
             Remove(callback);

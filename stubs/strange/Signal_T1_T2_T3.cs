@@ -14,11 +14,6 @@ namespace strange.extensions.signal.impl
             Add(callback);
         }
 
-        public void AddOnce(Action<T1, T2, T3> callback)
-        {
-            AddOnceListener(callback);
-        }
-
         public void RemoveListener(Action<T1, T2, T3> callback)
         {
             Remove(callback);
