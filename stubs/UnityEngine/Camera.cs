@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Camera (plain perspective projection on the fixed Screen)
+// Stand-in for UnityEngine (Unity engine): Camera (plain perspective/orthographic projection on the fixed Screen)
 using System;
 
 namespace UnityEngine
@@ -6,6 +6,8 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
+        public bool orthographic;
+        public float orthographicSize = 5f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
         // The enabled camera tagged MainCamera, else the first enabled camera.
@@ -27,7 +29,7 @@ namespace UnityEngine
         {
             var pr = PixelRect;
             float aspect = pr.height > 0f ? pr.width / pr.height : 1f;
-            float h = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+            float h = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
             return new Vector2(h * aspect, h);
         }
 
@@ -62,7 +64,8 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             var origin = ScreenToWorldPoint(new Vector3(position.x, position.y, 0.3f));
-            return new Ray(origin, origin - transform.position);
+            var dir = orthographic ? transform.rotation * Vector3.forward : origin - transform.position;
+            return new Ray(origin, dir);
         }
     }
 }

@@ -12,6 +12,7 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Vector2 textureCoord;
+        public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
     }
 
@@ -19,19 +20,20 @@ namespace UnityEngine
     {
         public bool enabled = true;
 
-        // Box in local space, centred on the transform; the world bounds are the box of its transformed corners.
+        // Box in local space; the world bounds are the box of its transformed corners.
+        internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
 
         public Bounds bounds
         {
             get
             {
-                Vector3 h = LocalSize * 0.5f;
+                Vector3 c = LocalCenter, h = LocalSize * 0.5f;
                 var min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
                 var max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
                 for (int i = 0; i < 8; i++)
                 {
-                    var p = transform.TransformPoint(new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z));
+                    var p = transform.TransformPoint(c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z));
                     min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
                     max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
                 }
@@ -74,12 +76,21 @@ namespace UnityEngine
         }
     }
 
-    public class BoxCollider : Collider { }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public Vector3 size = Vector3.one;
+        internal override Vector3 LocalCenter { get { return center; } }
+        internal override Vector3 LocalSize { get { return size; } }
+    }
 
-    // Unity's default capsule: radius 0.5, height 2.
     public class CapsuleCollider : Collider
     {
-        internal override Vector3 LocalSize { get { return new Vector3(1f, 2f, 1f); } }
+        public Vector3 center = Vector3.zero;
+        public float radius = 0.5f;
+        public float height = 2f;
+        internal override Vector3 LocalCenter { get { return center; } }
+        internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f); } }
     }
 
     public class MeshCollider : Collider { }
