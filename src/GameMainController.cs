@@ -18,6 +18,9 @@ public class GameMainController : MonoBehaviour
 
     private bool mTouchEnable = true;
 
+    [Inject]
+    public IModalityManager modalityManager { get; set; }
+
     public string AgeGateAgeKey
     {
         get { return "AgeGateAge"; }
@@ -71,12 +74,21 @@ public class GameMainController : MonoBehaviour
 
     public void ShowPopup(string pPrefabPath, IModalMaskType pMaskType = IModalMaskType.NonMasked)
     {
-        throw new System.NotImplementedException();
+        ShowPopup<Transform>(pPrefabPath, pMaskType);
     }
 
+    // Opens the prefab at that Resources path as a modal popup and answers its component T (null when there is no prefab).
     public T ShowPopup<T>(string pPrefabPath, IModalMaskType pMaskType) where T : Component
     {
-        throw new System.NotImplementedException();
+        if (Resources.Load<GameObject>(pPrefabPath) == null)
+        {
+            Debug.LogWarning("ShowPopup: no prefab at " + pPrefabPath);
+            return null;
+        }
+        CurPopupName = pPrefabPath;
+        IModalHandle tHandle = modalityManager.Add(new AppModalHandle(pPrefabPath, pMaskType), true, false);
+        AppModalView tView = ((ModalityManager)modalityManager).openModals.Find(modal => modal.handle == tHandle);
+        return tView != null ? tView.GetComponent<T>() : null;
     }
 
     public void ShowAgeGatePopup()

@@ -40,12 +40,20 @@ namespace strange.extensions.injector.impl
             if (binding == null)
                 throw new InjectionException("InjectionException: no binding for " + type.FullName);
             if (binding.hasValue)
+            {
+                if (!binding.injected)
+                {
+                    binding.injected = true;
+                    Inject(binding.value);
+                }
                 return binding.value;
+            }
             if (!binding.singleton)
                 return Inject(Activator.CreateInstance(binding.concrete));
             // the singleton is stored before it is injected, so members that refer back to it get the same instance
             binding.value = Activator.CreateInstance(binding.concrete);
             binding.hasValue = true;
+            binding.injected = true;
             return Inject(binding.value);
         }
 

@@ -11,6 +11,8 @@ namespace strange.extensions.injector.impl
         internal bool hasValue;
         internal object value;
         internal bool crossContext;
+        // a value is injected once, when it is first handed out
+        internal bool injected;
 
         public InjectionBinding(Type type)
         {
