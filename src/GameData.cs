@@ -201,9 +201,12 @@ public class GameData : TabTale.Zenmenia.GameData
         throw new System.NotImplementedException();
     }
 
+    // the name of the spa category after the one holding this category ("" after the last)
     public string GetNextSpaCategoryName(AssetCategoryType pCategoryType)
     {
-        throw new System.NotImplementedException();
+        List<TallenorUICategoryData> tSpaCategories = SceneUIBigCategoryGroup.FindAll(data => data.targetSceneId == GameSceneID.Spa);
+        int tIndex = tSpaCategories.FindIndex(data => data.assetCategoryTypes.Contains(pCategoryType));
+        return tIndex >= 0 && tIndex + 1 < tSpaCategories.Count ? tSpaCategories[tIndex + 1].categoryName : string.Empty;
     }
 
     public void InitClinicData()

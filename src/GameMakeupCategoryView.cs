@@ -43,6 +43,7 @@ public class GameMakeupCategoryView : GameView, IPointerClickHandler
 		recordContentSprite = contentImage.sprite;
         TallenorSignals.InitUICategoryButtonSignal.AddListener (GetCategoryData);
 		TallenorSignals.UICategoryButtonSelectSignal.AddListener (CategoryButtonSelectEvent);
+		TallenorSignals.UICategoryButtonSelectByNameSignal.AddListener (SelectByNameEvent);
         gameData.curShapingCategorySelectSignal.AddListener(ShapingUISelectEvent);
 	}
 
@@ -51,6 +52,7 @@ public class GameMakeupCategoryView : GameView, IPointerClickHandler
 		base.OnUnRegister ();
         TallenorSignals.InitUICategoryButtonSignal.RemoveListener (GetCategoryData);
 		TallenorSignals.UICategoryButtonSelectSignal.RemoveListener (CategoryButtonSelectEvent);
+		TallenorSignals.UICategoryButtonSelectByNameSignal.RemoveListener (SelectByNameEvent);
         gameData.curShapingCategorySelectSignal.RemoveListener(ShapingUISelectEvent);
 	}
 
@@ -94,6 +96,11 @@ public class GameMakeupCategoryView : GameView, IPointerClickHandler
 		bool tBool = pTargetData.categoryName == selfCategoryData.categoryName;
 		isSelect = tBool;
 		SetSelectStatus(isSelect);
+	}
+
+	private void SelectByNameEvent(string pName) {
+		if (pName == selfCategoryData.categoryName)
+			OnClick();
 	}
 
     private void ShapingUISelectEvent(string name)

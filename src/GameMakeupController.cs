@@ -9,17 +9,20 @@ public class GameMakeupController
     public TallenorMakeupPaintKit mMakeupEyeLashKit;
     public TallenorMakeupPaintKit mMakeupPaintingKit;
     public TallenorMakeupPaintKit mSpaKit;
+    public TallenorMakeupPaintKit mNailKit;
 
     public MakeupStepData mCurrMakeupStepData;
     public MakeupStepData mCurrEyeShadowMakeupStepData;
     public MakeupStepData mCurrEyeLashMakeupStepData;
     public MakeupStepData mCurrPaintingMakeupStepData;
+    public MakeupStepData mCurrNailStepData;
 
     public Transform MakeupTargetTrans { get; set; }
     public Transform MakeupEyeShadowTarget { get; set; }
     public Transform MakeupEyeLashTarget { get; set; }
     public Transform MakeupPaintingTarget { get; set; }
     public Transform SpaTargetTrans { get; set; }
+    public Transform NailTarget { get; set; }
 
     public TallenorMakeupPaintKit MakeupKit
     {
@@ -50,6 +53,12 @@ public class GameMakeupController
         mMakeupEyeLashKit = new TallenorMakeupPaintKit();
     }
 
+    public void SetNailTarget(Transform pTarget)
+    {
+        NailTarget = pTarget;
+        mNailKit = new TallenorMakeupPaintKit();
+    }
+
     public void SetMakeupData(MakeupStepData pData)
     {
         mCurrMakeupStepData = pData;
@@ -76,7 +85,8 @@ public class GameMakeupController
 
     public void SetNailData(MakeupStepData pData)
     {
-        throw new System.NotImplementedException();
+        mCurrNailStepData = pData;
+        SetKitStep(mNailKit, pData);
     }
 
     private void SetKitStep(TallenorMakeupPaintKit pKit, MakeupStepData pData)
@@ -111,7 +121,7 @@ public class GameMakeupController
 
     public void UpdateNailBrushSize(float pSize)
     {
-        throw new System.NotImplementedException();
+        mNailKit.CurrentBrush.Size = pSize;
     }
 
     public void ClearMakeupData()
@@ -135,18 +145,25 @@ public class GameMakeupController
         mMakeupPaintingKit = null;
     }
 
+    // leaving the spa: its paint is gone and the kit is back to painting
     public void ResetSpa()
     {
-        throw new System.NotImplementedException();
+        if (mSpaKit == null)
+            return;
+        mSpaKit.Reset();
+        mSpaKit.IsEraseMode = false;
     }
 
+    // drops the steps and the textures they hold
     public void ClearMakupDataAssets()
     {
-        throw new System.NotImplementedException();
+        ClearMakeupData();
+        mCurrNailStepData = null;
+        Resources.UnloadUnusedAssets();
     }
 
     public void ResetCurrentStepType()
     {
-        throw new System.NotImplementedException();
+        mSpaKit.CurrentStepType = default(MakeupStepType);
     }
 }

@@ -1,9 +1,20 @@
 using strange.extensions.command.impl;
+using UnityEngine;
 
+// The spa paints the character's head with the bound paint kit.
 public class GameSpaSetupCommand : Command
 {
+    [Inject] public GameMakeupController makeupController { get; set; }
+    [Inject] public GamePlayerDressController dressController { get; set; }
+    [Inject] public CocoMakeupPaintKit paintKit { get; set; }
+
     public override void Execute()
     {
-        throw new System.NotImplementedException();
+        foreach (SkinnedMeshRenderer tMesh in dressController.mCharacterTrans.GetComponentsInChildren<SkinnedMeshRenderer>())
+        {
+            if (tMesh.name.Contains("head"))
+                makeupController.SpaTargetTrans = tMesh.transform;
+        }
+        makeupController.mSpaKit = paintKit;
     }
 }

@@ -6,6 +6,11 @@ public class TallenorMakeupBrush
 
     public float Size { get; set; }
 
+    public Texture2D Mask
+    {
+        get { return mMask; }
+    }
+
     public TallenorMakeupBrush(Texture2D pMask)
     {
         mMask = pMask;

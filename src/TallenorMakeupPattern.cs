@@ -15,4 +15,9 @@ public class TallenorMakeupPattern
         mPattern = pPattern;
         mFillMode = pFillMode;
     }
+
+    public Texture2D Pattern
+    {
+        get { return mPattern; }
+    }
 }

@@ -1,9 +1,10 @@
-// Stand-in for UnityEngine (Unity engine): ParticleSystem, ParticleCollisionEvent (plain state, no simulation)
+// Stand-in for UnityEngine (Unity engine): ParticleSystem, ParticleCollisionEvent (plain state; a playing system's stream hits the first collider ahead)
 namespace UnityEngine
 {
     public struct ParticleCollisionEvent
     {
-        public Vector3 intersection { get; }
+        internal Vector3 m_Intersection;
+        public Vector3 intersection { get { return m_Intersection; } }
     }
 
     public class ParticleSystem : Component
@@ -54,7 +55,26 @@ namespace UnityEngine
 
         ParticleSystem[] Children() { return GetComponentsInChildren<ParticleSystem>(true); }
 
-        public int GetSafeCollisionEventSize() { return 0; }
-        public int GetCollisionEvents(GameObject go, ParticleCollisionEvent[] collisionEvents) { return 0; }
+        // Plain collision: while playing, the stream runs along the system's forward axis; the first collider it
+        // meets makes one collision event a frame, and the system's scripts hear OnParticleCollision(its object).
+        GameObject m_CollisionOther;
+        ParticleCollisionEvent m_CollisionEvent;
+
+        void Update()
+        {
+            m_CollisionOther = null;
+            if (!isPlaying || !Physics.Raycast(new Ray(transform.position, transform.forward), out var hit)) return;
+            m_CollisionOther = hit.collider.gameObject;
+            m_CollisionEvent.m_Intersection = hit.point;
+            foreach (var c in gameObject.m_Components.ToArray()) if (c is MonoBehaviour) Engine.SendMessageTo(c, "OnParticleCollision", m_CollisionOther);
+        }
+
+        public int GetSafeCollisionEventSize() { return m_CollisionOther != null ? 1 : 0; }
+        public int GetCollisionEvents(GameObject go, ParticleCollisionEvent[] collisionEvents)
+        {
+            if (go != m_CollisionOther || collisionEvents.Length == 0) return 0;
+            collisionEvents[0] = m_CollisionEvent;
+            return 1;
+        }
     }
 }

@@ -23,6 +23,7 @@ namespace UnityEngine
         }
 
         public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
+        public void SetPixels32(Color32[] colors) { m_Pixels = (Color32[])colors.Clone(); }
     }
 
     public class Sprite : Object
