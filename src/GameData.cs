@@ -43,7 +43,7 @@ public class GameData : TabTale.Zenmenia.GameData
     private List<string> rvGetButtonDatas = new List<string>();
 
     // categories
-    public List<TallenorUICategoryData> SceneUIBigCategoryGroup = new List<TallenorUICategoryData>();
+    public List<TallenorUICategoryData> SceneUIBigCategoryGroup = Resources.Load<TallenorUICategoryGroupHolder>("SceneUIBigCategoryGroup").categoryGroup;
     public TallenorUICategoryData lastSceneUICategoryData;
     public bool processNewCategoryItem = false;
     public bool dressCanDrag = true;

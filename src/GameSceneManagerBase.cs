@@ -40,6 +40,7 @@ public class GameSceneManagerBase : GameView, IBackButtonListener
         TallenorSignals.tallenorUIButtonNameSignal.AddListener(OnButtonClickByName);
         TallenorSignals.tallenorUIButtonIdSignal.AddListener(OnButtonClickById);
         TallenorSignals.TallenorUIButtonSignal.AddListener(OnButtonClick);
+        TallenorSignals.GoldFlyToScoreBarFinishSignal.AddListener(OnGoldFlyToScoreBarFinish);
         SubscribeToBackButtonEvent();
     }
    
@@ -50,6 +51,7 @@ public class GameSceneManagerBase : GameView, IBackButtonListener
         TallenorSignals.tallenorUIButtonNameSignal.RemoveListener(OnButtonClickByName);
         TallenorSignals.tallenorUIButtonIdSignal.RemoveListener(OnButtonClickById);
         TallenorSignals.TallenorUIButtonSignal.RemoveListener(OnButtonClick);
+        TallenorSignals.GoldFlyToScoreBarFinishSignal.RemoveListener(OnGoldFlyToScoreBarFinish);
         UnSubscribeFromBackButtonEvent();
         base.OnUnRegister();
        
@@ -64,6 +66,7 @@ public class GameSceneManagerBase : GameView, IBackButtonListener
     public GameObject nextButton;
     public GameObject bubble;
     private Coroutine waitSceneUnlockCoro = null;
+    private int mScoreBarValue;
 
     protected override void Start()
     {              
@@ -179,6 +182,13 @@ public class GameSceneManagerBase : GameView, IBackButtonListener
                 return mainController.GetSceneIsLocked(curSceneId);
             }
         }
+    }
+
+    // the score bar: the values of the coins that land add up; at 100 the scene is complete, once
+    private void OnGoldFlyToScoreBarFinish(int pValue)
+    {
+        if (mScoreBarValue < 100 && (mScoreBarValue += pValue) >= 100)
+            TallenorSignals.GameGenerGiftSignal.Dispatch();
     }
 
     protected virtual void OnButtonClickByName (string pName) {

@@ -9,7 +9,7 @@ using Xunit;
 public class SceneBaseTests
 {
     // The host builds a scene whose manager is the scene base, as a scene file would.
-    static GameSceneManagerBase PlaceScene(IInjectionBinder binder, GameSceneID sceneId)
+    internal static GameSceneManagerBase PlaceScene(IInjectionBinder binder, GameSceneID sceneId)
     {
         binder.GetInstance<GameData>().CurSceneID = sceneId;
         GameObject root = new GameObject("SceneManager");

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using strange.extensions.injector.api;
+using TabTale;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class CommonUITests
+{
+    // The host's part: the HUD every scene holds (the UI camera, the star icon that coins and stars fly to, the coins' anchor).
+    static GameObject PlaceHud()
+    {
+        GameObject tHud = new GameObject("Camera_UI");
+        Camera tCamera = tHud.AddComponent<Camera>();
+        tCamera.orthographic = true;
+        tCamera.orthographicSize = Screen.height / 2f;
+        foreach (string tName in new[] { "statesIcon", "Anchor_Bottom" })
+        {
+            GameObject tChild = new GameObject(tName);
+            tChild.transform.SetParent(tHud.transform);
+            tChild.transform.localPosition = tName == "statesIcon" ? new Vector3(-400, 300, 10) : new Vector3(0, -300, 10);
+            tChild.AddComponent<Image>();
+        }
+        return tHud;
+    }
+
+    static void Click(GameObject pTarget)
+    {
+        ExecuteEvents.Execute(pTarget, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    [Fact]
+    public void CoinsLandingUpTo100CompleteTheSceneOnce()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameSceneManagerBase manager = SceneBaseTests.PlaceScene(binder, GameSceneID.Clinic);
+        GameObject spawner = new GameObject("GenerateStar");
+        spawner.SetActive(false);
+        spawner.transform.SetParent(PlaceHud().transform);
+        spawner.AddComponent<GameGenerateStarView>().starRange = Enumerable.Repeat(new Vector2(-200, 200), 5).ToArray();
+        spawner.SetActive(true);
+        // every scene manager listens to the gift signal with its NextButton
+        MethodInfo nextButton = typeof(GameSceneManagerBase).GetMethod("NextButton", BindingFlags.NonPublic | BindingFlags.Instance);
+        int gifts = 0;
+        TallenorSignals.GameGenerGiftSignal.AddListener(() => { gifts++; nextButton.Invoke(manager, null); });
+        var landed = new List<int>();
+        TallenorSignals.GoldFlyToScoreBarFinishSignal.AddListener(landed.Add);
+
+        TallenorSignals.GenerateStarSingal.Dispatch(4, 50);
+        Host.Frames(150);
+        GameGoldMoveView[] coins = Object.FindObjectsOfType<GameGoldMoveView>();
+        Assert.Equal(new[] { 2, 16, 16, 16 }, coins.Select(coin => coin.value).OrderBy(v => v));
+        Click(coins[0].gameObject);
+        Host.Frames(50);
+        Assert.Equal(new[] { coins[0].value }, landed);
+        Assert.Equal(3, Object.FindObjectsOfType<GameGoldMoveView>().Length);
+
+        TallenorSignals.GenerateStarSingal.Dispatch(5, 50);
+        TallenorSignals.GenerateStarSingal.Dispatch(3, 30);
+        Host.Frames(500);
+        Assert.Empty(Object.FindObjectsOfType<GameGoldMoveView>());
+        Assert.Equal(100, landed.Sum());
+        Assert.Equal(1, gifts);
+        Assert.True(manager.nextButton.activeSelf);
+        TallenorSignals.GoldFlyToScoreBarFinishSignal.Dispatch(10);
+        Assert.Equal(1, gifts);
+    }
+
+    [Fact]
+    public void CategoryColumnHoldsOneButtonPerCategoryOfTheScene()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameObject scroll = new GameObject("Scroll_BigCategory");
+        GameObject grid = new GameObject("Gride_BigCategory");
+        grid.transform.SetParent(scroll.transform);
+        RectTransform gridRect = grid.AddComponent<RectTransform>();
+        scroll.AddComponent<ScrollRect>().content = gridRect;
+        grid.AddComponent<GridLayoutGroup>().spacing = new Vector2(0, 10);
+        GameObject oldParent = new GameObject("Old");
+        oldParent.transform.SetParent(grid.transform);
+        new GameObject("OldButton").AddComponent<Button>().transform.SetParent(oldParent.transform);
+        var selected = new List<TallenorUICategoryData>();
+        TallenorSignals.UICategoryButtonSelectSignal.AddListener(selected.Add);
+        List<TallenorUICategoryData> makeup = binder.GetInstance<GameData>().SceneUIBigCategoryGroup.FindAll(data => data.targetSceneId == GameSceneID.MakeUp);
+
+        binder.GetInstance<CreateUICategorySignal>().Dispatch(GameSceneID.MakeUp);
+        Host.Frames(1);
+
+        Assert.Equal(9, makeup.Count);
+        Assert.Equal(makeup.Select(data => data.categoryName), grid.transform.Cast<Transform>().Select(child => child.name));
+        Assert.Equal(makeup, grid.GetComponentsInChildren<GameMakeupCategoryView>().Select(view => view.selfCategoryData));
+        Assert.Equal(new[] { makeup[0] }, selected);
+        Assert.Equal(980f, gridRect.GetHeight());
+        Assert.Equal(-1470f, gridRect.localPosition.y);
+
+        binder.GetInstance<CreateUICategorySignal>().Dispatch(GameSceneID.Dress);
+        Host.Frames(1);
+
+        Assert.Equal(new[] { "Dressup_Hairdeco", "Dressup_Glasses" }, grid.transform.Cast<Transform>().Select(child => child.name));
+        Assert.Single(selected);
+        Assert.Equal(700f, gridRect.GetHeight());
+        Assert.Null(scroll.GetComponent<ScrollRect>().content);
+    }
+}
