@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using TabTale;
 
 public class GameMainController : MonoBehaviour
@@ -67,9 +68,10 @@ public class GameMainController : MonoBehaviour
         get { throw new System.NotImplementedException(); }
     }
 
+    // the pointer is over the UI
     public bool IsUITouched
     {
-        get { throw new System.NotImplementedException(); }
+        get { return EventSystem.current != null && EventSystem.current.IsPointerOverGameObject(); }
     }
 
     public void ShowPopup(string pPrefabPath, IModalMaskType pMaskType = IModalMaskType.NonMasked)

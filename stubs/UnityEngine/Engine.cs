@@ -22,6 +22,7 @@ namespace UnityEngine
         internal static string s_PendingScene;
         internal static HashSet<KeyCode> s_NextKeys = new HashSet<KeyCode>();
         internal static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+        static Vector2 s_NextScroll;
         static bool s_InFrame;
         internal class Invocation { internal MonoBehaviour m_Owner; internal string m_Method; internal float m_Due; }
         internal static List<Invocation> s_Invokes = new List<Invocation>();
@@ -42,6 +43,8 @@ namespace UnityEngine
                 Time.frameCount++;
                 s_Keys = s_NextKeys;
                 s_NextKeys = new HashSet<KeyCode>();
+                Input.mouseScrollDelta = s_NextScroll;
+                s_NextScroll = Vector2.zero;
 
                 RunStarts();
                 foreach (var c in Snapshot()) if (s_Started.Contains(c) && Runs(c)) SendMessageTo(c, "Update");
@@ -71,6 +74,9 @@ namespace UnityEngine
         }
 
         public static void PressKey(KeyCode key) { s_NextKeys.Add(key); }
+
+        // Turns the mouse wheel by this much during the next frame (Input.mouseScrollDelta.y).
+        public static void Scroll(float amount) { s_NextScroll = new Vector2(0f, amount); }
 
         // Pointer state read by Input.mousePosition and Input.touchCount (1 while down).
         public static void SetPointer(Vector3 position, bool down)
@@ -105,6 +111,7 @@ namespace UnityEngine
             s_Keys.Clear();
             Input.mousePosition = Vector3.zero;
             Input.touchCount = 0;
+            Input.mouseScrollDelta = s_NextScroll = Vector2.zero;
             Input.multiTouchEnabled = true;
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.smoothDeltaTime = 0f;
             Time.timeScale = 1f;

@@ -30,6 +30,24 @@ namespace UnityEngine.EventSystems
 
         void OnEnable() { current = this; }
         void OnDisable() { if (current == this) current = null; }
+
+        // The pointer is over UI: an active graphic that takes raycasts, under a Canvas, holds Input.mousePosition in its rect
+        // (the canvas is screen space: its world units are pixels).
+        public bool IsPointerOverGameObject()
+        {
+            foreach (var go in Engine.LiveObjects())
+                foreach (var c in go.m_Components)
+                    if (c is UI.Graphic g && g.enabled && g.raycastTarget && go.activeInHierarchy && g.rectTransform != null
+                        && go.GetComponentInParent<Canvas>() != null && Holds(g.rectTransform, Input.mousePosition)) return true;
+            return false;
+        }
+
+        static bool Holds(RectTransform rect, Vector3 screenPoint)
+        {
+            var p = rect.InverseTransformPoint(screenPoint);
+            return p.x >= -rect.pivot.x * rect.sizeDelta.x && p.x <= (1f - rect.pivot.x) * rect.sizeDelta.x
+                && p.y >= -rect.pivot.y * rect.sizeDelta.y && p.y <= (1f - rect.pivot.y) * rect.sizeDelta.y;
+        }
     }
 
     public static class ExecuteEvents

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Input (keys, mouse position, touch count), KeyCode
+// Stand-in for UnityEngine (Unity engine): Input (keys, mouse position, touch count, mouse wheel), KeyCode
 namespace UnityEngine
 {
     public enum KeyCode { None = 0, Escape = 27, W = 119 }
@@ -9,5 +9,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get; internal set; }
         public static int touchCount { get; internal set; }
+        public static Vector2 mouseScrollDelta { get; internal set; }
     }
 }

@@ -1,10 +1,16 @@
-// Stand-in for UnityEngine (Unity engine): Resources (JSON assets), ScriptableObject
+// Stand-in for UnityEngine (Unity engine): Resources (JSON assets), ScriptableObject, TextAsset
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class ScriptableObject : Object { }
+
+    // A text file in Resources (here a .json file read as text).
+    public class TextAsset : Object
+    {
+        public string text { get; internal set; }
+    }
 
     public static class Resources
     {
