@@ -1,4 +1,5 @@
 public enum DressPersonType
 {
     tallenor,
+    boy,
 }

@@ -168,7 +168,8 @@ public class GameData : TabTale.Zenmenia.GameData
 
     public bool IsDefaultDress(string pAssetId)
     {
-        throw new System.NotImplementedException();
+        TallenorAssetsHolder tHolder = GamePlayerDressController.Instance.assetsManager.GetAssetsHolder(pAssetId);
+        return tHolder != null && tHolder.isDefault;
     }
 
     public string GetProductBundleIdentifier(GameProductId pProductId)
@@ -188,17 +189,23 @@ public class GameData : TabTale.Zenmenia.GameData
 
     public void AddDesignFaceData(DesignFaceStep pStep, int pIndex)
     {
-        throw new System.NotImplementedException();
+        // one "step,index" entry a step, kept in the records' face list
+        List<string> tFaceDatas = GetDesingFaceDataList();
+        tFaceDatas.RemoveAll(data => data.StartsWith(pStep + ","));
+        tFaceDatas.Add(pStep + "," + pIndex);
+        GamePlayerDressController.Instance.recordStateModel.GetCharacterFaceRecordList = tFaceDatas;
     }
 
     public List<string> GetDesingFaceDataList()
     {
-        throw new System.NotImplementedException();
+        return new List<string>(GamePlayerDressController.Instance.recordStateModel.GetCharacterFaceRecordList);
     }
 
     public List<string> GetCharacterDressRecord(GameCharacterTypes pRole)
     {
-        throw new System.NotImplementedException();
+        // what was saved, else the config's default dress
+        List<string> tRecord = GamePlayerDressController.Instance.recordStateModel.CharacterRecordList;
+        return tRecord.Count > 0 ? new List<string>(tRecord) : GamePlayerDressController.Instance.assetsManager.GetDefaultDressIds();
     }
 
     // the name of the spa category after the one holding this category ("" after the last)
@@ -246,11 +253,17 @@ public class GameData : TabTale.Zenmenia.GameData
 
     public DanceAnimData GetDanceAnimDataByIndex(int pDanceIndex, SkatingType pType)
     {
-        throw new System.NotImplementedException();
+        // DanceAnimData.json: for each skating type, its dances in index order
+        Dictionary<SkatingType, List<DanceAnimData>> tDances = LitJson.JsonMapper.ToObject<Dictionary<SkatingType, List<DanceAnimData>>>(Resources.Load<TextAsset>("DanceAnimData").text);
+        return tDances[pType][pDanceIndex];
     }
 
     public string GetChangeFrontBackState(int pFromDance, int pToDance, SkatingType pType)
     {
-        throw new System.NotImplementedException();
+        // the turn between two dances, when the first ends facing otherwise than the second starts
+        bool tEndIsFront = GetDanceAnimDataByIndex(pFromDance, pType).endIsFront;
+        if (tEndIsFront == GetDanceAnimDataByIndex(pToDance, pType).startIsFront)
+            return string.Empty;
+        return tEndIsFront ? "FrontToBack" : "BackToFront";
     }
 }

@@ -63,9 +63,10 @@ public class GameMainController : MonoBehaviour
         get { return GetSceneIsLocked(GameData.Instance.CurSceneID); }
     }
 
+    // the player's last ranking (100 until a show is ranked); items of a better rank stay locked
     public int curRankLevel
     {
-        get { throw new System.NotImplementedException(); }
+        get { return GamePlayerDressController.Instance.recordStateModel.lastrankValue; }
     }
 
     // the pointer is over the UI

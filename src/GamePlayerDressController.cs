@@ -5,6 +5,9 @@ public class GamePlayerDressController : MonoBehaviour
 {
     public static GamePlayerDressController Instance;
 
+    // the main character's object name (the dress-up scene's raycast looks for it)
+    public const string MainCharacterName = "MainCharacter";
+
     public GameCharacterController mCharacterController;
     public GameCharacterController mCurCharacterController;
     public Transform mCharacterTrans;
@@ -16,33 +19,68 @@ public class GamePlayerDressController : MonoBehaviour
     public List<string> changedDress = new List<string>();
     public string currentCategory;
 
+    [Inject]
+    public GameRecordStateModel recordStateModel { get; set; }
+
+    [Inject]
+    public TallenorAssetsManager assetsManager { get; set; }
+
+    private Dictionary<string, GameCharacterController> mCharacters = new Dictionary<string, GameCharacterController>();
+
     void Awake()
     {
         Instance = this;
     }
 
+    // The player's girl, kept across scenes; made on first use and dressed from the dress record.
     public GameCharacterController CreateMainCharacter(bool pActive)
     {
-        throw new System.NotImplementedException();
+        if (mCharacterController == null)
+        {
+            mCharacterController = CreateNewCharaterTrans(MainCharacterName, DressPersonType.tallenor, 0);
+            DontDestroyOnLoad(mCharacterController.gameObject);
+            foreach (string tAssetId in GameData.Instance.GetCharacterDressRecord(GameData.Instance.curRole))
+                mCharacterController.RequestNewClothByDesign(tAssetId, false);
+            mCharacterTrans = mCharacterController.mCharacterTrans;
+            mCharacterRootTrans = mCharacterController.mCharacterRootTrans;
+        }
+        mCurCharacterController = mCharacterController;
+        mCharacterTrans.gameObject.SetActive(pActive);
+        return mCharacterController;
     }
 
+    // A character of that name from the person type's prefab (the one already made if it is still there); it goes with the scene.
     public GameCharacterController CreateNewCharaterTrans(string pName, DressPersonType pPersonType, int pIndex)
     {
-        throw new System.NotImplementedException();
+        GameCharacterController tController;
+        if (mCharacters.TryGetValue(pName, out tController) && tController != null)
+            return tController;
+        GameObject tRoot = Instantiate(Resources.Load("Characters/" + pPersonType, typeof(GameObject))) as GameObject;
+        tRoot.name = pName + "Root";
+        tController = tRoot.GetComponentInChildren<GameCharacterController>();
+        tController.name = pName;
+        tController.selfCharacterName = pName;
+        mCharacters[pName] = tController;
+        return tController;
     }
 
     public RoleEntity CreateBoyEntity(string pName)
     {
-        throw new System.NotImplementedException();
+        return new RoleEntity { dress = CreateNewCharaterTrans(pName, DressPersonType.boy, 0) };
     }
 
     public void RemoveCharacterController(string pName)
     {
-        throw new System.NotImplementedException();
+        GameCharacterController tController;
+        if (!mCharacters.TryGetValue(pName, out tController))
+            return;
+        mCharacters.Remove(pName);
+        if (tController != null)
+            Destroy(tController.mCharacterRootTrans.gameObject);
     }
 
     public void MakeCharacterFaceToCamera()
     {
-        throw new System.NotImplementedException();
+        mCurCharacterController.MakeCharacterFaceToCamera();
     }
 }

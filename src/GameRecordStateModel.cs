@@ -133,6 +133,22 @@ public class GameRecordStateModel : StateModel<GameRecordData>
         get { return _data.canShowRv; }
     }
 
+    // the asset ids the main character wears
+    public List<string> CharacterRecordList
+    {
+        get { return _data.characterRecordList; }
+        set
+        {
+            _data.characterRecordList = value;
+            Save();
+        }
+    }
+
+    public int lastrankValue
+    {
+        get { return _data.lastRank; }
+    }
+
     public List<string> GetCharacterFaceRecordList
     {
         get { return _data.characterFaceRecordList; }

@@ -10,6 +10,8 @@ public class TallenorAssetsHolder
     public bool useRvLock;
     public bool useRankLock;
     public int rankLevel;
+    // worn by the main character until a dress record is saved
+    public bool isDefault;
     public List<TallenorImageAssetsHolder> imageHolderList = new List<TallenorImageAssetsHolder>();
     public List<TallenorMaterialAssetsHolder> materialHolderList = new List<TallenorMaterialAssetsHolder>();
 }

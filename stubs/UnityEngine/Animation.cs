@@ -1,9 +1,34 @@
 // Stand-in for UnityEngine (Unity engine): Animator, AnimatorStateInfo, AnimatorClipInfo, RuntimeAnimatorController, StateMachineBehaviour, Animation, AnimationState, AnimationClip
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class RuntimeAnimatorController : Object { }
+    // Controller asset: its states (the first is the default) with their lengths, clips and the state their end leads to,
+    // and the transitions the code waits for (a set bool or trigger leads to a state). A state only played by name needs no entry.
+    public class RuntimeAnimatorController : Object
+    {
+        [Serializable]
+        public class State
+        {
+            public string name;
+            public float length = 1f;
+            public string clip;
+            public string next;
+        }
+
+        [Serializable]
+        public class Transition
+        {
+            public string parameter;
+            public string to;
+        }
+
+        public List<State> states = new List<State>();
+        public List<Transition> transitions = new List<Transition>();
+
+        internal State Find(string stateName) { return states.Find(s => new AnimatorStateInfo { m_Name = s.name }.IsName(stateName)); }
+    }
 
     public class AnimationClip : Object
     {
@@ -31,11 +56,12 @@ namespace UnityEngine
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
-    // Plain state: the state last played, its start time, and the parameters.
+    // The state last played, its start time and the parameters; each frame it follows its controller's transitions.
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
+        RuntimeAnimatorController m_Controller;
         Dictionary<string, object> m_Params = new Dictionary<string, object>();
+        [NonSerialized] HashSet<string> m_Triggers = new HashSet<string>();
         Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
         string m_State = "";
         float m_StateStart;
@@ -49,14 +75,47 @@ namespace UnityEngine
             m_StateOffset = normalizedTime;
         }
 
+        // A new controller starts from its default state with its parameters reset.
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get { return m_Controller; }
+            set
+            {
+                if (value == m_Controller) return;
+                m_Controller = value;
+                m_Params.Clear();
+                m_Triggers.Clear();
+                m_Clips.Clear();
+                if (value != null && value.states.Count > 0) Play(value.states[0].name);
+            }
+        }
+
         public void SetBool(string name, bool value) { m_Params[name] = value; }
         public bool GetBool(string name) { return m_Params.TryGetValue(name, out var v) && v is bool b && b; }
         public void SetFloat(string name, float value) { m_Params[name] = value; }
-        public void SetTrigger(string name) { m_Params[name] = true; }
+        public void SetTrigger(string name) { m_Triggers.Add(name); }
+
+        void Update()
+        {
+            if (m_Controller == null) return;
+            foreach (var t in m_Controller.transitions)
+            {
+                if (GetCurrentAnimatorStateInfo(0).IsName(t.to) || !(GetBool(t.parameter) || m_Triggers.Remove(t.parameter))) continue;
+                Play(t.to);
+                return;
+            }
+            var state = m_Controller.Find(m_State);
+            if (state != null && !string.IsNullOrEmpty(state.next) && GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f) Play(state.next);
+        }
 
         AnimationClip Clip()
         {
-            if (!m_Clips.TryGetValue(m_State, out var c)) { c = new AnimationClip { name = m_State }; m_Clips[m_State] = c; }
+            if (!m_Clips.TryGetValue(m_State, out var c))
+            {
+                var state = m_Controller?.Find(m_State);
+                c = new AnimationClip { name = state?.clip ?? m_State, length = state?.length ?? 1f };
+                m_Clips[m_State] = c;
+            }
             return c;
         }
 
