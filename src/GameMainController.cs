@@ -96,7 +96,7 @@ public class GameMainController : MonoBehaviour
 
     public void ShowAgeGatePopup()
     {
-        throw new System.NotImplementedException();
+        ShowPopup("UIPrefabs/AgeGatePrefab", IModalMaskType.Masked);
     }
 
     public void ProcessAuthenticateGameCenter()

@@ -104,4 +104,84 @@ public class CommonUITests
         Assert.Equal(700f, gridRect.GetHeight());
         Assert.Null(scroll.GetComponent<ScrollRect>().content);
     }
+
+    static GameAgeGateManagerView OpenAgeGate(IInjectionBinder binder)
+    {
+        binder.GetInstance<GameMainController>().ShowAgeGatePopup();
+        Host.Frames(30);
+        return Object.FindObjectOfType<GameAgeGateManagerView>();
+    }
+
+    static void Drag(GameObject pTarget, float pDeltaY)
+    {
+        var data = new PointerEventData(EventSystem.current) { position = new Vector2(500, 300) };
+        ExecuteEvents.Execute(pTarget, data, ExecuteEvents.beginDragHandler);
+        data.position += new Vector2(0, pDeltaY);
+        ExecuteEvents.Execute(pTarget, data, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(pTarget, data, ExecuteEvents.endDragHandler);
+    }
+
+    [Fact]
+    public void AgeGateWheelChoosesTheAgeThatOkSaves()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameAgeGateManagerView ageGate = OpenAgeGate(binder);
+        Text[] texts = GameObject.Find("Items").GetComponentsInChildren<Text>();
+        Text Centred() => texts.OrderBy(text => Mathf.Abs(text.transform.parent.localPosition.y)).First();
+
+        Assert.Equal(82, texts.Length);
+        Assert.Equal(new[] { "1", "25", "--", "26", "80+" }, new[] { 0, 24, 25, 26, 81 }.Select(i => texts[i].text));
+        Assert.Equal("--", Centred().text);
+        Assert.True(ageGate.disableOkButton.activeSelf);
+        Engine.PressKey(KeyCode.Escape);
+        Host.Frames(30);
+        Assert.True(ageGate != null);
+
+        Click(GameObject.Find("AgeGateDown"));
+        Host.Frames(60);
+        Assert.Equal(26, ageGate.curAge);
+        Assert.False(ageGate.disableOkButton.activeSelf);
+        Click(GameObject.Find("AgeGateUp"));
+        Click(GameObject.Find("AgeGateUp"));
+        Host.Frames(60);
+        Assert.Equal(25, ageGate.curAge);
+        Drag(ageGate.imageBgUI, 160);
+        Host.Frames(60);
+        Assert.Equal(27, ageGate.curAge);
+        Assert.Equal("27", Centred().text);
+        Assert.Equal(1.2f, Centred().transform.localScale.x, 3);
+        Assert.Equal(Color.white, Centred().color);
+
+        Click(GameObject.Find("AgeGateOK"));
+        Host.Frames(30);
+        GameRecordStateModel records = binder.GetInstance<GameRecordStateModel>();
+        GameMainController mainCtrl = binder.GetInstance<GameMainController>();
+        Assert.Equal(27, records.GetInt(mainCtrl.AgeGateAgeKey));
+        Assert.True(records.HasKey(mainCtrl.AgeGatePopupKey));
+        Assert.Equal(System.DateTime.Now.Year - 27, TabTale.Plugins.PSDK.PSDKMgr.Instance.GetAudience().birthYear);
+        Assert.Contains(binder.GetInstance<GamePluginManager>().loggedEvents, e => e.Key == "Age_more_than_13");
+        Assert.True(ageGate == null);
+        Assert.False(binder.GetInstance<IModalityManager>().IsModalPresent);
+    }
+
+    [Fact]
+    public void AgeGateBackKeyClosesOverTwelveAndSkipSavesEleven()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameRecordStateModel records = binder.GetInstance<GameRecordStateModel>();
+        GameAgeGateManagerView ageGate = OpenAgeGate(binder);
+        Click(GameObject.Find("AgeGateDown"));
+        Host.Frames(60);
+        Engine.PressKey(KeyCode.Escape);
+        Host.Frames(30);
+        Assert.True(ageGate == null);
+        Assert.Equal(26, records.GetInt("AgeGateAge"));
+
+        OpenAgeGate(binder);
+        Click(GameObject.Find("skip"));
+        Host.Frames(30);
+        Assert.Null(Object.FindObjectOfType<GameAgeGateManagerView>());
+        Assert.Equal(11, records.GetInt("AgeGateAge"));
+        Assert.Equal(System.DateTime.Now.Year - 11, TabTale.Plugins.PSDK.PSDKMgr.Instance.GetAudience().birthYear);
+    }
 }
