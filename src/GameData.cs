@@ -150,9 +150,11 @@ public class GameData : TabTale.Zenmenia.GameData
             completeScenes.Add(pSceneId);
     }
 
+    // the scene's star is due: the finish-star popup adds it to the records, and its end tells the scenes
     public void AddSceneFinishStar(GameSceneID pSceneId)
     {
-        throw new System.NotImplementedException();
+        GameFinishStarView tView = GameMainController.Instance.ShowPopup<GameFinishStarView>("UIPrefabs/FinishedStarPrefab", TabTale.IModalMaskType.NonMasked);
+        tView.OnAnimPlayOver = TallenorSignals.FinishedStarCompleteSignal.Dispatch;
     }
 
     public void AddRvGetButtonDatas(string pAssetId)

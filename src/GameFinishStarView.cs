@@ -23,6 +23,7 @@ public class GameFinishStarView : GameView
 
     private int recordLastCoinNum;
     private Coroutine effectCoro;
+    private bool mStarIsUp;
 
 
 
@@ -178,7 +179,9 @@ public class GameFinishStarView : GameView
 
     private void onStarFallUpdate(float pValue)
     {
-        if (flyStarUI.transform.localPosition.y > 5)
+        bool tWasUp = mStarIsUp;
+        mStarIsUp = flyStarUI.transform.localPosition.y > 5;
+        if (mStarIsUp || !tWasUp)
         {
             return;
         }

@@ -184,4 +184,33 @@ public class CommonUITests
         Assert.Equal(11, records.GetInt("AgeGateAge"));
         Assert.Equal(System.DateTime.Now.Year - 11, TabTale.Plugins.PSDK.PSDKMgr.Instance.GetAudience().birthYear);
     }
+
+    [Fact]
+    public void FinishStarAddsOneStarUpToTheMaximumThenTellsTheScenes()
+    {
+        IInjectionBinder binder = Host.Boot();
+        SceneBaseTests.PlaceScene(binder, GameSceneID.Dress);
+        PlaceHud();
+        GameRecordStateModel records = binder.GetInstance<GameRecordStateModel>();
+        SoundManager sound = binder.GetInstance<SoundManager>();
+        int completes = 0;
+        TallenorSignals.FinishedStarCompleteSignal.AddListener(() => completes++);
+
+        binder.GetInstance<GameData>().AddSceneFinishStar(GameSceneID.Dress);
+        Text number = Object.FindObjectOfType<GameFinishStarView>().startNum;
+        Assert.Equal(1, records.currentStar);
+        Assert.Equal("0/1", number.text);
+        Host.Frames(100);
+        Assert.Equal(0, completes);
+        Host.Frames(40);
+        Assert.Equal("1/1", number.text);
+        Assert.Equal(1, completes);
+        Assert.Null(Object.FindObjectOfType<GameFinishStarView>());
+        Assert.False(binder.GetInstance<IModalityManager>().IsModalPresent);
+        Assert.InRange(sound.playedSounds.Count(id => id == "1.05"), 1, 3); // once a bounce, not every frame near the ground
+
+        binder.GetInstance<GameData>().AddSceneFinishStar(GameSceneID.Dress);
+        Assert.Equal(1, records.currentStar);
+        Assert.Equal("1/1", Object.FindObjectOfType<GameFinishStarView>().startNum.text);
+    }
 }
