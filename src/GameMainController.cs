@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using TabTale;
@@ -21,6 +22,8 @@ public class GameMainController : MonoBehaviour
 
     [Inject]
     public IModalityManager modalityManager { get; set; }
+    [Inject]
+    public GameRecordStateModel recordStateModel { get; set; }
 
     public string AgeGateAgeKey
     {
@@ -99,28 +102,45 @@ public class GameMainController : MonoBehaviour
         ShowPopup("UIPrefabs/AgeGatePrefab", IModalMaskType.Masked);
     }
 
+    // signs the player in to Game Center
     public void ProcessAuthenticateGameCenter()
     {
-        throw new System.NotImplementedException();
+        if (!Social.localUser.authenticated)
+            Social.localUser.Authenticate(pSuccess => Debug.Log("Game Center sign-in: " + pSuccess));
     }
 
+    // saves the screen as the current show's preview picture (a PNG under the persistent data path) and records its path
     public void SaveImageAndRecord()
     {
-        throw new System.NotImplementedException();
+        string tPath = "ShowPreview_" + System.DateTime.Now.Ticks + ".png";
+        File.WriteAllBytes(GamePluginManager.Instance.GetTexturePersistentDataPath(tPath), ScreenCapture.CaptureScreenshotAsTexture().EncodeToPNG());
+        GameData.Instance.curRecordVideoData.preViewTexturePath = tPath;
     }
 
+    // each makeup item used once counts one
     public void SetMakeupAchievements(string pAssetId)
     {
-        throw new System.NotImplementedException();
+        if (recordStateModel.GetBool("MakeupAchievements_" + pAssetId))
+            return;
+        recordStateModel.SetData("MakeupAchievements_" + pAssetId, true);
+        AddAchievementProgress("MakeupAchievements", 1);
     }
 
     public void SetGymAchievements(int pValue)
     {
-        throw new System.NotImplementedException();
+        AddAchievementProgress("GymAchievements", pValue);
     }
 
     public void SetHairSalonAchievements(int pValue)
     {
-        throw new System.NotImplementedException();
+        AddAchievementProgress("HairSalonAchievements", pValue);
+    }
+
+    // keeps the achievement's progress in the records and reports it to Game Center
+    private void AddAchievementProgress(string pAchievementId, int pValue)
+    {
+        int tProgress = recordStateModel.GetInt(pAchievementId) + pValue;
+        recordStateModel.SetData(pAchievementId, tProgress);
+        Social.ReportProgress(pAchievementId, tProgress, pSuccess => { });
     }
 }

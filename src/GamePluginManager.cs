@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using TabTale;
 using UnityEngine;
 
 public class GamePluginManager : MonoBehaviour
@@ -11,6 +12,9 @@ public class GamePluginManager : MonoBehaviour
 
     // rewarded video: never ready unless a test makes it so
     public bool RvIsReady { get; set; }
+
+    [Inject]
+    public GameMainController mainController { get; set; }
 
     void Awake()
     {
@@ -44,27 +48,55 @@ public class GamePluginManager : MonoBehaviour
 
     public string characterAvatarImagePathForBig
     {
-        get { throw new System.NotImplementedException(); }
+        get { return "CharacterAvatarBig.png"; }
     }
 
+    // Loads the image file at that path into a texture for the callback; null when it can't be read.
     public IEnumerator ProcessDownloadImage(string pPath, System.Action<Texture2D> pCallback)
     {
-        throw new System.NotImplementedException();
+        WWW tWww = new WWW("file://" + pPath);
+        yield return tWww;
+        pCallback(string.IsNullOrEmpty(tWww.error) ? tWww.texture : null);
     }
 
+    // Asks the player to watch a rewarded video: a yes reaches the callback as (isTestMode, true); in test mode a no does too, as (true, false).
     public IEnumerator ShowWatchRvConfirmPopup(System.Action<bool, bool> pCallback, bool pIsTestMode, string pName = "")
     {
-        throw new System.NotImplementedException();
+        return ShowPopupForAnswer("UIPrefabs/WatchRvConfirmPopup", pAnswer =>
+        {
+            if (pAnswer == "Yes" || pIsTestMode)
+                pCallback(pIsTestMode, pAnswer == "Yes");
+        });
+    }
+
+    // Opens the popup at that path and waits until one of its buttons is clicked (the popup then closes) or it closes otherwise;
+    // the answer is the clicked button's name, or null.
+    public IEnumerator ShowPopupForAnswer(string pPath, System.Action<string> pAnswer)
+    {
+        TallenorUIPopupView tPopup = mainController.ShowPopup<TallenorUIPopupView>(pPath, IModalMaskType.Masked);
+        string tAnswer = null;
+        System.Action<TallenorUIButtonView> tListener = pButton =>
+        {
+            if (pButton.GetComponentInParent<TallenorUIPopupView>() == tPopup)
+                tAnswer = pButton.name;
+        };
+        TallenorSignals.TallenorUIButtonSignal.AddListener(tListener);
+        while (tPopup != null && tAnswer == null)
+            yield return null;
+        TallenorSignals.TallenorUIButtonSignal.RemoveListener(tListener);
+        if (tPopup != null)
+            tPopup.DisappearPopupView();
+        pAnswer(tAnswer);
     }
 
     public void ShowPrivacyPolicyPage()
     {
-        throw new System.NotImplementedException();
+        Application.OpenURL("https://www.tabtale.com/privacy-policy/");
     }
 
     public void ShowTermsOfUse()
     {
-        throw new System.NotImplementedException();
+        Application.OpenURL("https://www.tabtale.com/terms-of-use/");
     }
 
     // scene analytics

@@ -1,9 +1,16 @@
+using TabTale;
 using UnityEngine;
 
 public class TallenorUIPopupView : MonoBehaviour
 {
+    // hides the popup, destroys it and releases its modality
     public void DisappearPopupView()
     {
-        throw new System.NotImplementedException();
+        gameObject.SetActive(false);
+        AppModalView tModal = GetComponent<AppModalView>();
+        if (tModal != null)
+            tModal.Close();
+        else
+            Destroy(gameObject);
     }
 }

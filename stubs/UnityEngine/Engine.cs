@@ -75,6 +75,9 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { s_NextKeys.Add(key); }
 
+        // The last address the game opened with Application.OpenURL.
+        public static string OpenedURL { get; internal set; }
+
         // Turns the mouse wheel by this much during the next frame (Input.mouseScrollDelta.y).
         public static void Scroll(float amount) { s_NextScroll = new Vector2(0f, amount); }
 
@@ -112,6 +115,7 @@ namespace UnityEngine
             Input.mousePosition = Vector3.zero;
             Input.touchCount = 0;
             Input.mouseScrollDelta = s_NextScroll = Vector2.zero;
+            OpenedURL = null;
             Input.multiTouchEnabled = true;
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.smoothDeltaTime = 0f;
             Time.timeScale = 1f;
@@ -367,9 +371,13 @@ namespace UnityEngine
     public static class Application
     {
         static string s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity_persistent");
-        public static string persistentDataPath { get { return s_PersistentDataPath; } set { s_PersistentDataPath = value; } }
+        // As on a device, the folder is there.
+        public static string persistentDataPath { get { Directory.CreateDirectory(s_PersistentDataPath); return s_PersistentDataPath; } set { s_PersistentDataPath = value; } }
         // A mobile game: Escape is Android's back key.
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        // the game's id in its store, as a new Unity project names it
+        public static string identifier { get { return "com.DefaultCompany.Game"; } }
+        public static void OpenURL(string url) { Engine.OpenedURL = url; }
         public static void Quit()
         {
             Engine.Broadcast("OnApplicationQuit");

@@ -57,7 +57,11 @@ namespace UnityEngine
         public WWW(string url)
         {
             var path = url.StartsWith("file://") ? url.Substring(7) : url;
-            if (File.Exists(path)) texture = new Texture2D(4, 4) { name = Path.GetFileNameWithoutExtension(path) };
+            if (File.Exists(path))
+            {
+                texture = new Texture2D(4, 4) { name = Path.GetFileNameWithoutExtension(path) };
+                texture.LoadImage(File.ReadAllBytes(path));
+            }
             else error = "Couldn't open file " + path;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Texture, Texture2D (real pixels), Sprite, Material, Mesh, Renderer, MeshRenderer, SkinnedMeshRenderer, TrailRenderer
+// Stand-in for UnityEngine (Unity engine): Texture, Texture2D (real pixels, PNG encode and load), ScreenCapture, Sprite, Material, Mesh, Renderer, MeshRenderer, SkinnedMeshRenderer, TrailRenderer
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,7 +23,26 @@ namespace UnityEngine
         }
 
         public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
+
+        public byte[] EncodeToPNG() { return Png.Encode(m_Width, m_Height, m_Pixels); }
+
+        // Replaces size and pixels with the PNG's; false (texture unchanged) when the data is not a PNG it reads.
+        public bool LoadImage(byte[] data)
+        {
+            var pixels = Png.Decode(data, out int width, out int height);
+            if (pixels == null) return false;
+            m_Width = width;
+            m_Height = height;
+            m_Pixels = pixels;
+            return true;
+        }
         public void SetPixels32(Color32[] colors) { m_Pixels = (Color32[])colors.Clone(); }
+    }
+
+    public static class ScreenCapture
+    {
+        // The screen's picture; the stand-in draws nothing, so it is a blank texture of the screen's size.
+        public static Texture2D CaptureScreenshotAsTexture() { return new Texture2D(Screen.width, Screen.height) { name = "Screenshot" }; }
     }
 
     public class Sprite : Object
