@@ -174,9 +174,10 @@ public class GameData : TabTale.Zenmenia.GameData
         return tHolder != null && tHolder.isDefault;
     }
 
+    // the product's store id
     public string GetProductBundleIdentifier(GameProductId pProductId)
     {
-        throw new System.NotImplementedException();
+        return "com.zenmenia.tallenor." + pProductId.ToString().ToLower();
     }
 
     public SceneStarScore GetSceneStarInfo(int pSceneFinishTimes)

@@ -213,4 +213,95 @@ public class CommonUITests
         Assert.Equal(1, records.currentStar);
         Assert.Equal("1/1", Object.FindObjectOfType<GameFinishStarView>().startNum.text);
     }
+
+    [Fact]
+    public void SoundButtonTogglesTheAudioSwitchAndItsIcon()
+    {
+        IInjectionBinder binder = Host.Boot();
+        ZenmeNia.TallenorAudio.IsOn = false;
+        GameObject button = new GameObject("MusicButton");
+        button.SetActive(false);
+        Image icon = button.AddComponent<Image>();
+        Sprite onSprite = icon.sprite = new Sprite();
+        GameMusicSettingButtonView view = button.AddComponent<GameMusicSettingButtonView>();
+        view.switchSprite = new Sprite();
+        button.SetActive(true);
+        Assert.False(view.isOn);
+        Assert.Same(view.switchSprite, icon.sprite);
+
+        Click(button);
+        Assert.True(ZenmeNia.TallenorAudio.IsOn);
+        Assert.Same(onSprite, icon.sprite);
+        Assert.Equal(new[] { "1.01" }, binder.GetInstance<SoundManager>().playedSounds);
+        Click(button);
+        Assert.False(ZenmeNia.TallenorAudio.IsOn);
+        Assert.Same(view.switchSprite, icon.sprite);
+        ZenmeNia.TallenorAudio.IsOn = true;
+    }
+
+    [Fact]
+    public void MiniStoreOpensAnswersUnpaidAndReleasesTheModality()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameMainController mainCtrl = binder.GetInstance<GameMainController>();
+        GameData gameData = binder.GetInstance<GameData>();
+        IModalityManager modality = binder.GetInstance<IModalityManager>();
+        gameData.CurSceneID = GameSceneID.MakeUp;
+        binder.GetInstance<GameShowMiniStoreSignal>().Dispatch(true);
+        Assert.False(modality.IsModalPresent);
+
+        binder.GetInstance<GameShowMiniStoreSignal>().Dispatch(false);
+        StoreView store = Object.FindObjectOfType<StoreView>();
+        Assert.Contains("burst", binder.GetInstance<SoundManager>().playedSounds);
+        var storeIds = System.Enum.GetValues(typeof(GameProductId)).Cast<GameProductId>().Select(gameData.GetProductBundleIdentifier).ToList();
+        Assert.Equal(storeIds.Count, storeIds.Distinct().Count());
+        string allItems = gameData.GetProductBundleIdentifier(GameProductId.AllItems);
+        Assert.False(store.Purchase(allItems));
+        Assert.False(mainCtrl.IsPurchased(GameProductId.AllItems));
+        Assert.False(binder.GetInstance<InventoryStateModel>().HasItem(allItems));
+        store.GetComponent<AppModalView>().Close();
+        Host.Frames(1);
+        Assert.False(modality.IsModalPresent);
+
+        mainCtrl.ShowPopup("UIPrefabs/MiniStorePrefab", IModalMaskType.NonMasked);
+        Assert.NotNull(Object.FindObjectOfType<StoreView>());
+    }
+
+    [Fact]
+    public void HelpersScoreNameAndShowByTheirRules()
+    {
+        Host.Boot();
+        (int, int) Star(GameSceneID pScene, int pTimes, int pIndex) { var s = new SceneStarScore(new TallenorAssetData { targetIndex = pIndex }, pScene, pTimes); return (s.Coins, s.Scores); }
+        Assert.Equal((3, 35), Star(GameSceneID.MakeUp, 0, 1));
+        Assert.Equal((3, 25), Star(GameSceneID.MakeUp, 2, 4));
+        Assert.Equal((3, 25), Star(GameSceneID.MakeUp, 2, 0));
+        Assert.Equal((3, 35), Star(GameSceneID.MakeUp, 2, 2));
+        Assert.Equal((5, 13), Star(GameSceneID.Spa, 0, 0));
+        Assert.Equal((5, 13), Star(GameSceneID.Clinic, 3, 0));
+        Assert.Equal((0, 0), Star(GameSceneID.Dress, 0, 0));
+
+        var empty = new GeniricPropertyDataExtension("{}");
+        Assert.Equal((1, 0, "", "", ""), (empty.version, empty.lockDefault, empty.person, empty.scene, empty.tag));
+        var full = new GeniricPropertyDataExtension("{\"person\":\"girl\",\"version\":3,\"lockDefault\":1,\"scene\":\"Dress\"}");
+        Assert.Equal((3, 1, "girl", "Dress", ""), (full.version, full.lockDefault, full.person, full.scene, full.tag));
+
+        Assert.Equal(new[] { "Dressup", "DressupBoy", "Spa", "null" }, new[] { GameSceneID.Dress, GameSceneID.DressBoy, GameSceneID.Spa, GameSceneID.None }.Select(id => id.GetSceneName()));
+        Assert.Equal(new[] { "Dress", "Home", "null" }, new[] { GameSceneID.Dress, GameSceneID.Shaping, GameSceneID.CoverShoot }.Select(id => id.GetFlurrySceneName()));
+        Assert.Equal(GameSceneID.DressBoy, GameSceneIDExtensions.GetSceneID("DressupBoy"));
+        Assert.Equal(GameSceneID.None, GameSceneIDExtensions.GetSceneID("Dress"));
+
+        SceneNextButton next = new GameObject("NextButton").AddComponent<SceneNextButton>();
+        next.Hide();
+        Assert.False(next.gameObject.activeSelf);
+        next.Show();
+        Assert.True(next.gameObject.activeSelf);
+        Assert.Equal(0f, next.transform.localScale.x);
+        Assert.Equal(1, next.transform.childCount);
+        Host.Frames(75);
+        Assert.True(next.transform.localScale.x > 1f);
+        ExecuteEvents.Execute(next.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+        Vector3 pressed = next.transform.localScale;
+        Host.Frames(10);
+        Assert.Equal(pressed, next.transform.localScale);
+    }
 }
