@@ -38,6 +38,7 @@ public class GameShowGift : GameView
     protected override void OnRegister()
     {
         base.OnRegister();
+        CocoSignals.GameGenerGiftSignal.AddListener(setBool);
     }
 
     void Start()

@@ -304,4 +304,27 @@ public class CommonUITests
         Host.Frames(10);
         Assert.Equal(pressed, next.transform.localScale);
     }
+
+    [Fact]
+    public void GiftSignalThenFingerReleaseSavesTheImageAndOpensTheStarPopupOnce()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameData gameData = binder.GetInstance<GameData>();
+        gameData.ShowGetStarMobile = false;
+        PlaceHud().AddComponent<GameShowGift>();
+        Engine.SetPointer(Vector3.zero, true);
+        TallenorSignals.GameGenerGiftSignal.Dispatch();
+        Host.Frames(5);
+        Assert.Null(Object.FindObjectOfType<GameFinishStarView>());
+
+        Engine.SetPointer(Vector3.zero, false);
+        Host.Frames(1);
+        Assert.NotNull(Object.FindObjectOfType<GameFinishStarView>());
+        Assert.True(gameData.ShowGetStarMobile);
+        Assert.True(System.IO.File.Exists(binder.GetInstance<GamePluginManager>().GetTexturePersistentDataPath(gameData.curRecordVideoData.preViewTexturePath)));
+        Host.Frames(150);
+        TallenorSignals.GameGenerGiftSignal.Dispatch();
+        Host.Frames(5);
+        Assert.Null(Object.FindObjectOfType<GameFinishStarView>());
+    }
 }
