@@ -11,7 +11,7 @@ using CustomData;
 public class ClinicSceneManager : GameSceneManagerBase {
 	Dictionary<GameClinicItemId,int> GameGenerateItemCount=new Dictionary<GameClinicItemId,int>();
 	Dictionary<GameClinicItemId,int> GameGenerateItemValue=new Dictionary<GameClinicItemId,int>();
-	public Dictionary<GameClinicItemId,bool> ItemCompleteState=new Dictionary<GameClinicItemId,bool>();
+	public Dictionary<GameClinicItemId,bool> ItemCompleteState=GameData.Instance.clinicItemStates;
 	string mCurAnimName=string.Empty;
 	string mWinHeartParName="Particle_heart_start";
 	public Animation CupAnim,IceBagAnim,TowelAnim,PillAnim;

@@ -219,29 +219,38 @@ public class GameData : TabTale.Zenmenia.GameData
         return tIndex >= 0 && tIndex + 1 < tSpaCategories.Count ? tSpaCategories[tIndex + 1].categoryName : string.Empty;
     }
 
+    // the clinic's treatments and whether each is finished this visit (the clinic scene fills it)
+    public Dictionary<GameClinicItemId, bool> clinicItemStates = new Dictionary<GameClinicItemId, bool>();
+
     public void InitClinicData()
     {
-        throw new System.NotImplementedException();
+        clinicItemStates.Clear();
     }
 
     public bool GetClinicItemState(GameClinicItemId pItemId)
     {
-        throw new System.NotImplementedException();
+        bool tState;
+        return clinicItemStates.TryGetValue(pItemId, out tState) && tState;
     }
+
+    // the salon's colours and hair styles (SalonItemDatas.json), loaded once
+    private List<SalonItemData> mSalonItemDatas;
 
     public List<SalonItemData> GetSalonItemDatas(SalonItemType pType)
     {
-        throw new System.NotImplementedException();
+        if (mSalonItemDatas == null)
+            mSalonItemDatas = LitJson.JsonMapper.ToObject<List<SalonItemData>>(Resources.Load<TextAsset>("SalonItemDatas").text);
+        return mSalonItemDatas.FindAll(data => data.type == pType);
     }
 
     public SalonItemData GetSalonItemdataInHairColorByColorIndex(int pColorIndex)
     {
-        throw new System.NotImplementedException();
+        return GetSalonItemDatas(SalonItemType.Color).Find(data => data.colorIndex == pColorIndex);
     }
 
     public SalonItemData GetSalonItemdataInHairTypeByHairModel(string pModelName)
     {
-        throw new System.NotImplementedException();
+        return GetSalonItemDatas(SalonItemType.HairType).Find(data => data.modelName == pModelName);
     }
 
     public TallenorDanceOneButtonClickData getDanceOneButtonData()

@@ -259,7 +259,7 @@ public class HairSalonSceneManager : GameSceneManagerBase
 
 
         characterController.SaveHairRecord(idx,originalHairId);
-        Material[] hairMats = hairTrans.GetComponentInChildren<SkinnedMeshRenderer>().materials;
+        Material[] hairMats = hairTrans.GetComponentInChildren<SkinnedMeshRenderer>(true).materials;
 
         setAccessoriesActive(false);
         StartCoroutine("PlayIdleAnima");
