@@ -136,26 +136,39 @@ namespace UnityEngine
         }
     }
 
+    // A clip's time: set by normalizedTime, running from there while enabled; a clip that reaches its end stops and rewinds, as WrapMode.Once does.
     public class AnimationState
     {
-        internal float m_Start;
+        internal float m_Time;
+        internal float m_Since;
+        internal bool m_Enabled;
         public AnimationClip clip;
         public float speed = 1f;
+
+        internal bool Running
+        {
+            get
+            {
+                if (m_Enabled && m_Time + (Time.time - m_Since) * speed >= clip.length) { m_Enabled = false; m_Time = 0f; }
+                return m_Enabled;
+            }
+        }
+
         public float normalizedTime
         {
-            get { return clip.length > 0f ? (Time.time - m_Start) * speed / clip.length : 1f; }
-            set { m_Start = Time.time - value * clip.length / (speed == 0f ? 1f : speed); }
+            get { return clip.length > 0f ? (Running ? m_Time + (Time.time - m_Since) * speed : m_Time) / clip.length : 1f; }
+            set { m_Time = value * clip.length; m_Since = Time.time; }
         }
     }
 
-    // Legacy animation: named clips (any name is a clip), the one playing and since when.
+    // Legacy animation: named clips (any name is a clip); Play runs one from its state's time, Stop rewinds.
     public class Animation : Behaviour
     {
         public AnimationClip clip;
         public bool playAutomatically = true;
         List<AnimationClip> m_Animations = new List<AnimationClip>();
-        Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
-        AnimationState m_Playing;
+        [System.NonSerialized] Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+        [System.NonSerialized] AnimationState m_Playing;
 
         public AnimationClip GetClip(string name)
         {
@@ -178,13 +191,19 @@ namespace UnityEngine
         public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(string animation)
         {
-            m_Playing = this[animation];
-            m_Playing.m_Start = Time.time;
+            var s = this[animation];
+            if (m_Playing != null && m_Playing != s) { m_Playing.m_Enabled = false; m_Playing.m_Time = 0f; }
+            if (!s.Running) { s.m_Enabled = true; s.m_Since = Time.time; }
+            m_Playing = s;
             return true;
         }
-        public void Stop() { m_Playing = null; }
+        public void Stop()
+        {
+            foreach (var s in m_States.Values) { s.m_Enabled = false; s.m_Time = 0f; }
+            m_Playing = null;
+        }
 
-        public bool isPlaying { get { return m_Playing != null && m_Playing.normalizedTime < 1f; } }
+        public bool isPlaying { get { return m_Playing != null && m_Playing.Running; } }
         public bool IsPlaying(string name) { return isPlaying && m_Playing.clip.name == name; }
     }
 }

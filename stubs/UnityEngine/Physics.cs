@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Physics raycasts against collider bounds, Collider, BoxCollider, CapsuleCollider, MeshCollider, Rigidbody, RaycastHit
+// Stand-in for UnityEngine (Unity engine): Physics raycasts against collider bounds, Collider, BoxCollider, CapsuleCollider, MeshCollider, Rigidbody falling under gravity, RaycastHit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,9 +95,19 @@ namespace UnityEngine
 
     public class MeshCollider : Collider { }
 
+    // Falls under gravity frame by frame while useGravity is on (no collision).
     public class Rigidbody : Component
     {
         public bool useGravity = true;
+        static readonly Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
+        [NonSerialized] Vector3 m_Velocity;
+
+        void Update()
+        {
+            if (!useGravity) return;
+            m_Velocity += s_Gravity * Time.deltaTime;
+            transform.position += m_Velocity * Time.deltaTime;
+        }
     }
 
     public static class Physics
