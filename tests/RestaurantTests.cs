@@ -345,7 +345,7 @@ public class RestaurantTests
     }
 
     [Fact]
-    public void SaladIsCutDroppedInTheBowlTopedAndDecorated()
+    public void SaladIsCutDroppedInTheBowlToppedAndDecorated()
     {
         IInjectionBinder binder = Host.Boot();
         GameData gameData = binder.GetInstance<GameData>();
