@@ -137,6 +137,8 @@ public class DanceSceneDoubleButton : TabTale.GameView
             Destroy(gameObject);
             return;
         }
+        isButton1Clicked |= button1Clicked;
+        isButton2Clicked |= button2Clicked;
         if (!isButton1Clicked && !isButton2Clicked)
         {
             isButton1Clicked = true;

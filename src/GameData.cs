@@ -255,12 +255,21 @@ public class GameData : TabTale.Zenmenia.GameData
 
     public TallenorDanceOneButtonClickData getDanceOneButtonData()
     {
-        throw new System.NotImplementedException();
+        float[] tPos = GetGymButtonPositions("One");
+        return new TallenorDanceOneButtonClickData(tPos[0], tPos[1]);
     }
 
     public TallenorDanceTwoButtonClickData getDanceTwoButtonData()
     {
-        throw new System.NotImplementedException();
+        float[] tPos = GetGymButtonPositions("Two");
+        return new TallenorDanceTwoButtonClickData(tPos[0], tPos[1], tPos[2], tPos[3]);
+    }
+
+    // GymButtonData.json: the gym tap targets' local positions, [x, y] for one button and [x1, y1, x2, y2] for two; one at random
+    private float[] GetGymButtonPositions(string pKind)
+    {
+        List<float[]> tPositions = LitJson.JsonMapper.ToObject<Dictionary<string, List<float[]>>>(Resources.Load<TextAsset>("GymButtonData").text)[pKind];
+        return tPositions[Random.Range(0, tPositions.Count)];
     }
 
     public DanceAnimData GetDanceAnimDataByIndex(int pDanceIndex, SkatingType pType)

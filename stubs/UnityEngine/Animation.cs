@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Animator, AnimatorStateInfo, AnimatorClipInfo, RuntimeAnimatorController, StateMachineBehaviour, Animation, AnimationState, AnimationClip
+// Stand-in for UnityEngine (Unity engine): Animator, AnimatorStateInfo, AnimatorClipInfo, RuntimeAnimatorController, StateMachineBehaviour, Animation, AnimationState, AnimationClip, AnimationEvent
 using System;
 using System.Collections.Generic;
 
@@ -33,6 +33,31 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length = 1f;
+        public AnimationEvent[] events = new AnimationEvent[0];
+        public List<ScaleCurve> scaleCurves = new List<ScaleCurve>();
+
+        // The uniform local scale of the object at path (under the animated object), linear between (time, scale) keys.
+        [Serializable]
+        public class ScaleCurve
+        {
+            public string path;
+            public List<Vector2> keys = new List<Vector2>();
+
+            internal float Evaluate(float time)
+            {
+                int i = keys.FindIndex(k => k.x >= time);
+                if (i <= 0) return i == 0 ? keys[0].y : keys[keys.Count - 1].y;
+                return Mathf.Lerp(keys[i - 1].y, keys[i].y, (time - keys[i - 1].x) / (keys[i].x - keys[i - 1].x));
+            }
+        }
+    }
+
+    // Calls the method of that name on the animated object's behaviours when its clip reaches the time.
+    [Serializable]
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
     }
 
     public struct AnimatorStateInfo
@@ -169,6 +194,7 @@ namespace UnityEngine
         List<AnimationClip> m_Animations = new List<AnimationClip>();
         [System.NonSerialized] Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         [System.NonSerialized] AnimationState m_Playing;
+        float m_SampledTime;
 
         public AnimationClip GetClip(string name)
         {
@@ -193,7 +219,7 @@ namespace UnityEngine
         {
             var s = this[animation];
             if (m_Playing != null && m_Playing != s) { m_Playing.m_Enabled = false; m_Playing.m_Time = 0f; }
-            if (!s.Running) { s.m_Enabled = true; s.m_Since = Time.time; }
+            if (!s.Running) { s.m_Enabled = true; s.m_Since = Time.time; m_SampledTime = -1f; }
             m_Playing = s;
             return true;
         }
@@ -201,6 +227,28 @@ namespace UnityEngine
         {
             foreach (var s in m_States.Values) { s.m_Enabled = false; s.m_Time = 0f; }
             m_Playing = null;
+        }
+
+        void OnEnable()
+        {
+            if (playAutomatically) Play();
+        }
+
+        // Samples the playing clip: its scale curves, and the events it has passed since the last frame (up to its end).
+        void Update()
+        {
+            if (m_Playing == null || m_SampledTime >= m_Playing.clip.length) return;
+            var c = m_Playing.clip;
+            float time = m_Playing.Running ? Math.Min(m_Playing.normalizedTime, 1f) * c.length : c.length;
+            foreach (var curve in c.scaleCurves)
+            {
+                var t = transform.Find(curve.path);
+                if (t != null) t.localScale = Vector3.one * curve.Evaluate(time);
+            }
+            foreach (var e in c.events)
+                if (e.time > m_SampledTime && e.time <= time)
+                    foreach (var b in gameObject.m_Components.ToArray()) if (b is MonoBehaviour) Engine.SendMessageTo(b, e.functionName);
+            m_SampledTime = time;
         }
 
         public bool isPlaying { get { return m_Playing != null && m_Playing.Running; } }

@@ -45,6 +45,7 @@ namespace UnityEngine
                 var top = m_Stack.Peek();
                 if (!top.MoveNext())
                 {
+                    if (m_Done) return;
                     m_Stack.Pop();
                     if (m_Stack.Count == 0) { m_Done = true; return; }
                     continue;
