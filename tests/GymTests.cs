@@ -277,8 +277,16 @@ public class GymTests
         GameData gameData = binder.GetInstance<GameData>();
         Animator girl = binder.GetInstance<GamePlayerDressController>().mCurCharacterController.GetComponent<Animator>();
         Transform panel = ((GameObject)Field(manager, "CombooButPanel")).transform;
+        Func<string, bool> inState = state => girl.GetCurrentAnimatorStateInfo(0).IsName(state);
+        string[] wins = { "gym_jump_win", "gym_balance_win", "gym_rotate_win" };
+        var winningHits = new List<int>();
         int hits = 0;
-        TallenorSignals.GymClickButtonSignal.AddListener((score, pos) => hits++);
+        TallenorSignals.GymClickButtonSignal.AddListener((score, pos) =>
+        {
+            hits++;
+            if (winningHits.Count < 3 && inState(wins[winningHits.Count]))
+                winningHits.Add(hits);
+        });
         // the player taps every target on the screen
         Action tapAll = () =>
         {
@@ -290,7 +298,6 @@ public class GymTests
                 Down(two.mButton2Obj);
             }
         };
-        Func<string, bool> inState = state => girl.GetCurrentAnimatorStateInfo(0).IsName(state);
         Assert.True(inState("gym_jump_start"));
 
         foreach (string stage in new[] { "jump", "balance", "rotate" })
@@ -299,9 +306,8 @@ public class GymTests
             Until(() => inState("gym_" + stage + "_drop"));
             Assert.False(gameData.isCanCreateGymBtn);
             Until(() => gameData.isCanCreateGymBtn);
-            // every target tapped: the stage is won at 33, 66 or 100 gold (3 a hit) and the next one starts after the hand-over
+            // every target tapped: the stage is won at 33, 66 or 100 gold (3 a hit), and the next one starts after the hand-over
             Until(() => inState("gym_" + stage + "_win"), tapAll);
-            Assert.Equal(stage == "jump" ? 11 : stage == "balance" ? 22 : 34, hits);
             float won = Time.time;
             if (stage == "rotate")
                 break;
@@ -309,6 +315,7 @@ public class GymTests
             float handOver = stage == "jump" ? 3.5f : 2.3f;
             Assert.InRange(Time.time - won, handOver - 0.05f, handOver + 0.05f);
         }
+        Assert.Equal(new[] { 11, 22, 34 }, winningHits);
         Assert.Contains(CustomSoundMapping.Map.GymPlayDrop[0], binder.GetInstance<SoundManager>().playedSounds);
         Assert.True(manager.btnHome.activeSelf);
         Assert.False(manager.TopPanel.activeSelf);
