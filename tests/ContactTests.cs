@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using TabTale;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class ContactTests
+{
+    // Boots with fresh contact data, lets the test change it, then opens the phone as the program does (ShowPopup, then showCall) unless pShowCall is null.
+    static GameContactPopup Phone(Action<GameContactData> pSetup, bool? pShowCall)
+    {
+        Host.Boot();
+        typeof(GameContactData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        if (pSetup != null)
+            pSetup(GameContactData.Instance);
+        if (pShowCall == null)
+            return null;
+        GameContactPopup tPopup = CCTool.GetInstance<GameMainController>().ShowPopup<GameContactPopup>("GameContactPopup", IModalMaskType.Masked);
+        tPopup.showCall = pShowCall.Value;
+        Host.Frames(30);
+        return tPopup;
+    }
+
+    static GameObject Click(Component pRoot, string pPath)
+    {
+        GameObject tTarget = pRoot.transform.Find(pPath).gameObject;
+        ExecuteEvents.Execute(tTarget, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Host.Frames(1);
+        return tTarget;
+    }
+
+    static T Place<T>(string pName, Dictionary<string, object> pFields) where T : Component
+    {
+        GameObject tObject = new GameObject(pName);
+        tObject.SetActive(false);
+        T tComponent = tObject.AddComponent<T>();
+        foreach (KeyValuePair<string, object> tField in pFields)
+            typeof(T).GetField(tField.Key, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tComponent, tField.Value);
+        tObject.SetActive(true);
+        Host.Frames(1);
+        return tComponent;
+    }
+
+    [Fact]
+    public void ContactDataRulesGoThroughTheRecords()
+    {
+        Phone(null, null);
+        GameContactData data = GameContactData.Instance;
+        ContactRoleData kevin = data.GetRoleData(ContactRoleName.Kevin);
+        ContactRoleData boy2 = data.GetRoleData(ContactRoleName.Boy2);
+        Assert.Equal(10, data.recordModel.RoleList.Count);
+        Assert.Equal(20, data.recordModel.GiftList.Count);
+        Assert.Same(kevin, data.curRoleData);
+        Assert.Equal(8, kevin.GetDress.Count);
+        Assert.Same(kevin, data.NewUnLockRole());
+        Assert.True(data.RoleLock(kevin));
+        Assert.Equal(0, data.AllUnlockRoleCount());
+
+        // hearts stay between the role's minimum and 100
+        data.AddHeart(boy2, -100);
+        Assert.Equal(50, data.GetHeart(boy2));
+        data.AddHeart(boy2, 100);
+        Assert.Equal(100, data.GetHeart(boy2));
+        // an unlocked role loses hearts every full 12 hours since his last activity; the rest of the time is kept
+        boy2.isNewUnLock = ContactNewUnlockType.Unlocked;
+        boy2.lastActivity = DateTime.UtcNow.AddHours(-25).Ticks;
+        data.HeartAutoReduce(boy2);
+        Assert.Equal(98, boy2.relationship);
+        Assert.InRange(new TimeSpan(DateTime.UtcNow.Ticks - boy2.lastActivity).TotalHours, 0.9, 1.1);
+
+        // the current role gains the activity's favour points; below the needed hearts he falls back to Kevin
+        data.recordModel.curRole = ContactRoleName.Boy2;
+        data.UpdateFavorPoints(FavorPointsActivityType.DanceWin);
+        Assert.Equal(100, boy2.relationship);
+        data.SetDefaultRole();
+        Assert.Equal(ContactRoleName.Boy2, data.recordModel.curRole);
+        data.AddHeart(boy2, -40);
+        data.SetDefaultRole();
+        Assert.Equal(ContactRoleName.Kevin, data.recordModel.curRole);
+
+        // a locked role whose rank is reached may be unlocked
+        kevin.isNewUnLock = ContactNewUnlockType.Locked;
+        data.AddNewUnLockRole();
+        Assert.Equal(ContactNewUnlockType.CanUnlock, kevin.isNewUnLock);
+        Assert.Equal(ContactNewUnlockType.Locked, data.GetRoleData(ContactRoleName.Boy3).isNewUnLock);
+        Assert.False(data.IsAllUnlock());
+        data.UnLockAllRole();
+        Assert.True(data.IsAllUnlock());
+        Assert.Equal(10, data.AllUnlockRoleCount());
+
+        GameContactRecordStateModel saved = new GameContactRecordStateModel();
+        Assert.Equal(ContactRoleName.Kevin, saved.curRole);
+        Assert.Equal(60, saved.RoleList[1].relationship);
+        Assert.Equal(ContactNewUnlockType.Unlocked, saved.RoleList[9].isNewUnLock);
+        Assert.Equal(kevin.GetDress, saved.RoleList[0].GetDress);
+    }
+
+    [Fact]
+    public void CallingAnUnlockedBoyChoosesHimAndClosingFallsBackToTheDefault()
+    {
+        GameContactPopup popup = Phone(data =>
+        {
+            data.GetRoleData(ContactRoleName.Boy2).isNewUnLock = ContactNewUnlockType.Unlocked;
+            data.GetRoleData(ContactRoleName.Boy2).relationship = 70;
+            data.GetRoleData(ContactRoleName.Boy2).lastActivity = DateTime.UtcNow.Ticks;
+        }, true);
+        var answers = new List<bool>();
+        popup.OnChooseContactEvent += answers.Add;
+        Assert.False(popup.transform.Find("Scale/Role/Call").GetComponent<TallenorUIButtonView>().handleClick);
+        popup.transform.Find("Scale/Role/Cards").GetComponent<ScrollSnap>().MoveToIndex(1);
+        Click(popup, "Scale/Role/Call");
+        Host.Frames(20, 0.1f);
+        Assert.Equal("Boy2", popup.transform.Find("Scale/CallCtrl/Root/Name").GetComponent<Text>().text);
+        Assert.Contains("calling", CCTool.GetInstance<SoundManager>().playedSounds);
+        Host.Frames(60, 0.1f);
+
+        Assert.Equal(new[] { true }, answers);
+        Assert.True(popup == null);
+        Assert.Equal(ContactRoleName.Boy2, new GameContactRecordStateModel().curRole);
+        Assert.True(new GameContactRecordStateModel().callButtonClicked);
+
+        // the chosen boy has fallen below the needed hearts: closing the phone answers no, with Kevin
+        GameContactData.Instance.GetRoleData(ContactRoleName.Boy2).relationship = 40;
+        popup = GameMainController.Instance.ShowPopup<GameContactPopup>("GameContactPopup", IModalMaskType.Masked);
+        popup.showCall = true;
+        popup.OnChooseContactEvent += answers.Add;
+        Host.Frames(30);
+        Engine.PressKey(KeyCode.Escape);
+        Host.Frames(30);
+        Assert.Equal(new[] { true, false }, answers);
+        Assert.Equal(ContactRoleName.Kevin, GameContactData.Instance.recordModel.curRole);
+        Assert.True(GameMainController.Instance.GetTouchEnable());
+    }
+}
