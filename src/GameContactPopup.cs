@@ -157,12 +157,12 @@ public class GameContactPopup : CocoPopupBase
 
         GamePluginManager.Instance.ShowSceneEndDurationFlurry("Phone");
 
-        if (m_GiftRoot.transform.localPosition.x > 0f)
+        if (m_GiftRoot.transform.localPosition.x == 0f)
         {
             GamePluginManager.Instance.ShowSceneEndDurationFlurry("Phone_Gifts");
         }
 
-        if (m_MsgRoot.transform.localPosition.x > 0f)
+        if (m_MsgRoot.transform.localPosition.x == 0f)
         {
             GamePluginManager.Instance.ShowSceneEndDurationFlurry("Phone_Messages");
         }

@@ -134,4 +134,38 @@ public class ContactTests
         Assert.Equal(ContactRoleName.Kevin, GameContactData.Instance.recordModel.curRole);
         Assert.True(GameMainController.Instance.GetTouchEnable());
     }
+
+    [Fact]
+    public void BrowsingShowsEachBoysCardAndClosingHandsBackTheMap()
+    {
+        GameContactPopup popup = Phone(data =>
+        {
+            data.GetRoleData(ContactRoleName.Kevin).isNewUnLock = ContactNewUnlockType.Unlocked;
+            data.GetRoleData(ContactRoleName.Kevin).lastActivity = DateTime.UtcNow.Ticks;
+        }, false);
+        GameData gameData = CCTool.GetInstance<GameData>();
+        var events = GamePluginManager.Instance.loggedEvents;
+        Transform cards = popup.transform.Find("Scale/Role/Cards/Content");
+        Transform kevin = cards.GetChild(0);
+        Assert.Equal(10, cards.childCount);
+        Assert.Equal(MapPopupStatus.Coupler, gameData.curMapPopupStatus);
+        Assert.Equal("Kevin, 21", kevin.Find("Profile/NameAge").GetComponent<Text>().text);
+        Assert.Equal("Reading, Cooking", kevin.Find("Profile/Hobby").GetComponent<Text>().text);
+        Assert.Equal("80/100", kevin.Find("Profile/Heart/Text").GetComponent<Text>().text);
+        Assert.True(kevin.Find("Profile/New").gameObject.activeSelf);
+        Assert.False(cards.GetChild(1).Find("Profile").gameObject.activeSelf);
+        Assert.Equal("Unlocks at 75th place", cards.GetChild(1).Find("Locked/Text").GetComponent<Text>().text);
+        Assert.False(popup.transform.Find("Scale/Role/Call").gameObject.activeSelf);
+        Assert.False(popup.transform.Find("Scale/UnlockAll").gameObject.activeSelf);
+        Assert.False(popup.transform.Find("Scale/AllowUnlockAll").gameObject.activeSelf);
+        Assert.Equal(97, (int)events.Find(e => e.Key == "Phone_Opened").Value["Pair_rank"]);
+
+        Engine.PressKey(KeyCode.Escape);
+        Host.Frames(30);
+        Assert.True(popup == null);
+        Assert.Equal(MapPopupStatus.None, gameData.curMapPopupStatus);
+        Assert.Equal("0of1", events.Find(e => e.Key == "Phone_Closed").Value["Partners_Interaction"]);
+        Assert.Equal(new object[] { "Phone" }, events.FindAll(e => e.Key == "SceneDurationEnd").ConvertAll(e => e.Value["scene"]));
+        Assert.True(GameMainController.Instance.GetTouchEnable());
+    }
 }
