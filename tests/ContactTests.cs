@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using TabTale;
 using UnityEngine;
@@ -167,5 +168,31 @@ public class ContactTests
         Assert.Equal("0of1", events.Find(e => e.Key == "Phone_Closed").Value["Partners_Interaction"]);
         Assert.Equal(new object[] { "Phone" }, events.FindAll(e => e.Key == "SceneDurationEnd").ConvertAll(e => e.Value["scene"]));
         Assert.True(GameMainController.Instance.GetTouchEnable());
+    }
+
+    [Fact]
+    public void AnsweringAnIncomingCallUnlocksTheBoy()
+    {
+        GameContactPopup popup = Phone(null, false);
+        var lines = new List<string>();
+        for (int i = 0; i < 300 && popup != null; i++)
+        {
+            foreach (Text line in popup.transform.Find("Scale/CallCtrl/Root").GetComponentsInChildren<Text>())
+                if (line.name == "Text" && line.gameObject.activeInHierarchy && (lines.Count == 0 || lines[lines.Count - 1] != line.text))
+                    lines.Add(line.text);
+            Host.Frames(1, 0.1f);
+        }
+        Assert.Equal(new[] { "txt_ftue_001", "txt_ftue_002", "txt_ftue_003", "txt_ftue_004" }.Select(GameLocalization.Get), lines);
+        Assert.True(popup == null);
+        Assert.Equal(ContactNewUnlockType.Unlocked, new GameContactRecordStateModel().RoleList[0].isNewUnLock);
+
+        // a second boy: his card turns over unlocked and the hand points at the gift button
+        GameContactData.Instance.GetRoleData(ContactRoleName.Boy2).isNewUnLock = ContactNewUnlockType.CanUnlock;
+        popup = GameMainController.Instance.ShowPopup<GameContactPopup>("GameContactPopup", IModalMaskType.Masked);
+        Host.Frames(120, 0.1f);
+        Assert.Equal(ContactNewUnlockType.Unlocked, new GameContactRecordStateModel().RoleList[1].isNewUnLock);
+        Assert.True(popup.transform.Find("Scale/Role/Cards/Content").GetChild(1).Find("Profile").gameObject.activeSelf);
+        Assert.True(popup.transform.Find("Scale/HandTip").gameObject.activeSelf);
+        Assert.Equal("2", GamePluginManager.Instance.loggedEvents.FindLast(e => e.Key == "Partner_unlocked").Value["boy"]);
     }
 }
