@@ -195,4 +195,49 @@ public class ContactTests
         Assert.True(popup.transform.Find("Scale/HandTip").gameObject.activeSelf);
         Assert.Equal("2", GamePluginManager.Instance.loggedEvents.FindLast(e => e.Key == "Partner_unlocked").Value["boy"]);
     }
+
+    [Fact]
+    public void AnOpenGiftRaisesTheHeartsAndALockedOneStaysLocked()
+    {
+        GameContactPopup popup = Phone(data =>
+        {
+            data.GetRoleData(ContactRoleName.Kevin).isNewUnLock = ContactNewUnlockType.Unlocked;
+            data.GetRoleData(ContactRoleName.Kevin).lastActivity = DateTime.UtcNow.Ticks;
+        }, false);
+        Click(popup, "Scale/Role/GiftBtn");
+        Host.Frames(20, 0.1f);
+        Transform pages = popup.transform.Find("Scale/Gift/Pages/Content");
+        Transform chocolate = pages.GetChild(0).GetChild(2);
+        Assert.Equal(5, pages.childCount);
+        Assert.Equal("+10", chocolate.Find("Heart").GetComponent<Text>().text);
+        Click(chocolate, "Send");
+        Assert.True(chocolate.Find("Time").gameObject.activeSelf);
+        Assert.StartsWith("0:07:", chocolate.Find("Time/Text").GetComponent<Text>().text);
+        Host.Frames(80, 0.1f);
+        Assert.Equal("90/100", popup.transform.Find("Scale/Role/Cards/Content").GetChild(0).Find("Profile/Heart/Text").GetComponent<Text>().text);
+        GameContactRecordStateModel saved = new GameContactRecordStateModel();
+        Assert.Equal(90, saved.RoleList[0].relationship);
+        Assert.True(saved.RoleList[0].hadNewGiftMsg && saved.RoleList[0].hadActivity);
+        Assert.Equal(1, saved.giftSendTimes);
+        Assert.Equal("Free", GamePluginManager.Instance.loggedEvents.Find(e => e.Key == "GIft_Sent").Value["Gift_type"]);
+
+        // a video gift with no video ready opens the mini store, unpaid
+        Click(popup, "Scale/Role/GiftBtn");
+        Host.Frames(20, 0.1f);
+        Transform watch = pages.GetChild(0).GetChild(0);
+        Click(watch, "Lock");
+        var modals = ((ModalityManager)CCTool.GetInstance<IModalityManager>()).openModals;
+        Assert.Equal("UIPrefabs/MiniStorePrefab", modals.Last().handle.prefabPath);
+        Assert.Equal(TallenorStoreType.map_phone_gift_popup, CCTool.GetInstance<GameData>().curCocoStoreType);
+        Assert.True(watch.Find("Lock").gameObject.activeSelf);
+        // with the button's video ready, the confirmed video finds no ad: the gift is not sent
+        GamePluginManager.Instance.RvIsReady = true;
+        TallenorSignals.refreshButtonRvSignal.Dispatch();
+        Click(watch, "RV");
+        Click(modals.Last(), "Yes");
+        Host.Frames(20, 0.1f);
+        Assert.Equal(90, GameContactData.Instance.GetHeart(GameContactData.Instance.curRoleData));
+        Assert.True(watch.Find("RV").gameObject.activeSelf);
+        Assert.Equal(1, GameContactData.Instance.recordModel.giftSendTimes);
+    }
 }
