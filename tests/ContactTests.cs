@@ -240,4 +240,50 @@ public class ContactTests
         Assert.True(watch.Find("RV").gameObject.activeSelf);
         Assert.Equal(1, GameContactData.Instance.recordModel.giftSendTimes);
     }
+
+    [Fact]
+    public void ChattingPostsBubblesTheBoyAnswersAndTheDailyHeartsComeOnce()
+    {
+        GameContactPopup popup = Phone(data =>
+        {
+            data.GetRoleData(ContactRoleName.Kevin).isNewUnLock = ContactNewUnlockType.Unlocked;
+            data.GetRoleData(ContactRoleName.Kevin).lastActivity = DateTime.UtcNow.Ticks;
+            data.GetRoleData(ContactRoleName.Kevin).hadNewGiftMsg = true;
+            // the player's picture, as picking one from the album saves it
+            System.IO.File.WriteAllBytes(Application.persistentDataPath + "/" + GamePluginManager.Instance.characterAvatarImagePathForBig, new Texture2D(4, 4).EncodeToPNG());
+        }, false);
+        Click(popup, "Scale/Role/MsgBtn");
+        Host.Frames(10, 0.1f);
+        Transform talk = popup.transform.Find("Scale/Msg/Chat/Talk/Grid");
+        Transform record = popup.transform.Find("Scale/Msg/Chat/Record/Content/Grid");
+        Func<int, string> bubble = i => record.GetChild(i).name.Replace("(Clone)", " ") + record.GetChild(i).GetComponentInChildren<Text>()?.text;
+        Assert.Equal(12, talk.childCount);
+        Assert.Contains(bubble(0), new[] { "txt_contact_msg_006", "txt_contact_msg_007", "txt_contact_msg_008" }.Select(k => "record_left_text " + GameLocalization.Get(k)));
+
+        ExecuteEvents.Execute(talk.GetChild(4).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Host.Frames(15, 0.1f);
+        Assert.Equal(new[] { "record_right_text " + GameLocalization.Get("txt_contact_msg_003"), "record_left_text " + GameLocalization.Get("txt_contact_msg_003") },
+            new[] { bubble(1), bubble(2) });
+        // rock-paper-scissors: the boy plays back
+        Click(talk, "msg_emoji_grid_002(Clone)/Img_009");
+        Host.Frames(40, 0.1f);
+        Assert.Equal(new[] { "record_right_emoji ", "record_left_emoji " }, new[] { bubble(3), bubble(4) });
+        for (int i = 0; i < 8; i++)
+            Click(talk, "msg_emoji_grid_001(Clone)/Img_001");
+        Host.Frames(15, 0.1f);
+        Assert.Equal(10, record.childCount);
+        Assert.Equal("record_left_emoji ", bubble(9));
+
+        Click(popup, "Scale/Msg/Back");
+        Host.Frames(60, 0.1f);
+        Assert.Equal(0, record.childCount);
+        Assert.Equal(90, new GameContactRecordStateModel().RoleList[0].relationship);
+        Assert.Equal(10, new GameContactRecordStateModel().msgSendTimes);
+        Click(popup, "Scale/Role/MsgBtn");
+        Host.Frames(10, 0.1f);
+        Click(talk, "msg_emoji_grid_001(Clone)/Img_001");
+        Click(popup, "Scale/Msg/Back");
+        Host.Frames(60, 0.1f);
+        Assert.Equal(90, GameContactData.Instance.curRoleData.relationship);
+    }
 }
