@@ -17,17 +17,18 @@ public class ContactTests
         typeof(GameContactData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         if (pSetup != null)
             pSetup(GameContactData.Instance);
+        GameMainController tMain = CCTool.GetInstance<GameMainController>();
         if (pShowCall == null)
             return null;
-        GameContactPopup tPopup = CCTool.GetInstance<GameMainController>().ShowPopup<GameContactPopup>("GameContactPopup", IModalMaskType.Masked);
+        GameContactPopup tPopup = tMain.ShowPopup<GameContactPopup>("GameContactPopup", IModalMaskType.Masked);
         tPopup.showCall = pShowCall.Value;
         Host.Frames(30);
         return tPopup;
     }
 
-    static GameObject Click(Component pRoot, string pPath)
+    static GameObject Click(Component pRoot, string pPath = null)
     {
-        GameObject tTarget = pRoot.transform.Find(pPath).gameObject;
+        GameObject tTarget = (pPath == null ? pRoot.transform : pRoot.transform.Find(pPath)).gameObject;
         ExecuteEvents.Execute(tTarget, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         Host.Frames(1);
         return tTarget;
@@ -285,5 +286,61 @@ public class ContactTests
         Click(popup, "Scale/Msg/Back");
         Host.Frames(60, 0.1f);
         Assert.Equal(90, GameContactData.Instance.curRoleData.relationship);
+    }
+
+    [Fact]
+    public void TheSceneTalkButtonSendsItsEmojiOnceTheSendingPopupIsDone()
+    {
+        Phone(null, null);
+        GameObject highlight = new GameObject("Bg");
+        Game.GameContactTalkButton button = Place<Game.GameContactTalkButton>("TalkButton", new Dictionary<string, object> { { "m_Type", ContactMsgEmojiType.Img_004 }, { "m_Bg", highlight } });
+        var sent = new List<ContactMsgEmojiType>();
+        TallenorSignals.OnContactRoleTalkButtonClick.AddListener(sent.Add);
+        ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+        Assert.True(highlight.activeSelf);
+        ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+        Click(button);
+        AppModalView popup = ((ModalityManager)CCTool.GetInstance<IModalityManager>()).openModals.Last();
+        Assert.Equal("GameContactSendMsgPopup", popup.handle.prefabPath);
+        Host.Frames(20, 0.1f);
+        Engine.PressKey(KeyCode.Escape);
+        Host.Frames(1);
+        Assert.True(popup != null);
+        Assert.Empty(sent);
+        Host.Frames(30, 0.1f);
+        TallenorSignals.OnContactRoleTalkButtonClick.RemoveListener(sent.Add);
+        Assert.True(popup == null);
+        Assert.Equal(new[] { ContactMsgEmojiType.Img_004 }, sent);
+    }
+
+    [Fact]
+    public void TheTalkBubbleFollowsItsRoleAndHidesOnTapOrAfterThreeSeconds()
+    {
+        Phone(null, null);
+        GameObject bubble = new GameObject("Bubble");
+        bubble.SetActive(false);
+        Text text = bubble.AddComponent<Text>();
+        GameTalkBoxControl box = Place<GameTalkBoxControl>("TalkBox", new Dictionary<string, object> { { "m_Root", bubble }, { "m_TalkText", text } });
+        bubble.transform.SetParent(box.transform);
+        GameContactRoleItem card = new GameObject("Card").AddComponent<GameContactRoleItem>();
+        card.transform.position = new Vector3(100f, 50f, 0f);
+
+        box.Show(card, "Hello");
+        Host.Frames(5);
+        Assert.True(bubble.activeSelf);
+        Assert.Equal("Hello", text.text);
+        card.transform.position = new Vector3(120f, 60f, 0f);
+        Host.Frames(1);
+        Assert.Equal(card.transform.position, box.transform.position);
+        Click(box);
+        Host.Frames(5, 0.1f);
+        Assert.False(bubble.activeSelf);
+
+        box.Show(card, "Again");
+        Host.Frames(5);
+        Assert.Equal("Again", text.text);
+        Assert.True(bubble.activeSelf);
+        Host.Frames(32, 0.1f);
+        Assert.False(bubble.activeSelf);
     }
 }
