@@ -26,12 +26,11 @@ public class ContactTests
         return tPopup;
     }
 
-    static GameObject Click(Component pRoot, string pPath = null)
+    static void Click(Component pRoot, string pPath = null)
     {
         GameObject tTarget = (pPath == null ? pRoot.transform : pRoot.transform.Find(pPath)).gameObject;
         ExecuteEvents.Execute(tTarget, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         Host.Frames(1);
-        return tTarget;
     }
 
     static T Place<T>(string pName, Dictionary<string, object> pFields) where T : Component
@@ -342,5 +341,32 @@ public class ContactTests
         Assert.True(bubble.activeSelf);
         Host.Frames(32, 0.1f);
         Assert.False(bubble.activeSelf);
+    }
+
+    [Fact]
+    public void ThePhoneButtonRingsForABoyToUnlockAndTheUnlockTipPulsesOnceABoyWasMet()
+    {
+        Phone(null, null);
+        SoundManager sound = CCTool.GetInstance<SoundManager>();
+        GameObject tip = new GameObject("Tip");
+        GameObject phone = new GameObject("Phone");
+        GameContactToolPhoneButton button = Place<GameContactToolPhoneButton>("PhoneButton", new Dictionary<string, object> { { "m_TipGameObject", tip }, { "m_AnimGameObject", phone } });
+        TallenorSignals.OnRankPopupClose.Dispatch();
+        Host.Frames(3, 0.1f);
+        Assert.True(tip.activeSelf);
+        Assert.Equal(new[] { "phone" }, sound.loopingSounds[SoundLayer.Main]);
+        Assert.NotEqual(0f, phone.transform.localEulerAngles.z);
+        Click(button);
+        Host.Frames(3, 0.1f);
+        Assert.False(tip.activeSelf);
+        Assert.Empty(sound.loopingSounds[SoundLayer.Main]);
+        Assert.Equal(0f, phone.transform.localEulerAngles.z, 3);
+
+        GameContactUnlockTipButton unlockTip = Place<GameContactUnlockTipButton>("UnlockTip", new Dictionary<string, object>());
+        Assert.True(unlockTip == null);
+        GameContactData.Instance.GetRoleData(ContactRoleName.Kevin).hadActivity = true;
+        unlockTip = Place<GameContactUnlockTipButton>("UnlockTip", new Dictionary<string, object>());
+        Host.Frames(5, 0.1f);
+        Assert.True(unlockTip.transform.localScale.x > 1.01f);
     }
 }
