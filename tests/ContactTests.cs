@@ -26,6 +26,13 @@ public class ContactTests
         return tPopup;
     }
 
+    // Kevin unlocked just now, as answering his first call leaves him
+    static void MeetKevin(GameContactData pData)
+    {
+        pData.GetRoleData(ContactRoleName.Kevin).isNewUnLock = ContactNewUnlockType.Unlocked;
+        pData.GetRoleData(ContactRoleName.Kevin).lastActivity = DateTime.UtcNow.Ticks;
+    }
+
     static void Click(Component pRoot, string pPath = null)
     {
         GameObject tTarget = (pPath == null ? pRoot.transform : pRoot.transform.Find(pPath)).gameObject;
@@ -139,11 +146,7 @@ public class ContactTests
     [Fact]
     public void BrowsingShowsEachBoysCardAndClosingHandsBackTheMap()
     {
-        GameContactPopup popup = Phone(data =>
-        {
-            data.GetRoleData(ContactRoleName.Kevin).isNewUnLock = ContactNewUnlockType.Unlocked;
-            data.GetRoleData(ContactRoleName.Kevin).lastActivity = DateTime.UtcNow.Ticks;
-        }, false);
+        GameContactPopup popup = Phone(MeetKevin, false);
         GameData gameData = CCTool.GetInstance<GameData>();
         var events = GamePluginManager.Instance.loggedEvents;
         Transform cards = popup.transform.Find("Scale/Role/Cards/Content");
@@ -199,11 +202,7 @@ public class ContactTests
     [Fact]
     public void AnOpenGiftRaisesTheHeartsAndALockedOneStaysLocked()
     {
-        GameContactPopup popup = Phone(data =>
-        {
-            data.GetRoleData(ContactRoleName.Kevin).isNewUnLock = ContactNewUnlockType.Unlocked;
-            data.GetRoleData(ContactRoleName.Kevin).lastActivity = DateTime.UtcNow.Ticks;
-        }, false);
+        GameContactPopup popup = Phone(MeetKevin, false);
         Click(popup, "Scale/Role/GiftBtn");
         Host.Frames(20, 0.1f);
         Transform pages = popup.transform.Find("Scale/Gift/Pages/Content");
@@ -246,8 +245,7 @@ public class ContactTests
     {
         GameContactPopup popup = Phone(data =>
         {
-            data.GetRoleData(ContactRoleName.Kevin).isNewUnLock = ContactNewUnlockType.Unlocked;
-            data.GetRoleData(ContactRoleName.Kevin).lastActivity = DateTime.UtcNow.Ticks;
+            MeetKevin(data);
             data.GetRoleData(ContactRoleName.Kevin).hadNewGiftMsg = true;
             // the player's picture, as picking one from the album saves it
             System.IO.File.WriteAllBytes(Application.persistentDataPath + "/" + GamePluginManager.Instance.characterAvatarImagePathForBig, new Texture2D(4, 4).EncodeToPNG());
