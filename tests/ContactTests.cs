@@ -258,7 +258,7 @@ public class ContactTests
         Assert.Equal(12, talk.childCount);
         Assert.Contains(bubble(0), new[] { "txt_contact_msg_006", "txt_contact_msg_007", "txt_contact_msg_008" }.Select(k => "record_left_text " + GameLocalization.Get(k)));
 
-        ExecuteEvents.Execute(talk.GetChild(4).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Click(talk.GetChild(4));
         Host.Frames(15, 0.1f);
         Assert.Equal(new[] { "record_right_text " + GameLocalization.Get("txt_contact_msg_003"), "record_left_text " + GameLocalization.Get("txt_contact_msg_003") },
             new[] { bubble(1), bubble(2) });
