@@ -32,31 +32,50 @@ public class GameMakeupController
     public void SetMakeupTarget(Transform pTarget, string pMaterialProperty)
     {
         MakeupTargetTrans = pTarget;
+        AddCollider(pTarget);
         mMakeupKit = new TallenorMakeupPaintKit();
     }
 
     public void SetMakeupPaintingTarget(Transform pTarget, string pMaterialProperty)
     {
         MakeupPaintingTarget = pTarget;
+        AddCollider(pTarget);
         mMakeupPaintingKit = new TallenorMakeupPaintKit();
     }
 
     public void SetMakeupEyeShadowTarget(Transform pTarget, string pMaterialProperty)
     {
         MakeupEyeShadowTarget = pTarget;
+        AddCollider(pTarget);
         mMakeupEyeShadowKit = new TallenorMakeupPaintKit();
     }
 
     public void SetMakeupEyeLashTarget(Transform pTarget, string pMaterialProperty)
     {
         MakeupEyeLashTarget = pTarget;
+        AddCollider(pTarget);
         mMakeupEyeLashKit = new TallenorMakeupPaintKit();
     }
 
     public void SetNailTarget(Transform pTarget)
     {
         NailTarget = pTarget;
+        AddCollider(pTarget);
         mNailKit = new TallenorMakeupPaintKit();
+    }
+
+    public void SetSpaTarget(Transform pTarget, TallenorMakeupPaintKit pKit)
+    {
+        SpaTargetTrans = pTarget;
+        AddCollider(pTarget);
+        mSpaKit = pKit;
+    }
+
+    // the brush's ray finds the painted mesh by its mesh collider
+    private static void AddCollider(Transform pTarget)
+    {
+        if (pTarget.GetComponent<MeshCollider>() == null)
+            pTarget.gameObject.AddComponent<MeshCollider>();
     }
 
     public void SetMakeupData(MakeupStepData pData)

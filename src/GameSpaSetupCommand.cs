@@ -13,8 +13,7 @@ public class GameSpaSetupCommand : Command
         foreach (SkinnedMeshRenderer tMesh in dressController.mCharacterTrans.GetComponentsInChildren<SkinnedMeshRenderer>())
         {
             if (tMesh.name.Contains("head"))
-                makeupController.SpaTargetTrans = tMesh.transform;
+                makeupController.SetSpaTarget(tMesh.transform, paintKit);
         }
-        makeupController.mSpaKit = paintKit;
     }
 }
