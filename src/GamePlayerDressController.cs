@@ -45,6 +45,7 @@ public class GamePlayerDressController : MonoBehaviour
             mCharacterRootTrans = mCharacterController.mCharacterRootTrans;
         }
         mCurCharacterController = mCharacterController;
+        mCurCharacterTrans = mCharacterTrans;
         mCharacterTrans.gameObject.SetActive(pActive);
         return mCharacterController;
     }

@@ -9,7 +9,7 @@ using Xunit;
 
 public class MakeupTests
 {
-    static GameObject Node(string pName, Transform pParent, Vector3 pLocalPosition = default(Vector3))
+    internal static GameObject Node(string pName, Transform pParent, Vector3 pLocalPosition = default(Vector3))
     {
         GameObject tNode = new GameObject(pName);
         tNode.transform.SetParent(pParent);
@@ -18,16 +18,15 @@ public class MakeupTests
         return tNode;
     }
 
-    // The host's part: the MakeUp scene as its file holds it. The 3D camera's rig faces the character (whose head box is at
-    // the origin); the UI camera holds the canvas with the category column, the item grid, the drag tool, the hint targets
-    // and the hint manager; the scene manager comes last. The face colliders are the head model's (art that is not here).
-    public static GameMakeupSceneManager PlaceMakeupScene(IInjectionBinder pBinder)
+    // The cameras: the 3D camera's rig puts it, at the local position its scene tweens it to, 2 in front of the character's
+    // head box (at the origin) looking at it; the UI camera (a pixel a unit) holds the canvas.
+    internal static GameObject PlaceCameras(Vector3 pCameraLocal)
     {
         Transform tRig = new GameObject("CameraRig").transform;
-        tRig.position = new Vector3(-0.057f, -1.15f, 2.5f);
+        tRig.position = new Vector3(pCameraLocal.x, -pCameraLocal.y, 2f + pCameraLocal.z);
         tRig.eulerAngles = new Vector3(0f, 180f, 0f);
         Camera.main.transform.SetParent(tRig);
-        Camera.main.transform.localPosition = new Vector3(-0.057f, 1.15f, 0.5f);
+        Camera.main.transform.localPosition = pCameraLocal;
         Camera.main.transform.localRotation = Quaternion.identity;
 
         GameObject tUI = new GameObject("Camera_UI");
@@ -38,6 +37,14 @@ public class MakeupTests
         tCanvas.AddComponent<Canvas>();
         tCanvas.AddComponent<CanvasScaler>();
         tCanvas.GetComponent<RectTransform>().SetHeight(768f);
+        return tCanvas;
+    }
+
+    // The host's part: the MakeUp scene as its file holds it. The canvas holds the category column, the item grid, the drag
+    // tool, the hint targets and the hint manager; the scene manager comes last. The face colliders are the head model's (art that is not here).
+    public static GameMakeupSceneManager PlaceMakeupScene(IInjectionBinder pBinder)
+    {
+        GameObject tCanvas = PlaceCameras(new Vector3(-0.057f, 1.15f, 0.5f));
         Node("DragParent", tCanvas.transform);
         Transform[] tPos = Enumerable.Range(1, 4).Select(i => Node("pos" + i, tCanvas.transform, new Vector3(i * 20f, 100f, 0f)).transform).ToArray();
         foreach (string tName in new[] { "CategoryItems", "BigCategory" })
@@ -87,7 +94,7 @@ public class MakeupTests
         return tManager;
     }
 
-    static PointerEventData Pointer(float pX, float pY, float pDeltaY = 0f)
+    internal static PointerEventData Pointer(float pX, float pY, float pDeltaY = 0f)
     {
         return new PointerEventData(EventSystem.current) { position = new Vector2(pX, pY), delta = new Vector2(0f, pDeltaY) };
     }
@@ -132,7 +139,7 @@ public class MakeupTests
         return kit.CurrentLayerTexture.GetPixels32()[(int)(uv.y * size) * size + (int)(uv.x * size)];
     }
 
-    static void Send<T>(GameObject pTarget, ExecuteEvents.EventFunction<T> pHandler, PointerEventData pData) where T : IEventSystemHandler
+    internal static void Send<T>(GameObject pTarget, ExecuteEvents.EventFunction<T> pHandler, PointerEventData pData) where T : IEventSystemHandler
     {
         ExecuteEvents.Execute(pTarget, pData, pHandler);
     }
@@ -195,7 +202,7 @@ public class MakeupTests
         Assert.Equal(1, gameOvers);
     }
 
-    static int Painted(TallenorMakeupPaintKit pKit, int pLayer)
+    internal static int Painted(TallenorMakeupPaintKit pKit, int pLayer)
     {
         pKit.SetCurrentCanvasLayer(pLayer);
         return pKit.CurrentLayerTexture.GetPixels32().Count(pixel => pixel.a > 0);
