@@ -263,10 +263,12 @@ public class GameDressupItemView : GameView, IPointerClickHandler,IPointerDownHa
         {
             if(mIsSelect) {
                 dressController.mCurCharacterController.RemoveClothByClothAssetData(clothAssetData, true);
+                CocoSignals.UICategoryItemButtonSelectSignal.Dispatch(new CocoAssetData { targetCategoryType = clothAssetData.targetCategoryType });
             }
             else {
                 dressController.mCurCharacterController.MakeCharacterFaceToCamera(Camera.main.transform);
                 dressController.mCurCharacterController.RequestNewClothByClothAssetData(clothAssetData, true);
+                CocoSignals.UICategoryItemButtonSelectSignal.Dispatch(clothAssetData);
                 CocoSignals.DressAniPlaySignal.Dispatch(dressController.currentCategory);
                 if(!dressController.changedCategory.Contains(dressController.currentCategory)) {
                     dressController.changedCategory.Add(dressController.currentCategory);

@@ -11,7 +11,7 @@ using Xunit;
 public class CommonUITests
 {
     // The host's part: the HUD every scene holds (the UI camera, the star icon that coins and stars fly to, the coins' anchor).
-    static GameObject PlaceHud()
+    internal static GameObject PlaceHud()
     {
         GameObject tHud = new GameObject("Camera_UI");
         Camera tCamera = tHud.AddComponent<Camera>();
@@ -99,7 +99,7 @@ public class CommonUITests
         binder.GetInstance<CreateUICategorySignal>().Dispatch(GameSceneID.Dress);
         Host.Frames(1);
 
-        Assert.Equal(new[] { "Dressup_Hairdeco", "Dressup_Glasses" }, grid.transform.Cast<Transform>().Select(child => child.name));
+        Assert.Equal(binder.GetInstance<GameData>().SceneUIBigCategoryGroup.Where(data => data.targetSceneId == GameSceneID.Dress).Select(data => data.categoryName), grid.transform.Cast<Transform>().Select(child => child.name));
         Assert.Single(selected);
         Assert.Equal(700f, gridRect.GetHeight());
         Assert.Null(scroll.GetComponent<ScrollRect>().content);

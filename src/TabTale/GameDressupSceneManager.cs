@@ -314,6 +314,7 @@ namespace TabTale
 			if (string.IsNullOrEmpty (pCategoryData.itemPrefabName)) {
 				return;
 			}
+			dressController.currentCategory = pCategoryData.categoryName;
             StartCoroutine (CreateCategoryItems (pCategoryData));
 		}
 
