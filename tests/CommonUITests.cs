@@ -96,10 +96,10 @@ public class CommonUITests
         Assert.Equal(980f, gridRect.GetHeight());
         Assert.Equal(-1470f, gridRect.localPosition.y);
 
-        binder.GetInstance<CreateUICategorySignal>().Dispatch(GameSceneID.Dress);
+        binder.GetInstance<CreateUICategorySignal>().Dispatch(GameSceneID.Spa);
         Host.Frames(1);
 
-        Assert.Equal(binder.GetInstance<GameData>().SceneUIBigCategoryGroup.Where(data => data.targetSceneId == GameSceneID.Dress).Select(data => data.categoryName), grid.transform.Cast<Transform>().Select(child => child.name));
+        Assert.Equal(new[] { "Spa_Cleanser", "Spa_Mask" }, grid.transform.Cast<Transform>().Select(child => child.name));
         Assert.Single(selected);
         Assert.Equal(700f, gridRect.GetHeight());
         Assert.Null(scroll.GetComponent<ScrollRect>().content);
