@@ -9,6 +9,11 @@ namespace strange.extensions.signal.impl
         {
         }
 
+        public void AddListener(Action<T1, T2, T3, T4> callback)
+        {
+            Add(callback);
+        }
+
         public void Dispatch(T1 type1, T2 type2, T3 type3, T4 type4)
         {
             foreach (Action<T1, T2, T3, T4> listener in TakeListeners())
