@@ -8,14 +8,25 @@ using Xunit;
 
 public class DanceShowTests
 {
-    // The host's part: an object of the Show scene under a parent, with its component T whose fields pFields sets while the
-    // object is inactive, so that it registers as a scene object does.
-    static T Place<T>(string pName, Transform pParent, System.Action<T> pFields = null) where T : Component
+    // The host's part: an object of the Show scene under a parent, with its component T. Each field named in pChildren gets a
+    // child of its type, then pFields sets the rest while the object is inactive, so that it registers as a scene object does.
+    // UI graphics have a RectTransform, as in Unity.
+    static T Place<T>(string pName, Transform pParent, System.Action<T> pFields = null, params string[] pChildren) where T : Component
     {
         GameObject tObject = new GameObject(pName);
         tObject.SetActive(false);
         tObject.transform.SetParent(pParent);
+        if (typeof(Graphic).IsAssignableFrom(typeof(T)))
+            tObject.AddComponent<RectTransform>();
         T tView = tObject.GetComponent<T>() ?? tObject.AddComponent<T>();
+        foreach (string tField in pChildren)
+        {
+            FieldInfo tInfo = typeof(T).GetField(tField, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            bool tIsObject = tInfo.FieldType == typeof(GameObject);
+            Component tChild = (Component)typeof(DanceShowTests).GetMethod("Place", BindingFlags.NonPublic | BindingFlags.Static)
+                .MakeGenericMethod(tIsObject ? typeof(Transform) : tInfo.FieldType).Invoke(null, new object[] { tField, tObject.transform, null, new string[0] });
+            tInfo.SetValue(tView, tIsObject ? tChild.gameObject : tChild);
+        }
         pFields?.Invoke(tView);
         tObject.SetActive(true);
         return tView;
@@ -34,14 +45,12 @@ public class DanceShowTests
         GameObject nextParent = null;
         DesignDanceManagerView view = Place<DesignDanceManagerView>("DesignDance", canvas, v =>
         {
-            foreach (string tName in new[] { "danceListParent", "skillListParent", "buttonsParent", "processParent", "secondStep", "secondHandParent", "tipShield", "effectParent", "topLeftAnchor", "topRightAnchor", "backButton" })
-                typeof(DesignDanceManagerView).GetField(tName).SetValue(v, Place<Transform>(tName, v.transform).gameObject);
             v.particleEffect = new GameObject("particle");
             nextParent = Place<Transform>("NextParent", v.transform).gameObject;
             v.nextButton = Place<Image>("Next", nextParent.transform).gameObject;
             Place<Transform>("NextDisabled", nextParent.transform);
             Place<Transform>("Icon", v.nextButton.transform);
-        });
+        }, "danceListParent", "skillListParent", "buttonsParent", "processParent", "secondStep", "secondHandParent", "tipShield", "effectParent", "topLeftAnchor", "topRightAnchor", "backButton");
         var flown = new List<int>();
         gameData.initDanceListItemSignal.AddListener((index, image, anim, advanced) => { flown.Add(index); gameData.designDanceDataArray[index] = anim; });
         Host.Frames(2);
@@ -126,6 +135,10 @@ public class DanceShowTests
         IInjectionBinder binder = Host.Boot();
         GameData gameData = binder.GetInstance<GameData>();
         GameRecordStateModel records = binder.GetInstance<GameRecordStateModel>();
+        // a new show (the game data outlives the context)
+        gameData.curRecordVideoData = new RecordVideoData();
+        gameData.listRecordDanceEffect.Clear();
+        gameData.EffectsScore = 0;
         GameCharacterController girl = Place<GameCharacterController>("Girl", null);
         Transform bone = Place<Transform>("Bone", Place<Transform>("Hips", girl.transform));
         bone.position = new Vector3(1, 0.5f, 2);
@@ -193,6 +206,7 @@ public class DanceShowTests
             typeof(PlayDanceTrailEffectView).GetField("targetFollowName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(v, "Foot_L");
         })).ToArray();
 
+        gameData.curTimeIndex = 3;
         gameData.curDanceItemSelectSignal.Dispatch(DanceStep.PlayDance, "Character_Foot_2");
         Host.Frames(2);
         Assert.Equal(new Vector3(1, 0, 2), trails[1].transform.position);
@@ -208,12 +222,116 @@ public class DanceShowTests
         Assert.False(gameData.leftFootSkating);
         Host.Frames(50);
         Assert.Null(Object.FindObjectOfType<AutoFollowView>());
-        Assert.Equal("0,Character_Foot_1", gameData.curRecordVideoData.danceEffectData.Last());
+        Assert.Equal("3,Character_Foot_1", gameData.curRecordVideoData.danceEffectData.Last());
         foot.position = new Vector3(2, 0, 2);
         Host.Frames(2);
         Assert.Equal(1, trails[0].transform.childCount);
         Host.Frames(200);
         Assert.True(trail == null);
         Assert.Equal(1, trails[0].transform.childCount);
+    }
+
+    [Fact]
+    public void FinishedShowsTheRecordedPreviewThenTheVideoStepTakesACurtain()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameData gameData = binder.GetInstance<GameData>();
+        System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+        // 1 x 2 pixels: red above blue
+        System.IO.File.WriteAllBytes(Application.persistentDataPath + "/preview.png", System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAACCAIAAAAW4yFwAAAADUlEQVR4nGP4zwAC/wEIAAH/2ZC7NQAAAABJRU5ErkJggg=="));
+        gameData.curRecordVideoData.preViewTexturePath = "preview.png";
+        var steps = new List<DanceStep>();
+        TallenorSignals.processDanceStepSignal.AddListener(steps.Add);
+        ShowFinalUIPopupViw popup = Place<ShowFinalUIPopupViw>("FinishedPopup", null, v =>
+        {
+            v.targetDanceStep = DanceStep.Finished;
+            v.videoCaptureImage = Place<RawImage>("Capture", v.transform).gameObject;
+            v.videoCaptureFlyImage = Place<RawImage>("Fly", v.transform).gameObject;
+            v.topLeftParent.transform.position = new Vector3(-500, 300, 0);
+            v.flashParticle.playOnAwake = false;
+        }, "topLeftParent", "flashParticle");
+        RawImage capture = popup.videoCaptureImage.GetComponent<RawImage>();
+        GameObject fly = popup.videoCaptureFlyImage;
+        ParticleSystem flash = popup.flashParticle;
+
+        Host.Frames(2);
+        Texture2D preview = (Texture2D)capture.texture;
+        Assert.Equal(new[] { new Color32(0, 0, 255, 255), new Color32(255, 0, 0, 255) }, preview.GetPixels32());
+        Assert.Same(preview, fly.GetComponent<RawImage>().texture);
+        Assert.Equal(new Rect(0, 0.25f, 1, 0.5f), capture.uvRect);
+        Host.Frames(60);
+        Assert.True(flash.isPlaying);
+        Assert.Empty(steps);
+        Host.Frames(60);
+        Assert.Contains("1.19", binder.GetInstance<TabTale.SoundManager>().playedSounds);
+        Assert.Equal(new Vector3(-500, 300, 0), fly.transform.position);
+        Assert.Equal(Vector3.zero, fly.transform.localScale);
+        Assert.Equal(new[] { DanceStep.ViewVideo }, steps);
+
+        popup = Place<ShowFinalUIPopupViw>("VideoPopup", null, v =>
+        {
+            v.targetDanceStep = DanceStep.ViewVideo;
+        }, "previewVideoImage", "votingFansText", "tipShieldParent", "tipHandEffect");
+        Assert.InRange(int.Parse(popup.votingFansText.text), 2000, 5900);
+        Assert.Equal("curtain_0" + gameData.curRandomVideoIndex, popup.previewVideoImage.texture.name);
+        Assert.False(popup.tipHandEffect.activeSelf);
+    }
+
+    static ShowFinalUIPopupViw PlaceFinalScore(IInjectionBinder pBinder, SkatingType pType, int pTimes)
+    {
+        GameRecordData tRecord = (GameRecordData)typeof(TabTale.StateModel<GameRecordData>).GetField("_data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pBinder.GetInstance<GameRecordStateModel>());
+        tRecord.showCompleteSoleTimes = tRecord.showCompleteCoupleTimes = pTimes;
+        pBinder.GetInstance<GameData>().curSkatingType = pType;
+        return Place<ShowFinalUIPopupViw>("FinalScorePopup", null, v =>
+        {
+            v.targetDanceStep = DanceStep.ShowFinalScore;
+            v.yellowStars = new[] { 1, 2, 3 }.Select(i => Place<Transform>("Star" + i, v.transform, t => t.localScale = Vector3.zero).gameObject).ToArray();
+        }, "m_CloseButton", "totalScoreText", "m_StyleProcressImage", "m_FitnessProcressImage", "m_SkatingProcressImage", "m_PartnerProcresssImage",
+            "m_StyleScroeText", "m_FitnessScoreText", "m_SkatingScoreText", "m_PartnerScoreText", "storeUIPanel", "effectPanel", "scorePanel", "centerpos");
+    }
+
+    [Fact]
+    public void FinalScoreCountsTheTotalFillsTheBarsAndGivesCups()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameData gameData = binder.GetInstance<GameData>();
+        (gameData.styleScore, gameData.fitnessScore, gameData.danceScore, gameData.partnerScore) = (80, 70, 90, 50);
+        GameMainController.Instance.purchasedProducts.Add(GameProductId.FullVersion);
+        var names = new List<string>();
+        TallenorSignals.tallenorUIButtonNameSignal.AddListener(names.Add);
+
+        ShowFinalUIPopupViw popup = PlaceFinalScore(binder, SkatingType.Sole, 0);
+        Host.Frames(200);
+
+        Assert.False(popup.transform.Find("storeUIPanel").gameObject.activeSelf);
+        Assert.Equal("240", popup.transform.Find("totalScoreText").GetComponent<Text>().text);
+        Assert.Equal(new[] { 0.8f, 0.7f, 0.9f, 0.5f }, new[] { "m_StyleProcressImage", "m_FitnessProcressImage", "m_SkatingProcressImage", "m_PartnerProcresssImage" }.Select(n => popup.transform.Find(n).GetComponent<Image>().fillAmount));
+        Assert.Equal("90", popup.transform.Find("m_SkatingScoreText").GetComponent<Text>().text);
+        int cups = gameData.getStarNum;
+        Assert.InRange(cups, 1, 3);
+        Assert.True(gameData.getStarNumFinish);
+        Assert.Equal(new[] { "ChangeMedalPos" }, names);
+        Assert.Equal(cups, popup.yellowStars.Count(star => star.transform.localScale.x > 0.9f));
+        Assert.Equal(cups.ToString(), GamePluginManager.Instance.loggedEvents.Last(e => e.Key == "FirstTimeFlow_27_Competition_Dance_Result").Value["Total"]);
+        Object.Destroy(popup.gameObject);
+        Host.Frames(1);
+        Assert.Equal("ShowFinalScoreClose", names.Last());
+    }
+
+    [Fact]
+    public void CupsFollowTheDrawUnlessTheFirstOrSecondShowSetsThem()
+    {
+        IInjectionBinder binder = Host.Boot();
+        ShowFinalUIPopupViw popup = null;
+        foreach (var (tType, tTimes, tCups) in new[] { (SkatingType.Sole, 1, 2), (SkatingType.Sole, 2, 3), (SkatingType.Couple, 1, 1), (SkatingType.Couple, 2, 2) })
+        {
+            popup = PlaceFinalScore(binder, tType, tTimes);
+            Host.Frames(100);
+            Assert.Equal(tCups, binder.GetInstance<GameData>().getStarNum);
+        }
+        // a draw r of 0..99 gives 3 cups below pFirst, 1 above pFirst + pSecond, else 2
+        Assert.All(Enumerable.Range(0, 200).Select(i => popup.RandomCupNumber(100, 0, 0)), cups => Assert.Equal(3, cups));
+        Assert.All(Enumerable.Range(0, 200).Select(i => popup.RandomCupNumber(0, 99, 1)), cups => Assert.Equal(2, cups));
+        Assert.Contains(1, Enumerable.Range(0, 200).Select(i => popup.RandomCupNumber(0, 40, 60)));
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for StrangeIoC (mediation): View, a MonoBehaviour that registers with its context (is injected) on Awake, or on Start if no context existed yet.
+// Stand-in for StrangeIoC (mediation): View, a MonoBehaviour that registers with its context (is injected) on Awake, or on Start if no context existed yet, with its child views first.
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using UnityEngine;
@@ -46,9 +46,16 @@ namespace strange.extensions.mediation.impl
             IContext context = contextView != null && contextView.context != null ? contextView.context : Context.firstContext;
             if (context == null)
                 return;
-            context.AddView(this);
-            registeredWithContext = true;
-            OnRegisterWithContext();
+            // as the mediation binder does: the active child views are registered before their parent, the last one first
+            View[] views = GetComponentsInChildren<View>();
+            for (int i = views.Length - 1; i >= 0; i--)
+            {
+                if (views[i].registeredWithContext)
+                    continue;
+                context.AddView(views[i]);
+                views[i].registeredWithContext = true;
+                views[i].OnRegisterWithContext();
+            }
         }
     }
 }
