@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using strange.extensions.injector.api;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -296,7 +297,14 @@ public class DanceShowTests
         IInjectionBinder binder = Host.Boot();
         GameData gameData = binder.GetInstance<GameData>();
         (gameData.styleScore, gameData.fitnessScore, gameData.danceScore, gameData.partnerScore) = (80, 70, 90, 50);
+        var handled = new List<string>();
+        TallenorSignals.tallenorUIButtonHandleNameSignal.AddListener(handled.Add);
+        Place<ShowFinalUIPopupViw>("StorePopup", null, v => v.targetDanceStep = DanceStep.ShowStorePack);
+        TallenorSignals.refreshButtonRvSignal.Dispatch();
+        Assert.Empty(handled);
         GameMainController.Instance.purchasedProducts.Add(GameProductId.FullVersion);
+        TallenorSignals.refreshButtonRvSignal.Dispatch();
+        Assert.Equal(new[] { "ShowStoreClose" }, handled);
         var names = new List<string>();
         TallenorSignals.tallenorUIButtonNameSignal.AddListener(names.Add);
 
@@ -333,5 +341,120 @@ public class DanceShowTests
         Assert.All(Enumerable.Range(0, 200).Select(i => popup.RandomCupNumber(100, 0, 0)), cups => Assert.Equal(3, cups));
         Assert.All(Enumerable.Range(0, 200).Select(i => popup.RandomCupNumber(0, 99, 1)), cups => Assert.Equal(2, cups));
         Assert.Contains(1, Enumerable.Range(0, 200).Select(i => popup.RandomCupNumber(0, 40, 60)));
+    }
+
+    static void Drag(GameObject pTarget, float pScreenX, float pScreenY)
+    {
+        PointerEventData tData = new PointerEventData(EventSystem.current) { position = new Vector2(pScreenX, pScreenY) };
+        ExecuteEvents.Execute(pTarget, tData, ExecuteEvents.beginDragHandler);
+        ExecuteEvents.Execute(pTarget, tData, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(pTarget, tData, ExecuteEvents.endDragHandler);
+    }
+
+    [Fact]
+    public void MedalGoesOnThePlateAndDraggedIntoItsBoxClosesTheMedalStep()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameData gameData = binder.GetInstance<GameData>();
+        (gameData.getStarNum, gameData.curSkatingType) = (3, SkatingType.Sole);
+        Camera uiCamera = Place<Camera>("Camera_UI", null, c => (c.orthographic, c.orthographicSize) = (true, Screen.height / 2f));
+        ShowFinalUIPopupViw popup = Place<ShowFinalUIPopupViw>("MedalPopup", uiCamera.transform, v =>
+        {
+            v.targetDanceStep = DanceStep.ShowMedal;
+            v.grayBgUI.AddComponent<Image>();
+            Place<Transform>("Slot", v.plateUI.transform).localPosition = new Vector3(0, -200, 0);
+            v.medalImage = Place<Image>("Medal", Place<ShowDragMedalUIView>("MedalBox", v.transform, m => m.targetPoint = v.centerPoint.transform).transform);
+            v.medalImage.transform.parent.gameObject.AddComponent<Image>();
+            v.medalImage1 = Place<Image>("Medal1", v.medalImage.transform.parent);
+        }, "grayBgUI", "plateUI", "centerPoint", "moveParent");
+        var tip = new List<Vector3[]>();
+        gameData.showFeedTipHandSignal.AddListener((id, loop, path) => tip.Add(path));
+        var handled = new List<string>();
+        TallenorSignals.tallenorUIButtonHandleNameSignal.AddListener(handled.Add);
+        GameObject medal = popup.medalImage.transform.parent.gameObject;
+        Host.Frames(80);
+
+        Assert.Equal("medal_gold", popup.medalImage.sprite.name);
+        Assert.False(popup.medalImage1.gameObject.activeSelf);
+        Assert.Equal(-138f, popup.plateUI.transform.localPosition.x, 3);
+        Assert.Equal(popup.plateUI.transform.GetChild(0).position, medal.transform.position);
+        Assert.Equal(0.3f, medal.transform.localScale.x, 3);
+        Assert.Equal(new[] { medal.transform.position, popup.centerPoint.transform.position }, tip.Single());
+
+        Drag(medal, Screen.width / 2 + 300, Screen.height / 2);
+        Assert.Equal(popup.plateUI.transform.GetChild(0).position, medal.transform.position);
+        Assert.Empty(handled);
+        Drag(medal, Screen.width / 2 + 20, Screen.height / 2 - 10);
+        Assert.Equal(Vector3.zero, medal.transform.localScale);
+        Assert.True(EventSystem.current.enabled);
+        Assert.Equal(new[] { "ShowMedalClose" }, handled);
+        Host.Frames(20);
+        Assert.Equal(-450f, popup.plateUI.transform.localPosition.x, 3);
+    }
+
+    [Fact]
+    public void NothingIsRecordedForAnotherStepWhileEffectsAreOffOrWhileTheRecordPlays()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameData gameData = binder.GetInstance<GameData>();
+        (gameData.curRecordVideoData, gameData.EffectsScore) = (new RecordVideoData(), 0);
+        gameData.listRecordDanceEffect.Clear();
+        ParticleSystem particles = null;
+        Place<PlayDanceParticleEffectView>("Particle_1", null, v => { SetStep(v); particles = Place<ParticleSystem>("Fx", v.transform, p => p.playOnAwake = false); });
+
+        gameData.curDanceItemSelectSignal.Dispatch(DanceStep.DesignDance, "Particle_1");
+        gameData.canPlayDanceEffect = false;
+        gameData.curDanceItemSelectSignal.Dispatch(DanceStep.PlayDance, "Particle_1");
+        gameData.canPlayDanceEffect = true;
+        bool played = particles.isPlaying;
+        gameData.isPlayingRecord = true;
+        gameData.curDanceItemSelectSignal.Dispatch(DanceStep.PlayDance, "Particle_1");
+        gameData.isPlayingRecord = false;
+
+        Assert.False(played);
+        Assert.True(particles.isPlaying);
+        Assert.Empty(gameData.curRecordVideoData.danceEffectData);
+        Assert.Equal(0, gameData.EffectsScore);
+    }
+
+    [Fact]
+    public void RosesRainTowardTheCharacterUntilStoppedAndAreCleared()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameData gameData = binder.GetInstance<GameData>();
+        Transform root = Place<Transform>("CharacterRoot", null);
+        root.position = new Vector3(5, 0, 5);
+        binder.GetInstance<GamePlayerDressController>().mCharacterRootTrans = root;
+        ShowDropRoseView view = Place<ShowDropRoseView>("Roses", null, v => v.rosePrefab = Place<BoxCollider>("Rose", null).gameObject);
+
+        gameData.showEffectRoseSingal.Dispatch(0);
+        Host.Frames(100);
+        gameData.showEffectRoseSingal.Dispatch(1);
+        int count = view.transform.childCount;
+        Assert.InRange(count, 4, 21);
+        Host.Frames(110);
+        Assert.Equal(count, view.transform.childCount);
+        Assert.All(view.transform.Cast<Transform>(), rose =>
+        {
+            Assert.Equal(0.1f, rose.position.y, 3);
+            Assert.InRange(rose.position.x, 3.5f, 6.5f);
+            Assert.InRange(rose.position.z, 3.5f, 6.5f);
+        });
+        gameData.showEffectRoseSingal.Dispatch(2);
+        Host.Frames(1);
+        Assert.Equal(0, view.transform.childCount);
+    }
+
+    [Fact]
+    public void AwardsRigPlaysThePosesAndTheAwardOnEveryAnimator()
+    {
+        Host.Boot();
+        Animator[] animators = Enumerable.Range(0, 5).Select(i => Place<Animator>("Anim" + i, null)).ToArray();
+        AwardEntity award = new AwardEntity { girlAnim = animators[0], boyAnim = animators[1], flowerAnim = animators[2], girlMedalAnim = animators[3], boyMedalAnim = animators[4] };
+        foreach (var (tPlay, tState) in new (System.Action, string)[] { (() => award.PlayIdleAnim(0), "awards_pose03"), (() => award.PlayIdleAnim(2), "awards_pose02"), (award.PlayAward, "awards") })
+        {
+            tPlay();
+            Assert.All(animators, anim => Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName(tState)));
+        }
     }
 }
