@@ -246,6 +246,7 @@ public class DanceShowTests
         ShowFinalUIPopupViw popup = Place<ShowFinalUIPopupViw>("FinishedPopup", null, v =>
         {
             v.targetDanceStep = DanceStep.Finished;
+            v.gameObject.AddComponent<TallenorUIPopupView>();
             v.videoCaptureImage = Place<RawImage>("Capture", v.transform).gameObject;
             v.videoCaptureFlyImage = Place<RawImage>("Fly", v.transform).gameObject;
             v.topLeftParent.transform.position = new Vector3(-500, 300, 0);
@@ -268,6 +269,7 @@ public class DanceShowTests
         Assert.Equal(new Vector3(-500, 300, 0), fly.transform.position);
         Assert.Equal(Vector3.zero, fly.transform.localScale);
         Assert.Equal(new[] { DanceStep.ViewVideo }, steps);
+        Assert.True(popup == null);
 
         popup = Place<ShowFinalUIPopupViw>("VideoPopup", null, v =>
         {
@@ -446,7 +448,7 @@ public class DanceShowTests
     }
 
     [Fact]
-    public void AwardsRigPlaysThePosesAndTheAwardOnEveryAnimator()
+    public void AwardsRigPlaysThePosesAndTheAwardOnEveryAnimatorAndSetsBothFlags()
     {
         Host.Boot();
         Animator[] animators = Enumerable.Range(0, 5).Select(i => Place<Animator>("Anim" + i, null)).ToArray();
@@ -456,5 +458,13 @@ public class DanceShowTests
             tPlay();
             Assert.All(animators, anim => Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName(tState)));
         }
+        GameCharacterController[] rigs = new[] { "Girl", "Boy" }.Select(tName => Place<GameCharacterController>(tName, null, c =>
+        {
+            c.mCharacterTrans = Place<Transform>("Body", c.transform);
+            Place<MeshRenderer>("CountryFlag", c.mCharacterTrans).material = Resources.Load<Material>("Materials/flag");
+        })).ToArray();
+        (award.girlCtrl, award.boyEntity) = (rigs[0], new RoleEntity { dress = rigs[1] });
+        award.SetCountryFlag("flag_fr");
+        Assert.All(rigs, rig => Assert.Equal("flag_fr", rig.GetComponentInChildren<MeshRenderer>().material.mainTexture.name));
     }
 }
