@@ -296,12 +296,8 @@ public class DressupTests
         IInjectionBinder binder = Host.Boot();
         GameCharacterController girl = binder.GetInstance<GamePlayerDressController>().CreateMainCharacter(true);
         Camera.main.transform.position = new Vector3(5f, 1f, 0f);
-        GameObject hand = new GameObject("AniGesture");
-        hand.SetActive(false);
-        FeedTipHandView view = hand.AddComponent<FeedTipHandView>();
-        view.yours = hand.AddComponent<Image>();
-        view.showSprite = new[] { new Sprite(), new Sprite() };
-        hand.SetActive(true);
+        GameObject hand = Object.Instantiate(Resources.Load<GameObject>("UIPrefabs/AniGesture"));
+        FeedTipHandView view = hand.GetComponent<FeedTipHandView>();
         Host.Frames(1);
 
         view.ShowAniGesture(new Vector3(100f, 0f, 0f), new Vector3(300f, 0f, 0f), true);
