@@ -1,3 +1,8 @@
 public enum DesignFaceStep
 {
+    Face,
+    Eyes,
+    Nose,
+    Mouth,
+    Skin,
 }

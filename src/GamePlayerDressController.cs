@@ -30,6 +30,17 @@ public class GamePlayerDressController : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        GameData.Instance.setTargetMorphValueSignal.AddListener(SetTargetMorphValue);
+    }
+
+    // The character shows the face design saved in the Shaping scene ("step,index" entries).
+    static void SetTargetMorphValue(Transform pCharacterTrans)
+    {
+        foreach (string tFace in GameData.Instance.GetDesingFaceDataList())
+        {
+            string[] tStepIndex = tFace.Split(',');
+            pCharacterTrans.GetComponent<GameMorphController>().SetMorphValue((DesignFaceStep)System.Enum.Parse(typeof(DesignFaceStep), tStepIndex[0]), int.Parse(tStepIndex[1]));
+        }
     }
 
     // The player's girl, kept across scenes; made on first use and dressed from the dress record.

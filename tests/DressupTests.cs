@@ -10,12 +10,35 @@ using Xunit;
 
 public class DressupTests
 {
-    // The host's part: what the Dressup scene file holds (the manager's fields, the background, the category and item grids),
-    // built when the game loads the scene; the test then waits for the change to finish.
+    // The host's part: when the game loads the scene, its objects are built (the camera, the HUD, the grids in their scroll views,
+    // then the rest); the test then waits for the change to finish.
+    static void LoadScene(IInjectionBinder binder, GameSceneID pScene, string[] pGrids, System.Action pBuild)
+    {
+        Engine.RegisterScene(pScene.GetSceneName(), () =>
+        {
+            new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+            CommonUITests.PlaceHud();
+            foreach (string tGrid in pGrids)
+            {
+                GameObject tScroll = new GameObject("Scroll " + tGrid);
+                tScroll.AddComponent<ScrollRect>();
+                GameObject tGridObj = new GameObject(tGrid);
+                tGridObj.AddComponent<RectTransform>();
+                tGridObj.AddComponent<GridLayoutGroup>();
+                tGridObj.transform.SetParent(tScroll.transform);
+            }
+            pBuild();
+        });
+        binder.GetInstance<GameLoadLevelSignal>().Dispatch(pScene);
+        Host.FinishSceneChange(binder);
+        Host.Frames(5);
+    }
+
+    // The Dressup scene as its file holds it: the manager's fields and the background.
     internal static GameDressupSceneManager LoadDressup(IInjectionBinder binder)
     {
         GameDressupSceneManager manager = null;
-        Engine.RegisterScene("Dressup", () =>
+        LoadScene(binder, GameSceneID.Dress, new[] { "Gride - BigCategory", "Gride_CategoryItems" }, () =>
         {
             GameObject root = new GameObject("SceneManager");
             root.SetActive(false);
@@ -29,22 +52,8 @@ public class DressupTests
             manager.bubble = new GameObject("Bubble");
             manager.bubbleImage = manager.bubble.AddComponent<Image>();
             new GameObject("Canvas_SceneBg_Texture");
-            new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
-            CommonUITests.PlaceHud();
-            foreach (string tGrid in new[] { "Gride - BigCategory", "Gride_CategoryItems" })
-            {
-                GameObject tScroll = new GameObject("Scroll " + tGrid);
-                tScroll.AddComponent<ScrollRect>();
-                GameObject tGridObj = new GameObject(tGrid);
-                tGridObj.AddComponent<RectTransform>();
-                tGridObj.AddComponent<GridLayoutGroup>();
-                tGridObj.transform.SetParent(tScroll.transform);
-            }
             root.SetActive(true);
         });
-        binder.GetInstance<GameLoadLevelSignal>().Dispatch(GameSceneID.Dress);
-        Host.FinishSceneChange(binder);
-        Host.Frames(2);
         return manager;
     }
 
@@ -314,5 +323,135 @@ public class DressupTests
         Assert.False(view.yours.enabled);
         Assert.Equal(100f, hand.transform.position.x);
         Assert.Equal(90f, girl.mCharacterTrans.eulerAngles.y, 2);
+    }
+
+    // The Shaping (Home) scene as its file holds it: the manager with the name label, the two big-category buttons and the
+    // panel parent, two face tabs.
+    internal static GameShapingSceneManager LoadShaping(IInjectionBinder binder)
+    {
+        GameShapingSceneManager manager = null;
+        LoadScene(binder, GameSceneID.Shaping, new[] { "Gride_CategoryItems" }, () =>
+        {
+            GameObject root = new GameObject("SceneManager");
+            root.SetActive(false);
+            manager = root.AddComponent<GameShapingSceneManager>();
+            manager.targetAnimController = Resources.Load<RuntimeAnimatorController>("Animators/Character");
+            manager.characterNameText = new GameObject("Name").AddComponent<Text>();
+            manager.categoryUIs = new[] { 0, 1 }.Select(i => Object.Instantiate(Resources.Load<GameObject>("UIPrefabs/BigCategoryButton"))).ToArray();
+            manager.targetUICreateParentTrans = new GameObject("Panels").transform;
+            new GameObject("Back").transform.SetParent(manager.targetUICreateParentTrans);
+            new GameObject("Front").transform.SetParent(manager.targetUICreateParentTrans);
+            manager.nextButton = new GameObject("NextButton");
+            manager.bubble = new GameObject("Bubble");
+            manager.effectParticlePrefab = Resources.Load<GameObject>("particle_getfree");
+            foreach (string tTab in new[] { "Home_Face_Shape", "Home_Eyes" })
+            {
+                GameObject tTabObj = new GameObject(tTab);
+                tTabObj.SetActive(false);
+                tTabObj.AddComponent<Image>().sprite = new Sprite();
+                new GameObject("Content").AddComponent<Image>().transform.SetParent(tTabObj.transform);
+                GameShapingUICategoryView tView = tTabObj.AddComponent<GameShapingUICategoryView>();
+                typeof(GameShapingUICategoryView).GetField("selfName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tView, tTab);
+                tView.selectSprite = new Sprite();
+                tTabObj.SetActive(true);
+            }
+            root.SetActive(true);
+        });
+        return manager;
+    }
+
+    // the Home_Hair category lists every hair asset, in the config's order
+    static IEnumerable<string> HairIds(IInjectionBinder binder)
+    {
+        return binder.GetInstance<TallenorAssetsManager>().GetTargetCategoryHolder(AssetCategoryType.HairSalon_Hair).assetsHolderList.Select(holder => holder.id);
+    }
+
+    [Fact]
+    public void ShapingDesignsTheFaceChangesHairAndNameAndSavesThemOnLeaving()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameData gameData = binder.GetInstance<GameData>();
+        GameRecordStateModel records = binder.GetInstance<GameRecordStateModel>();
+        GamePlayerDressController dressController = binder.GetInstance<GamePlayerDressController>();
+        GameCharacterController girl = dressController.CreateMainCharacter(true);
+        girl.RequestNewClothByDesign("tiara_002", true);
+        girl.RequestNewClothByDesign("glasses_002", true);
+        gameData.curCharacterName = "Tallenor";
+        GameShapingSceneManager manager = LoadShaping(binder);
+
+        Assert.Equal(GameSceneID.Shaping, gameData.CurSceneID);
+        Assert.Equal(30f, Camera.main.fieldOfView);
+        Assert.Equal("Tallenor", manager.characterNameText.text);
+        Assert.Equal(HairIds(binder), Grid("Gride_CategoryItems").Cast<Transform>().Select(child => child.name));
+        Assert.False(girl.GetDressupStatusRef(AssetCategoryType.Dressup_Glasses).targetSMRs[0].enabled);
+        Assert.False(girl.GetDressupStatusRef(AssetCategoryType.Dressup_Hairdeco).targetSMRs[0].gameObject.activeSelf);
+
+        // face steps: chosen ones are kept, one entry a step; a skin preview is not
+        GameMorphController morph = girl.GetComponent<GameMorphController>();
+        gameData.curDesignFaceItemSelectSignal.Dispatch(DesignFaceStep.Eyes, "eyes_002", 2);
+        gameData.curDesignFaceItemSelectSignal.Dispatch(DesignFaceStep.Nose, "nose_001", 1);
+        gameData.curDesignFaceItemSelectSignal.Dispatch(DesignFaceStep.Eyes, "eyes_004", 4);
+        gameData.ChangeSkinOtherSignal.Dispatch(DesignFaceStep.Skin, "skin_003", 3);
+        Assert.Equal(new Dictionary<DesignFaceStep, int> { { DesignFaceStep.Eyes, 4 }, { DesignFaceStep.Nose, 1 }, { DesignFaceStep.Skin, 3 } }, morph.morphValues);
+        Assert.Equal(new[] { "Nose,1", "Eyes,4" }, gameData.GetDesingFaceDataList());
+
+        Click(Item("hair_001_1"));
+        Assert.Equal("hair_001_1", girl.GetDressupStatusRef(AssetCategoryType.HairSalon_Hair).targetAssetId);
+        Host.Frames(60);
+        Assert.True(manager.nextButton.transform.localScale.x > 0.9f);
+
+        TallenorSignals.tallenorUIButtonNameSignal.Dispatch("HomeEditNameButton");
+        TallenorUIPopupView popup = Object.FindObjectOfType<TallenorUIPopupView>();
+        Assert.Equal("HomeEditNameUIPrefab(Clone)", popup.name);
+        Assert.True(records.GetBool("HomeEditNameTip"));
+        gameData.characterNameChangeSingal.Dispatch("Anna");
+        Click(popup.transform.Find("HomeEditNameOk").gameObject);
+        Assert.Equal("Anna", gameData.curCharacterName);
+        Assert.Equal("Anna", manager.characterNameText.text);
+        Assert.True(records.GetBool("FirstFlowEnteredHome"));
+
+        TallenorSignals.tallenorUIButtonNameSignal.Dispatch("NextButton");
+        Assert.Equal(GameSceneID.Map, gameData.CurSceneID);
+        Host.FinishSceneChange(binder);
+        Assert.True(records.GetBool("FansBar"));
+        Assert.Contains("\"characterName\":\"Anna\"", PlayerPrefs.GetString("GameRecordState"));
+        Assert.True(girl.GetDressupStatusRef(AssetCategoryType.Dressup_Glasses).targetSMRs[0].enabled);
+        Assert.True(girl.GetDressupStatusRef(AssetCategoryType.Dressup_Hairdeco).targetSMRs[0].gameObject.activeSelf);
+
+        // a character made later shows the saved face when a scene asks for it
+        dressController.RemoveCharacterController(GamePlayerDressController.MainCharacterName);
+        Host.Frames(1);
+        Transform newGirl = dressController.CreateMainCharacter(true).mCharacterTrans;
+        gameData.setTargetMorphValueSignal.Dispatch(newGirl);
+        Assert.Equal(new Dictionary<DesignFaceStep, int> { { DesignFaceStep.Eyes, 4 }, { DesignFaceStep.Nose, 1 } }, newGirl.GetComponent<GameMorphController>().morphValues);
+    }
+
+    [Fact]
+    public void ShapingTabSelectsItselfAndClearsTheItemsUntilABigCategoryIsSelected()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GameShapingSceneManager manager = LoadShaping(binder);
+        GameShapingUICategoryView[] tabs = Object.FindObjectsOfType<GameShapingUICategoryView>();
+        GameShapingUICategoryView eyes = tabs.Single(tab => tab.name == "Home_Eyes");
+        var shown = new List<string>();
+        binder.GetInstance<GameData>().curShapingCategorySelectSignal.AddListener(shown.Add);
+
+        Click(eyes.gameObject);
+        Click(eyes.gameObject);
+        Host.Frames(1);
+        Assert.Equal(new[] { "Home_Eyes" }, shown);
+        Assert.Contains("1.18", binder.GetInstance<SoundManager>().playedSounds);
+        Assert.True(binder.GetInstance<GameRecordStateModel>().GetBool("HomeDesignFaceTip"));
+        Assert.Equal(new[] { true, false }, new[] { eyes, tabs.Single(tab => tab != eyes) }.Select(tab => tab.GetComponent<Image>().sprite == tab.selectSprite));
+        Assert.Equal(5f, eyes.transform.GetChild(0).localPosition.x);
+        Assert.Empty(Grid("Gride_CategoryItems").Cast<Transform>());
+        GameMakeupCategoryView hair = manager.categoryUIs[1].GetComponent<GameMakeupCategoryView>();
+        Assert.NotSame(hair.selectSprite, hair.GetComponent<Image>().sprite);
+
+        Click(hair.gameObject);
+        Host.Frames(1);
+        Assert.All(tabs, tab => Assert.NotSame(tab.selectSprite, tab.GetComponent<Image>().sprite));
+        Assert.Equal(13f, eyes.transform.GetChild(0).localPosition.x);
+        Assert.Equal(HairIds(binder), Grid("Gride_CategoryItems").Cast<Transform>().Select(child => child.name));
     }
 }
