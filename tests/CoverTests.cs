@@ -1,0 +1,229 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using strange.extensions.injector.api;
+using TabTale;
+using TabTale.Plugins.PSDK;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class CoverTests
+{
+    static void Set(object pTarget, string pField, object pValue)
+    {
+        pTarget.GetType().GetField(pField, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(pTarget, pValue);
+    }
+
+    static GameObject Child(GameObject pParent, string pName)
+    {
+        GameObject tChild = new GameObject(pName);
+        tChild.transform.SetParent(pParent.transform);
+        return tChild;
+    }
+
+    static void Click(GameObject pTarget)
+    {
+        ExecuteEvents.Execute(pTarget, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    // A fresh game whose records hold the intro flag and, over 0, the age the age gate saved.
+    static IInjectionBinder Boot(bool pIntroSeen, int pAge)
+    {
+        IInjectionBinder binder = Host.Boot();
+        TallenorGlobalDefs.GamePlayIsStarted = false;
+        GameRecordStateModel records = binder.GetInstance<GameRecordStateModel>();
+        GameMainController mainCtrl = binder.GetInstance<GameMainController>();
+        records.SetData("intro_in_flag", pIntroSeen);
+        if (pAge > 0)
+        {
+            records.SetData(mainCtrl.AgeGatePopupKey, true);
+            records.SetData(mainCtrl.AgeGateAgeKey, pAge);
+        }
+        return binder;
+    }
+
+    // The host's part: what the CoverPage scene file holds (the manager, the show and the models on one object, the start and intro UI,
+    // the environment), built when the game loads the scene.
+    static GameCoverPageManager LoadCoverPage(IInjectionBinder binder)
+    {
+        GameCoverPageManager manager = null;
+        Engine.RegisterScene("CoverPage", () =>
+        {
+            new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+            GameObject environment = new GameObject("Environment");
+            GameObject models = Child(environment, "Models");
+            GameObject start = new GameObject("UIStart");
+            GameObject startButton = Child(start, "Start");
+            startButton.AddComponent<TallenorUIButtonView>().selfButtonId = TallenorUIButtonId.CoverPage_Start;
+            startButton.AddComponent<GameCoverPageStartAnimationControl>();
+            GameObject root = new GameObject("CoverPage");
+            root.SetActive(false);
+            manager = root.AddComponent<GameCoverPageManager>();
+            Set(manager, "m_UIStart", start);
+            Set(manager, "m_UIIntro", new GameObject("UIIntro"));
+            Set(manager, "m_IntroHideUI", new List<GameObject> { new GameObject("Legal") });
+            GameCoverPagePlayerControl player = root.AddComponent<GameCoverPagePlayerControl>();
+            Set(player, "m_EnvironmentModelsParent", models.transform);
+            Set(player, "m_EnvironmentParent", environment.transform);
+            Set(player, "m_TargetPlayerAnimatorController", Resources.Load<RuntimeAnimatorController>("Animators/Show"));
+            player.trailFootPrefab = new GameObject("FootTrail");
+            player.LightEffectPrefab = new GameObject("LightEffect");
+            GameCoverPageModleControl modelControl = root.AddComponent<GameCoverPageModleControl>();
+            Set(modelControl, "m_ModelParent", models.transform);
+            Set(modelControl, "m_SceneModel", new List<GameObject>());
+            root.SetActive(true);
+        });
+        binder.GetInstance<GameLoadLevelSignal>().Dispatch(GameSceneID.CoverPage);
+        Host.FinishSceneChange(binder);
+        Host.Frames(2);
+        return manager;
+    }
+
+    static List<GameSceneID> Loads(IInjectionBinder binder)
+    {
+        var loads = new List<GameSceneID>();
+        binder.GetInstance<GameLoadLevelSignal>().AddListener(loads.Add);
+        return loads;
+    }
+
+    [Fact]
+    public void StartSendsTheSessionOnceLoadsTheMapAndLeavingPlacesTheCharacter()
+    {
+        IInjectionBinder binder = Boot(true, 20);
+        LoadCoverPage(binder);
+        var loads = Loads(binder);
+        int sessions = 0;
+        binder.GetInstance<PsdkSessionStartSignal>().AddListener(() => sessions++);
+        Assert.True(GameMainController.useIceGround);
+
+        Click(GameObject.Find("Start"));
+        Click(GameObject.Find("Start"));
+        Host.FinishSceneChange(binder);
+
+        Assert.Equal(1, sessions);
+        Assert.Equal(new[] { GameSceneID.Map, GameSceneID.Map }, loads);
+        Assert.Equal(GameSceneID.Map, binder.GetInstance<GameData>().CurSceneID);
+        Assert.False(GameMainController.useIceGround);
+        Assert.Equal(Vector3.zero, binder.GetInstance<GamePlayerDressController>().mCharacterController.transform.localEulerAngles);
+    }
+
+    // What the game logs (the Game Center stand-in's sign-in answer among it) while the action runs.
+    static string Log(System.Action pAction)
+    {
+        TextWriter tError = System.Console.Error;
+        StringWriter tLog = new StringWriter();
+        System.Console.SetError(tLog);
+        try { pAction(); }
+        finally { System.Console.SetError(tError); }
+        return tLog.ToString();
+    }
+
+    [Fact]
+    public void EntryAsksTheAgeOnceThenSignsInToGameCenterOverTwelve()
+    {
+        IInjectionBinder binder = Boot(true, 20);
+        Assert.Contains("Game Center sign-in: False", Log(() => LoadCoverPage(binder)));
+        Assert.Null(Object.FindObjectOfType<GameAgeGateManagerView>());
+
+        binder = Boot(true, 0);
+        Assert.DoesNotContain("Game Center", Log(() => LoadCoverPage(binder)));
+        Assert.NotNull(Object.FindObjectOfType<GameAgeGateManagerView>());
+        Click(GameObject.Find("AgeGateDown"));
+        Host.Frames(60);
+        Click(GameObject.Find("AgeGateOK"));
+        Assert.Contains("Game Center sign-in: False", Log(() => Host.Frames(10)));
+    }
+
+    [Fact]
+    public void LegalButtonsOpenTheirPagesAndStoreButtonsTheStore()
+    {
+        IInjectionBinder binder = Boot(true, 20);
+        LoadCoverPage(binder);
+        ModalityManager modals = (ModalityManager)binder.GetInstance<IModalityManager>();
+        SoundManager sound = binder.GetInstance<SoundManager>();
+
+        TallenorSignals.tallenorUIButtonIdSignal.Dispatch(TallenorUIButtonId.PrivacyPolicy);
+        Assert.Equal("https://www.tabtale.com/privacy-policy/", Engine.OpenedURL);
+        TallenorSignals.tallenorUIButtonIdSignal.Dispatch(TallenorUIButtonId.TermsOfUse);
+        Assert.Equal("https://www.tabtale.com/terms-of-use/", Engine.OpenedURL);
+        int shown = PSDKMgr.Instance.GetConsentService().privacySettingsShownCount;
+        TallenorSignals.tallenorUIButtonIdSignal.Dispatch(TallenorUIButtonId.PrivacySettings);
+        Assert.Equal(shown + 1, PSDKMgr.Instance.GetConsentService().privacySettingsShownCount);
+
+        TallenorSignals.tallenorUIButtonIdSignal.Dispatch(TallenorUIButtonId.Map_Store);
+        TallenorSignals.tallenorUIButtonIdSignal.Dispatch(TallenorUIButtonId.Map_ButtonStore);
+        Host.Frames(1);
+        Assert.Equal(2, Object.FindObjectsOfType<StoreView>().Length);
+        Assert.Equal(new[] { "NormalStorePrefab", "NormalStorePrefab" }, modals.openModals.Select(modal => ((AppModalHandle)modal.handle).prefabPath));
+        Assert.Equal(TallenorStoreType.MapButtonStore, binder.GetInstance<GameData>().curCocoStoreType);
+        Assert.Equal(2, sound.playedSounds.Count(id => id == "burst"));
+    }
+
+    static List<string> Worn(GameCharacterController pCharacter)
+    {
+        return pCharacter.mCharacterTrans.GetComponentsInChildren<SkinnedMeshRenderer>().Select(renderer => renderer.name).ToList();
+    }
+
+    // Runs frames until the sound has played (or the time is out) and answers how long that took.
+    static float WaitForSound(SoundManager pSound, string pId)
+    {
+        float tStart = Time.time;
+        for (int i = 0; i < 200 && !pSound.playedSounds.Contains(pId); i++)
+            Host.Frames(1, 0.05f);
+        return Time.time - tStart;
+    }
+
+    [Fact]
+    public void FirstRunIntroRunsTheCoachDanceAndDialogsThenLoadsTheMap()
+    {
+        IInjectionBinder binder = Boot(false, 20);
+        LoadCoverPage(binder);
+        var loads = Loads(binder);
+        var progress = new List<float>();
+        TallenorSignals.SceneLoadProgress.AddListener(progress.Add);
+        SoundManager sound = binder.GetInstance<SoundManager>();
+        TallenorDialogManager dialogs = binder.GetInstance<TallenorDialogManager>();
+        GameObject start = GameObject.Find("Start");
+        GameObject legal = GameObject.Find("Legal");
+        Assert.Equal(TallenorUIButtonId.Intro, start.GetComponent<TallenorUIButtonView>().selfButtonId);
+        Assert.Null(GameObject.Find("UIIntro"));
+        Assert.Equal(3, GameObject.Find("Models").transform.childCount);
+
+        Click(start);
+        Assert.False(start.activeInHierarchy);
+        Assert.False(legal.activeSelf);
+        Assert.NotNull(Object.FindObjectOfType<GameLoadingManager>());
+        float jumpAfter = WaitForSound(sound, "skate_jump");
+        Assert.InRange(jumpAfter, 3.3f, 3.45f);
+        Assert.InRange(WaitForSound(sound, "skate_land2"), 2.9f - 2.3f - 0.1f, 2.9f - 2.3f + 0.1f);
+        Assert.InRange(progress.First(), 0f, 0.1f);
+        Assert.Equal(progress.OrderBy(p => p), progress);
+        Assert.Equal(1f, progress.Last());
+        Assert.Null(Object.FindObjectOfType<GameLoadingManager>());
+        Assert.Equal(new[] { "dance_01" }, sound.loopingSounds[SoundLayer.Music]);
+        Assert.Equal(new[] { "gym_001(Clone)" }, GameObject.Find("Models").transform.Cast<Transform>().Select(model => model.name));
+        GameCharacterController coach = GameObject.Find("Stooge_0").GetComponent<GameCharacterController>();
+        Assert.Contains("coach_001_1", Worn(coach));
+        Assert.Contains("shoes_004_2", Worn(coach));
+
+        var lines = new List<string>();
+        for (int i = 0; i < 2000 && loads.Count == 0; i++)
+        {
+            Host.Frames(1, 0.05f);
+            foreach (GameObject dialog in new[] { dialogs.introDialogLeft, dialogs.introDialogRight })
+            {
+                if (dialog.activeSelf && (lines.Count == 0 || lines.Last() != dialog.GetComponentInChildren<Text>().text))
+                    lines.Add(dialog.GetComponentInChildren<Text>().text);
+            }
+        }
+        Assert.Equal(new[] { "txt_intro_1_mentor", "txt_intro_2_player", "txt_intro_3_mentor", "txt_intro_4_player" }.Select(GameLocalization.Get), lines);
+        Assert.Equal(new[] { GameSceneID.Map }, loads);
+        Assert.Equal(new[] { "First_Time_Flow_0_Intro_Started", "First_Time_Flow_1_Intro_Completed" },
+            binder.GetInstance<GamePluginManager>().loggedEvents.Select(e => e.Key).Where(key => key.StartsWith("First_Time_Flow")));
+        Host.FinishSceneChange(binder);
+        Assert.True(binder.GetInstance<GameRecordStateModel>().GetBool("intro_in_flag"));
+    }
+}
