@@ -226,4 +226,92 @@ public class CoverTests
         Host.FinishSceneChange(binder);
         Assert.True(binder.GetInstance<GameRecordStateModel>().GetBool("intro_in_flag"));
     }
+
+    [Fact]
+    public void IdleShowDancesDanceAfterDanceWithTurnsAndTrailsFollowTheToes()
+    {
+        IInjectionBinder binder = Boot(true, 20);
+        LoadCoverPage(binder);
+        Transform environment = GameObject.Find("Environment").transform;
+        Assert.Equal(new[] { "Models", "ShowCameraAnimParent(Clone)", "CharacterRoad(Clone)", "CoachRoad(Clone)" }, environment.Cast<Transform>().Select(child => child.name));
+        Assert.Equal(new[] { "decoration_scene", "Light_scene", "opera_stage_floor" }, GameObject.Find("Models").transform.Cast<Transform>().Select(model => model.name.Substring(0, model.name.Length - 10)));
+        GameCharacterController girl = binder.GetInstance<GamePlayerDressController>().mCharacterController;
+        Animator[] animators = new[] { girl.GetComponent<Animator>() }.Concat(environment.GetComponentsInChildren<Animator>().Take(2)).ToArray();
+        Transform leftToe = girl.transform.Find("Bip001/Bip001 L Toe0");
+
+        var states = new List<string>();
+        float last = 0f;
+        for (int i = 0; i < 2400; i++)
+        {
+            Host.Frames(1, 0.05f);
+            AnimatorStateInfo state = animators[0].GetCurrentAnimatorStateInfo(0);
+            string name = new[] { "Blend Tree", "FrontToBack", "BackToFront" }.First(state.IsName);
+            Assert.All(animators, animator => Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName(name)));
+            if (state.normalizedTime < last)
+                states.Add(name);
+            last = state.normalizedTime;
+        }
+        Assert.InRange(states.Count(name => name == "Blend Tree"), 15, 30);
+        Assert.Contains("FrontToBack", states);
+        Assert.Contains("BackToFront", states);
+
+        GameObject trail = GameObject.Find("leftFootTrail");
+        Assert.Equal(new Vector2(leftToe.position.x, leftToe.position.z), new Vector2(trail.transform.position.x, trail.transform.position.z));
+        girl.transform.parent.position += Vector3.up;
+        Host.Frames(4, 1f);
+        Assert.Equal(1, Object.FindObjectsOfType<Transform>().Count(t => t.name == "leftFootTrail"));
+        Host.Frames(2, 1f);
+        Assert.Null(GameObject.Find("leftFootTrail"));
+    }
+
+    [Fact]
+    public void StartButtonPulsesAndStopsWhilePressed()
+    {
+        IInjectionBinder binder = Boot(true, 20);
+        LoadCoverPage(binder);
+        GameObject start = GameObject.Find("Start");
+        var scales = new List<float>();
+        for (int i = 0; i < 30; i++)
+        {
+            Host.Frames(1, 0.1f);
+            scales.Add(start.transform.localScale.x);
+        }
+        Assert.InRange(scales.Min(), 1f, 1.02f);
+        Assert.InRange(scales.Max(), 1.18f, 1.2f);
+
+        ExecuteEvents.Execute(start, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+        Host.Frames(5, 0.1f);
+        Vector3 pressed = start.transform.localScale;
+        Host.Frames(5, 0.1f);
+        Assert.Equal(pressed, start.transform.localScale);
+        ExecuteEvents.Execute(start, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+        Host.Frames(5, 0.1f);
+        Assert.NotEqual(pressed, start.transform.localScale);
+    }
+
+    [Fact]
+    public void BackKeySkipsAnIntroLineOtherwiseQuits()
+    {
+        IInjectionBinder binder = Boot(true, 20);
+        LoadCoverPage(binder);
+        GamePluginManager plugins = binder.GetInstance<GamePluginManager>();
+        Engine.PressKey(KeyCode.Escape);
+        Host.Frames(1);
+        Assert.Contains(plugins.loggedEvents, e => e.Key == "CoverPage" && (string)e.Value["Clicks"] == "Andriod_BackButton");
+        Assert.Contains(plugins.loggedEvents, e => e.Key == "AppClose");
+
+        binder = Boot(false, 20);
+        LoadCoverPage(binder);
+        plugins = binder.GetInstance<GamePluginManager>();
+        TallenorDialogManager dialogs = binder.GetInstance<TallenorDialogManager>();
+        Click(GameObject.Find("Start"));
+        for (int i = 0; i < 400 && !dialogs.introDialogLeft.activeSelf; i++)
+            Host.Frames(1, 0.05f);
+        Host.Frames(20, 0.05f);
+        Engine.PressKey(KeyCode.Escape);
+        Host.Frames(20, 0.05f);
+        Assert.False(dialogs.introDialogLeft.activeSelf);
+        Assert.True(dialogs.introDialogRight.activeSelf);
+        Assert.DoesNotContain(plugins.loggedEvents, e => e.Key == "AppClose");
+    }
 }
