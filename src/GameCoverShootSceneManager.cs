@@ -268,6 +268,7 @@ public class GameCoverShootSceneManager : GameSceneManagerBase
             view.Value.Photo.gameObject.SetActive(false);
         }
         m_CameraControl.MoveIn(0);
+        m_ShotButton.SetActive(true);
         mainController.ShowPopup("cover_start", TabTale.IModalMaskType.Masked);
         Object.FindObjectOfType<CSCameraControl>().NORotate = false;
     }

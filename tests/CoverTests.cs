@@ -314,4 +314,145 @@ public class CoverTests
         Assert.True(dialogs.introDialogRight.activeSelf);
         Assert.DoesNotContain(plugins.loggedEvents, e => e.Key == "AppClose");
     }
+
+    // The host's part: what the CoverShoot scene file holds (the manager with its camera rig, the three photo views, the shot and next
+    // buttons, the white flash and the camera effect), built when the game loads the scene.
+    static GameCoverShootSceneManager LoadCoverShoot(IInjectionBinder binder)
+    {
+        GameCoverShootSceneManager manager = null;
+        Engine.RegisterScene("CoverShoot", () =>
+        {
+            new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+            GameObject root = new GameObject("CoverShoot");
+            root.SetActive(false);
+            manager = root.AddComponent<GameCoverShootSceneManager>();
+            manager.targetAnimController = Resources.Load<RuntimeAnimatorController>("Animators/Character");
+            Set(manager, "m_Camera_White", Child(root, "White").AddComponent<RectTransform>());
+            manager.transform.Find("White").gameObject.AddComponent<Image>();
+            Set(manager, "m_CameraEffect", Child(root, "CameraEffect"));
+            foreach (GameButtonID id in new[] { GameButtonID.Photo_Photoshot, GameButtonID.Next_Screen })
+                Set(Child(root, id.ToString()).AddComponent<CCButton>(), "m_ButtonID", id);
+            Set(manager, "m_ShotButton", root.transform.Find("Photo_Photoshot").gameObject);
+            Set(Child(root, "CameraRig").AddComponent<CSCameraControl>(), "m_StepPositions", new[] { Vector3.zero, Vector3.forward, Vector3.forward * 2 });
+            foreach (CoverPhotoID id in new[] { CoverPhotoID.CS_Cover_01, CoverPhotoID.CS_Cover_02, CoverPhotoID.CS_Cover_03 })
+            {
+                CoverShootPhotoView view = Child(root, id.ToString()).AddComponent<CoverShootPhotoView>();
+                Set(view, "m_PhotoID", id);
+                Set(view, "m_Selected", Child(view.gameObject, "Selected"));
+                view.Photo = Child(view.gameObject, "Photo").AddComponent<Image>();
+                view.Photo.gameObject.SetActive(false);
+            }
+            root.SetActive(true);
+        });
+        binder.GetInstance<GameLoadLevelSignal>().Dispatch(GameSceneID.CoverShoot);
+        Host.FinishSceneChange(binder);
+        Host.Frames(2);
+        return manager;
+    }
+
+    static List<string> Popups(IInjectionBinder binder)
+    {
+        return ((ModalityManager)binder.GetInstance<IModalityManager>()).openModals.Select(modal => modal.handle.prefabPath).ToList();
+    }
+
+    // Answers the skating-mode popup as its buttons do: the mode goes to the scene, the popup closes.
+    static void ChooseMode(SkatingType pType)
+    {
+        ChooseSkatingModePopup popup = Object.FindObjectOfType<ChooseSkatingModePopup>();
+        popup.SkatingTypeFun(pType);
+        popup.GetComponent<AppModalView>().Close();
+        Host.Frames(2);
+    }
+
+    [Fact]
+    public void SoleShootTakesThreePhotosKeepsTheSavedOneAndRestarts()
+    {
+        IInjectionBinder binder = Boot(true, 20);
+        LoadCoverShoot(binder);
+        var loads = Loads(binder);
+        SoundManager sound = binder.GetInstance<SoundManager>();
+        GameCharacterController girl = binder.GetInstance<GamePlayerDressController>().mCharacterController;
+        CSCameraControl cameraControl = Object.FindObjectOfType<CSCameraControl>();
+        CoverShootPhotoView[] views = Object.FindObjectsOfType<CoverShootPhotoView>().OrderBy(view => view.PhotoID).ToArray();
+        GameObject shot = GameObject.Find("Photo_Photoshot");
+        Assert.Equal(new Vector3(-0.016f, 0.3f, 0.448f), girl.mCharacterTrans.localPosition);
+        Assert.False(Input.multiTouchEnabled);
+        Assert.Equal(new[] { "ChooseSkatingModePopup" }, Popups(binder));
+        ChooseMode(SkatingType.Sole);
+        Assert.Equal(new[] { "cover_start" }, Popups(binder));
+        Assert.False(cameraControl.NORotate);
+        binder.GetInstance<IModalityManager>().CloseAllModals();
+
+        for (int i = 0; i < 3; i++)
+        {
+            Click(shot);
+            Click(shot);
+            Host.Frames(50);
+            Assert.True(File.Exists(views[i].SavePath));
+            Assert.True(views[i].Photo.gameObject.activeSelf);
+            Assert.Equal("Screenshot", views[i].Photo.sprite.name);
+            Assert.Equal(Vector3.forward * System.Math.Min(i + 1, 2), cameraControl.transform.localPosition);
+        }
+        Assert.Equal(3, sound.playedSounds.Count(id => id == "1.19"));
+        Assert.True(views[2].transform.Find("Selected").gameObject.activeSelf);
+        Assert.False(views[1].transform.Find("Selected").gameObject.activeSelf);
+        Assert.False(shot.activeSelf);
+        Assert.Equal(new[] { "cover_result" }, Popups(binder));
+        Assert.True(girl.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("com_standby"));
+
+        string saved = views[1].SavePath;
+        binder.GetInstance<SaveImageSignal>().Dispatch(saved);
+        string[] temporary = { views[0].SavePath, views[2].SavePath };
+        TallenorSignals.CSRestartSingal.Dispatch();
+        Host.Frames(50);
+        Assert.True(File.Exists(saved));
+        Assert.DoesNotContain(temporary, File.Exists);
+        Assert.DoesNotContain(views, view => view.Photo.gameObject.activeSelf);
+        Assert.Equal(Vector3.zero, cameraControl.transform.localPosition);
+        Assert.Equal(new[] { "cover_result", "cover_start" }, Popups(binder));
+        Assert.True(shot.activeSelf);
+        Click(shot);
+        Host.Frames(30);
+        Assert.True(File.Exists(views[0].SavePath));
+
+        Click(GameObject.Find("Next_Screen"));
+        Host.FinishSceneChange(binder);
+        Assert.Equal(new[] { GameSceneID.Nail }, loads);
+        Assert.False(File.Exists(views[0].SavePath));
+        Assert.True(Input.multiTouchEnabled);
+    }
+
+    [Fact]
+    public void CoupleShootDressesThePartnerAndNoModeGoesBackToTheMap()
+    {
+        IInjectionBinder binder = Boot(true, 20);
+        LoadCoverShoot(binder);
+        ChooseMode(SkatingType.Couple);
+        GameContactPopup phone = Object.FindObjectOfType<GameContactPopup>();
+        Assert.True(phone.showCall);
+        Host.Frames(30);
+        Engine.PressKey(KeyCode.Escape);
+        Host.Frames(30);
+        ContactRoleData partner = GameContactData.Instance.curRoleData;
+        GameCharacterController boy = GameObject.Find(partner.name.ToString()).GetComponent<GameCharacterController>();
+        GameCharacterController girl = binder.GetInstance<GamePlayerDressController>().mCharacterController;
+        Assert.Equal(new Vector3(-0.016f, 0.3f, 0.448f), boy.transform.localPosition);
+        Assert.Equal("coverShootBoyAnimator", boy.GetComponent<Animator>().runtimeAnimatorController.name);
+        Assert.Equal("coverShootAim_animator", girl.GetComponent<Animator>().runtimeAnimatorController.name);
+        Assert.Equal(SkatingType.Couple, Object.FindObjectOfType<CSStartPopup>().skatingType);
+        Assert.False(Object.FindObjectOfType<CSCameraControl>().NORotate);
+        binder.GetInstance<IModalityManager>().CloseAllModals();
+        for (int i = 0; i < 3; i++)
+        {
+            Click(GameObject.Find("Photo_Photoshot"));
+            Host.Frames(50);
+        }
+        Assert.True(boy.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("com_standby"));
+
+        binder = Boot(true, 20);
+        LoadCoverShoot(binder);
+        var loads = Loads(binder);
+        ChooseMode(SkatingType.None);
+        Assert.Equal(new[] { GameSceneID.Map }, loads);
+    }
 }
