@@ -45,23 +45,34 @@ public class CoverTests
         return binder;
     }
 
-    // The host's part: what the CoverPage scene file holds (the manager, the show and the models on one object, the start and intro UI,
-    // the environment), built when the game loads the scene.
-    static GameCoverPageManager LoadCoverPage(IInjectionBinder binder)
+    // The host's part: when the game loads the scene, its camera and its root object, which pBuild fills as the scene file does.
+    static void LoadScene(IInjectionBinder binder, GameSceneID pScene, System.Action<GameObject> pBuild)
     {
-        GameCoverPageManager manager = null;
-        Engine.RegisterScene("CoverPage", () =>
+        Engine.RegisterScene(pScene.GetSceneName(), () =>
         {
             new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+            GameObject root = new GameObject(pScene.ToString());
+            root.SetActive(false);
+            pBuild(root);
+            root.SetActive(true);
+        });
+        binder.GetInstance<GameLoadLevelSignal>().Dispatch(pScene);
+        Host.FinishSceneChange(binder);
+        Host.Frames(2);
+    }
+
+    // The CoverPage scene: the manager, the show and the models on one object, the start and intro UI, the environment.
+    static void LoadCoverPage(IInjectionBinder binder)
+    {
+        LoadScene(binder, GameSceneID.CoverPage, root =>
+        {
             GameObject environment = new GameObject("Environment");
             GameObject models = Child(environment, "Models");
             GameObject start = new GameObject("UIStart");
             GameObject startButton = Child(start, "Start");
             startButton.AddComponent<TallenorUIButtonView>().selfButtonId = TallenorUIButtonId.CoverPage_Start;
             startButton.AddComponent<GameCoverPageStartAnimationControl>();
-            GameObject root = new GameObject("CoverPage");
-            root.SetActive(false);
-            manager = root.AddComponent<GameCoverPageManager>();
+            GameCoverPageManager manager = root.AddComponent<GameCoverPageManager>();
             Set(manager, "m_UIStart", start);
             Set(manager, "m_UIIntro", new GameObject("UIIntro"));
             Set(manager, "m_IntroHideUI", new List<GameObject> { new GameObject("Legal") });
@@ -74,12 +85,7 @@ public class CoverTests
             GameCoverPageModleControl modelControl = root.AddComponent<GameCoverPageModleControl>();
             Set(modelControl, "m_ModelParent", models.transform);
             Set(modelControl, "m_SceneModel", new List<GameObject>());
-            root.SetActive(true);
         });
-        binder.GetInstance<GameLoadLevelSignal>().Dispatch(GameSceneID.CoverPage);
-        Host.FinishSceneChange(binder);
-        Host.Frames(2);
-        return manager;
     }
 
     static List<GameSceneID> Loads(IInjectionBinder binder)
@@ -142,7 +148,6 @@ public class CoverTests
     {
         IInjectionBinder binder = Boot(true, 20);
         LoadCoverPage(binder);
-        ModalityManager modals = (ModalityManager)binder.GetInstance<IModalityManager>();
         SoundManager sound = binder.GetInstance<SoundManager>();
 
         TallenorSignals.tallenorUIButtonIdSignal.Dispatch(TallenorUIButtonId.PrivacyPolicy);
@@ -157,7 +162,7 @@ public class CoverTests
         TallenorSignals.tallenorUIButtonIdSignal.Dispatch(TallenorUIButtonId.Map_ButtonStore);
         Host.Frames(1);
         Assert.Equal(2, Object.FindObjectsOfType<StoreView>().Length);
-        Assert.Equal(new[] { "NormalStorePrefab", "NormalStorePrefab" }, modals.openModals.Select(modal => ((AppModalHandle)modal.handle).prefabPath));
+        Assert.Equal(new[] { "NormalStorePrefab", "NormalStorePrefab" }, Popups(binder));
         Assert.Equal(TallenorStoreType.MapButtonStore, binder.GetInstance<GameData>().curCocoStoreType);
         Assert.Equal(2, sound.playedSounds.Count(id => id == "burst"));
     }
@@ -315,17 +320,12 @@ public class CoverTests
         Assert.DoesNotContain(plugins.loggedEvents, e => e.Key == "AppClose");
     }
 
-    // The host's part: what the CoverShoot scene file holds (the manager with its camera rig, the three photo views, the shot and next
-    // buttons, the white flash and the camera effect), built when the game loads the scene.
-    static GameCoverShootSceneManager LoadCoverShoot(IInjectionBinder binder)
+    // The CoverShoot scene: the manager with its camera rig, the three photo views, the shot and next buttons, the white flash and the camera effect.
+    static void LoadCoverShoot(IInjectionBinder binder)
     {
-        GameCoverShootSceneManager manager = null;
-        Engine.RegisterScene("CoverShoot", () =>
+        LoadScene(binder, GameSceneID.CoverShoot, root =>
         {
-            new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
-            GameObject root = new GameObject("CoverShoot");
-            root.SetActive(false);
-            manager = root.AddComponent<GameCoverShootSceneManager>();
+            GameCoverShootSceneManager manager = root.AddComponent<GameCoverShootSceneManager>();
             manager.targetAnimController = Resources.Load<RuntimeAnimatorController>("Animators/Character");
             Set(manager, "m_Camera_White", Child(root, "White").AddComponent<RectTransform>());
             manager.transform.Find("White").gameObject.AddComponent<Image>();
@@ -342,12 +342,7 @@ public class CoverTests
                 view.Photo = Child(view.gameObject, "Photo").AddComponent<Image>();
                 view.Photo.gameObject.SetActive(false);
             }
-            root.SetActive(true);
         });
-        binder.GetInstance<GameLoadLevelSignal>().Dispatch(GameSceneID.CoverShoot);
-        Host.FinishSceneChange(binder);
-        Host.Frames(2);
-        return manager;
     }
 
     static List<string> Popups(IInjectionBinder binder)
