@@ -31,5 +31,13 @@ namespace TabTale
         Nail_Accessories,
         Spa_Cleanser,
         Spa_Mask,
+        Boy_Head,
+        Boy_Body,
+        Boy_Eyeball,
+        Boy_Flag,
+        Boy_Hair,
+        Boy_Shoes,
+        Boy_Top,
+        Boy_Bottom,
     }
 }

@@ -290,6 +290,10 @@ public class GameContactPopup : CocoPopupBase
         {
             GameContactData.Instance.AllowUnLockAllRole();
         }
+        else if (m_CloseBtn == pBtn)
+        {
+            CloseBtnClick();
+        }
     }
 
     protected override void OnShowFinished()

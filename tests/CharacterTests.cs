@@ -27,7 +27,7 @@ public class CharacterTests
         GamePlayerDressController dressController = binder.GetInstance<GamePlayerDressController>();
         GameCharacterController girl = dressController.CreateMainCharacter(true);
         Assert.Same(girl, dressController.mCurCharacterController);
-        Assert.Equal(new[] { "arm_001", "hair_002_1", "hand_001", "head_001", "leg_001", "shoes_001_1", "top_001_1" }, Worn(girl));
+        Assert.Equal(new[] { "arm_001", "eyebrow_001_1", "eyecolor_001_1", "eyelash_002", "eyeshadow_001", "hair_002_1", "hand_001", "head_001", "leg_001", "shoes_001_1", "top_001_1" }, Worn(girl));
 
         girl.RequestNewClothByClothAssetData(Item(binder, AssetCategoryType.Dressup_Leotards, "top_002_1"), true);
         girl.RequestNewClothByClothAssetData(Item(binder, AssetCategoryType.Dressup_Socks, "socks_002_1"), true);
@@ -36,7 +36,7 @@ public class CharacterTests
         dressController.CreateBoyEntity("Boy").dress.RequestNewClothByDesign("top_003_1", true);
         Host.Frames(1);
 
-        List<string> worn = new List<string> { "arm_001", "hair_002_1", "hand_001", "head_001", "leg_001", "shoes_001_1", "top_004_1" };
+        List<string> worn = new List<string> { "arm_001", "eyebrow_001_1", "eyecolor_001_1", "eyelash_002", "eyeshadow_001", "hair_002_1", "hand_001", "head_001", "leg_001", "shoes_001_1", "top_004_1" };
         Assert.Equal(worn, Worn(girl));
         Assert.Equal("top_004_1", girl.GetDressupStatusRef(AssetCategoryType.Dressup_Leotards).targetAssetId);
         Assert.Null(girl.GetDressupStatusRef(AssetCategoryType.Dressup_Socks));

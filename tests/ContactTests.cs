@@ -164,7 +164,7 @@ public class ContactTests
         Assert.False(popup.transform.Find("Scale/AllowUnlockAll").gameObject.activeSelf);
         Assert.Equal(97, (int)events.Find(e => e.Key == "Phone_Opened").Value["Pair_rank"]);
 
-        Engine.PressKey(KeyCode.Escape);
+        Click(popup, "Scale/Close");
         Host.Frames(30);
         Assert.True(popup == null);
         Assert.Equal(MapPopupStatus.None, gameData.curMapPopupStatus);

@@ -432,6 +432,7 @@ public class CoverTests
         GameCharacterController boy = GameObject.Find(partner.name.ToString()).GetComponent<GameCharacterController>();
         GameCharacterController girl = binder.GetInstance<GamePlayerDressController>().mCharacterController;
         Assert.Equal(new Vector3(-0.016f, 0.3f, 0.448f), boy.transform.localPosition);
+        Assert.Equal(partner.GetDress.Count, boy.GetComponentsInChildren<SkinnedMeshRenderer>().Length);
         Assert.Equal("coverShootBoyAnimator", boy.GetComponent<Animator>().runtimeAnimatorController.name);
         Assert.Equal("coverShootAim_animator", girl.GetComponent<Animator>().runtimeAnimatorController.name);
         Assert.Equal(SkatingType.Couple, Object.FindObjectOfType<CSStartPopup>().skatingType);

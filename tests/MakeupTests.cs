@@ -184,7 +184,7 @@ public class MakeupTests
         binder.GetInstance<GameData>().GameOver.AddListener(() => gameOvers++);
 
         Send(items[3].gameObject, ExecuteEvents.pointerClickHandler, Pointer(0f, 0f));
-        Assert.Equal("eyebrow_004", girl.GetDressupStatusRef(AssetCategoryType.Makeup_Eyebrow).targetAssetId);
+        Assert.Equal("eyebrow_004_1", girl.GetDressupStatusRef(AssetCategoryType.Makeup_Eyebrow).targetAssetId);
         Assert.Equal(new[] { false, false, false, true }, items.Select(item => item.mSelectObj.activeSelf));
         Assert.Equal(1, gameOvers);
 
@@ -197,7 +197,7 @@ public class MakeupTests
             binder.GetInstance<IModalityManager>().CloseAllModals();
             Host.Frames(2);
         }
-        Assert.Equal("eyebrow_004", girl.GetDressupStatusRef(AssetCategoryType.Makeup_Eyebrow).targetAssetId);
+        Assert.Equal("eyebrow_004_1", girl.GetDressupStatusRef(AssetCategoryType.Makeup_Eyebrow).targetAssetId);
         Assert.Equal(TallenorStoreType.Mini, binder.GetInstance<GameData>().curTallenorStoreType);
         Assert.Equal(1, gameOvers);
     }
