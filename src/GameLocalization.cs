@@ -9,7 +9,7 @@ public static class GameLocalization
     public static string Get(string key)
     {
         if (mTexts == null)
-            mTexts = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(Resources.Load<TextAsset>("Localization").text);
+            mTexts = LitJson.JsonMapper.ToObject<Dictionary<string, string>>(Resources.Load<TextAsset>("Localization").text);
         string tText;
         return mTexts.TryGetValue(key, out tText) ? tText : key;
     }

@@ -78,8 +78,6 @@ public class FingerGestures : MonoBehaviour
 
     void Send(string pMessage, object pEvent)
     {
-        foreach (Component tComponent in gameObject.m_Components.ToArray())
-            if (tComponent is MonoBehaviour)
-                Engine.SendMessageTo(tComponent, pMessage, pEvent);
+        Engine.SendMessageToScripts(gameObject, pMessage, pEvent);
     }
 }

@@ -247,7 +247,7 @@ namespace UnityEngine
             }
             foreach (var e in c.events)
                 if (e.time > m_SampledTime && e.time <= time)
-                    foreach (var b in gameObject.m_Components.ToArray()) if (b is MonoBehaviour) Engine.SendMessageTo(b, e.functionName);
+                    Engine.SendMessageToScripts(gameObject, e.functionName);
             m_SampledTime = time;
         }
 

@@ -235,6 +235,12 @@ namespace UnityEngine
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); return null; }
         }
 
+        // As GameObject.SendMessage: the message goes to every script on that object.
+        internal static void SendMessageToScripts(GameObject go, string name, params object[] args)
+        {
+            foreach (var c in go.m_Components.ToArray()) if (c is MonoBehaviour) SendMessageTo(c, name, args);
+        }
+
         // Sends a message with one argument to every live active behaviour (OnApplicationPause/Focus/Quit).
         internal static void Broadcast(string name, params object[] args)
         {

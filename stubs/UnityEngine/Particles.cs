@@ -66,7 +66,7 @@ namespace UnityEngine
             if (!isPlaying || !Physics.Raycast(new Ray(transform.position, transform.forward), out var hit)) return;
             m_CollisionOther = hit.collider.gameObject;
             m_CollisionEvent.m_Intersection = hit.point;
-            foreach (var c in gameObject.m_Components.ToArray()) if (c is MonoBehaviour) Engine.SendMessageTo(c, "OnParticleCollision", m_CollisionOther);
+            Engine.SendMessageToScripts(gameObject, "OnParticleCollision", m_CollisionOther);
         }
 
         public int GetSafeCollisionEventSize() { return m_CollisionOther != null ? 1 : 0; }
