@@ -137,9 +137,7 @@ public class DanceSceneDoubleButton : TabTale.GameView
             Destroy(gameObject);
             return;
         }
-        isButton1Clicked |= button1Clicked;
-        isButton2Clicked |= button2Clicked;
-        if (!isButton1Clicked && !isButton2Clicked)
+        if (!(isButton1Clicked || button1Clicked) && !(isButton2Clicked || button2Clicked))
         {
             isButton1Clicked = true;
             isButton2Clicked = true;
@@ -162,7 +160,7 @@ public class DanceSceneDoubleButton : TabTale.GameView
             }
             StartCoroutine(showMissEffect());
         }
-        else if (isButton1Clicked && !isButton2Clicked)
+        else if ((isButton1Clicked || button1Clicked) && !(isButton2Clicked || button2Clicked))
         {
             isButton2Clicked = true;
             mOnceScore = 0;
@@ -179,7 +177,7 @@ public class DanceSceneDoubleButton : TabTale.GameView
             TallenorSignals.GymMissSignal.Dispatch();
             StartCoroutine(showMissEffect());
         }
-        else if (!isButton1Clicked && isButton2Clicked)
+        else if (!(isButton1Clicked || button1Clicked) && (isButton2Clicked || button2Clicked))
         {
             isButton1Clicked = true;
             mOnceScore = 0;

@@ -117,9 +117,6 @@ public class GymTests
         Assert.Equal(0.04f, girl.mCharacterRootTrans.localPosition.y);
         AppModalView popup = Assert.Single(modals.openModals);
         Assert.Equal("UIPrefabs/GYMSelectGradePrefab", popup.handle.prefabPath);
-        // the popup's inspector: each grade button closes the popup
-        foreach (GymGradeBtnView button in popup.GetComponentsInChildren<GymGradeBtnView>())
-            button.targetEvent.AddListener(popup.GetComponent<TallenorUIPopupView>().DisappearPopupView);
 
         foreach (string grade in new[] { "Normal", "Hard" })
         {
@@ -214,7 +211,7 @@ public class GymTests
     }
 
     [Fact]
-    public void ADoubleTargetWithOneButtonLeftCountsOneMiss()
+    public void ADoubleTargetWithOneButtonLeftCountsOneMissAndOneHitEarlyOneLateNone()
     {
         Host.Boot();
         GameObject panel = new GameObject("CombooButPanel");
@@ -222,9 +219,14 @@ public class GymTests
         int misses = 0;
         TallenorSignals.GymShowSendScoreSignal.AddListener(sent.Add);
         TallenorSignals.GymMissSignal.AddListener(() => misses++);
-        DanceSceneDoubleButton target = Spawn<DanceSceneDoubleButton>(panel, "Catwalk_Button_Double");
-        target.setButtonPosition(new TallenorDanceTwoButtonClickData(-100, 0, 100, 0), true, new Vector3(400, 300, 0));
-        target.SetAnimSpeed(1f);
+        Func<DanceSceneDoubleButton> place = () =>
+        {
+            DanceSceneDoubleButton tTarget = Spawn<DanceSceneDoubleButton>(panel, "Catwalk_Button_Double");
+            tTarget.setButtonPosition(new TallenorDanceTwoButtonClickData(-100, 0, 100, 0), true, new Vector3(400, 300, 0));
+            tTarget.SetAnimSpeed(1f);
+            return tTarget;
+        };
+        DanceSceneDoubleButton target = place();
 
         Host.Frames(20);
         Down(target.mButton1Obj);
@@ -235,6 +237,19 @@ public class GymTests
         Assert.True(target.mScoreMiss[1].activeSelf);
         Assert.False(target.mScoreMiss[0].activeSelf);
         Assert.Equal(200f / 479f, target.transform.Find("Flash").localScale.x, 4);
+
+        // button 2 hit early, button 1 late (less than a second before the target ends)
+        sent.Clear();
+        target = place();
+        Host.Frames(20);
+        Down(target.mButton2Obj);
+        Host.Frames(60);
+        Down(target.mButton1Obj);
+        Host.Frames(60);
+
+        Assert.Equal(1, misses);
+        Assert.Equal(new[] { 40, 50 }, sent.OrderBy(score => score));
+        Assert.True(target == null);
     }
 
     [Fact]
