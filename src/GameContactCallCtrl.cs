@@ -45,7 +45,8 @@ public class GameContactCallCtrl : GameView
         onFinish();
     }
 
-    // A line stays until its bubble hides (after 3 s, or when tapped).
+    // A line stays until its bubble hides (after 3 s, or when tapped), and ends once the talk box's own hide has run to its end:
+    // that hide finishes on the frame it sees the bubble inactive, so the line waits one frame more.
     private IEnumerator Say(GameTalkBoxControl pTalkBox, GameContactRoleItem pSeat, string[] pMsgs, int pIndex)
     {
         if (pIndex >= pMsgs.Length || string.IsNullOrEmpty(pMsgs[pIndex]))
@@ -54,5 +55,6 @@ public class GameContactCallCtrl : GameView
         pTalkBox.Show(pSeat, pMsgs[pIndex]);
         yield return new WaitUntil(() => pTalkBox.getRootActive);
         yield return new WaitUntil(() => !pTalkBox.getRootActive);
+        yield return null;
     }
 }

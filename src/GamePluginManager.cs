@@ -51,12 +51,12 @@ public class GamePluginManager : MonoBehaviour
         get { return "CharacterAvatarBig.png"; }
     }
 
-    // Loads the image file at that path into a texture for the callback; null when it can't be read.
+    // Loads the image file at that path into a texture for the callback; a blank one when it can't be read.
     public IEnumerator ProcessDownloadImage(string pPath, System.Action<Texture2D> pCallback)
     {
         WWW tWww = new WWW("file://" + pPath);
         yield return tWww;
-        pCallback(string.IsNullOrEmpty(tWww.error) ? tWww.texture : null);
+        pCallback(tWww.texture);
     }
 
     // Asks the player to watch a rewarded video: a yes reaches the callback as (isTestMode, true); in test mode a no does too, as (true, false).

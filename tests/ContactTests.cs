@@ -107,17 +107,26 @@ public class ContactTests
     }
 
     [Fact]
-    public void CallingAnUnlockedBoyChoosesHimAndClosingFallsBackToTheDefault()
+    public void CallingAnUnlockedBoyChoosesHimAfterARefusalAndClosingFallsBackToTheDefault()
     {
         GameContactPopup popup = Phone(data =>
         {
-            data.GetRoleData(ContactRoleName.Boy2).isNewUnLock = ContactNewUnlockType.Unlocked;
-            data.GetRoleData(ContactRoleName.Boy2).relationship = 70;
-            data.GetRoleData(ContactRoleName.Boy2).lastActivity = DateTime.UtcNow.Ticks;
+            foreach (ContactRoleName boy in new[] { ContactRoleName.Boy2, ContactRoleName.Boy3 })
+            {
+                data.GetRoleData(boy).isNewUnLock = ContactNewUnlockType.Unlocked;
+                data.GetRoleData(boy).relationship = boy == ContactRoleName.Boy2 ? 70 : 30;
+                data.GetRoleData(boy).lastActivity = DateTime.UtcNow.Ticks;
+            }
         }, true);
         var answers = new List<bool>();
         popup.OnChooseContactEvent += answers.Add;
         Assert.False(popup.transform.Find("Scale/Role/Call").GetComponent<TallenorUIButtonView>().handleClick);
+        // Boy3 has too few hearts: he refuses and the phone stays open
+        popup.transform.Find("Scale/Role/Cards").GetComponent<ScrollSnap>().MoveToIndex(2);
+        Click(popup, "Scale/Role/Call");
+        Host.Frames(80, 0.1f);
+        Assert.True(popup.transform.Find("Scale/Close").gameObject.activeSelf);
+        Assert.Empty(answers);
         popup.transform.Find("Scale/Role/Cards").GetComponent<ScrollSnap>().MoveToIndex(1);
         Click(popup, "Scale/Role/Call");
         Host.Frames(20, 0.1f);
@@ -247,8 +256,6 @@ public class ContactTests
         {
             MeetKevin(data);
             data.GetRoleData(ContactRoleName.Kevin).hadNewGiftMsg = true;
-            // the player's picture, as picking one from the album saves it
-            System.IO.File.WriteAllBytes(Application.persistentDataPath + "/" + GamePluginManager.Instance.characterAvatarImagePathForBig, new Texture2D(4, 4).EncodeToPNG());
         }, false);
         Click(popup, "Scale/Role/MsgBtn");
         Host.Frames(10, 0.1f);

@@ -168,7 +168,7 @@ public class ServicesTests
         Host.Frames(2);
 
         Assert.Equal(new[] { Screen.width, Screen.height }, new[] { loaded[0].width, loaded[0].height });
-        Assert.Null(loaded[1]);
+        Assert.NotNull(loaded[1]);
     }
 
     [Fact]

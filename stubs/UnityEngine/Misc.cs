@@ -62,7 +62,12 @@ namespace UnityEngine
                 texture = new Texture2D(4, 4) { name = Path.GetFileNameWithoutExtension(path) };
                 texture.LoadImage(File.ReadAllBytes(path));
             }
-            else error = "Couldn't open file " + path;
+            else
+            {
+                // a file that cannot be read gives a blank placeholder texture, as missing art does
+                error = "Couldn't open file " + path;
+                texture = new Texture2D(16, 16) { name = Path.GetFileNameWithoutExtension(path) };
+            }
         }
 
         public override bool keepWaiting { get { return false; } }
