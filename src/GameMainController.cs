@@ -69,7 +69,7 @@ public class GameMainController : MonoBehaviour
     // the player's last ranking (100 until a show is ranked); items of a better rank stay locked
     public int curRankLevel
     {
-        get { return GamePlayerDressController.Instance.recordStateModel.lastrankValue; }
+        get { return recordStateModel.lastrankValue; }
     }
 
     // the pointer is over the UI

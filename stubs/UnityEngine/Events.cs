@@ -25,7 +25,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
         public void Invoke()
         {
-            foreach (var p in m_PersistentCalls.ToArray()) if (p.m_Target) Engine.SendMessageToScripts(p.m_Target, p.m_MethodName);
+            foreach (var p in m_PersistentCalls) if (p.m_Target) Engine.SendMessageToScripts(p.m_Target, p.m_MethodName);
             foreach (var c in m_Calls.ToArray()) c();
         }
     }
