@@ -54,7 +54,7 @@ public class GamePluginManager : MonoBehaviour
     // Loads the image file at that path into a texture for the callback; a blank one when it can't be read.
     public IEnumerator ProcessDownloadImage(string pPath, System.Action<Texture2D> pCallback)
     {
-        WWW tWww = new WWW("file://" + pPath);
+        using WWW tWww = new WWW("file://" + pPath);
         yield return tWww;
         pCallback(tWww.texture);
     }

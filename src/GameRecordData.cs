@@ -125,7 +125,7 @@ public class GameRecordData : IStateData{
 
     public IStateData Clone()
     {
-        GameRecordData stateData = new GameRecordData();
+        GameRecordData stateData = (GameRecordData)MemberwiseClone();
         stateData.appVersion = appVersion;
         stateData.totalTime = totalTime;
         stateData.totalSessionNum = totalSessionNum;

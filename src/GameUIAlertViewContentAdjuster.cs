@@ -27,6 +27,7 @@ public class GameUIAlertViewContentAdjuster : MonoBehaviour
             correctAxis.x = 0;
             buttonOneParent.localPosition = correctAxis;
         } else {
+            buttonTwoParent.gameObject.SetActive (true);
             Vector3 oneAxis = buttonOneParent.localPosition;
             oneAxis.x = -buttonOffsetX;
             buttonOneParent.localPosition = oneAxis;

@@ -39,7 +39,10 @@ public class GeniricPropertyDataExtension
                 person = person,
                 version = version,
                 basicType = basicType,
-                colorType = colorType
+                colorType = colorType,
+                tag = tag,
+                scene = scene,
+                lockDefault = lockDefault
             };
     }
 

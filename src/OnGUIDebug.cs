@@ -12,6 +12,7 @@ public class OnGUIDebug : MonoBehaviour
         }
         else
         {
+            commonDebug = this;
             DontDestroyOnLoad(gameObject);
         }
     }

@@ -62,9 +62,11 @@ public class TallenorUIButtonView : GameView, IPointerDownHandler, IPointerUpHan
         backButtonService.RemoveListener(this);
     }
 
-    // the back key clicks the button
+    // the back key clicks the button, unless it is disabled
     public bool HandleBackButtonPress()
     {
+        if (!enableButton || !handleClick)
+            return false;
         OnClick();
         return true;
     }

@@ -105,6 +105,20 @@ public class CommonUITests
         Assert.Null(scroll.GetComponent<ScrollRect>().content);
     }
 
+    [Fact]
+    public void AlertReusedWithTwoButtonsShowsBoth()
+    {
+        Host.Boot();
+        var alert = new GameObject("Alert").AddComponent<GameUIAlertViewContentAdjuster>();
+        Text Label(string pName) { var b = new GameObject(pName); b.transform.SetParent(alert.transform); var t = new GameObject("Text").AddComponent<Text>(); t.transform.SetParent(b.transform); return t; }
+        (alert.title, alert.message, alert.buttonOne, alert.buttonTwo) = (Label("Title"), Label("Message"), Label("One"), Label("Two"));
+        alert.UpdateContent("Saved", "Done", "OK", "");
+        Assert.False(alert.buttonTwo.transform.parent.gameObject.activeSelf);
+        alert.UpdateContent("Leave?", "Sure?", "Yes", "No");
+        Assert.True(alert.buttonTwo.transform.parent.gameObject.activeSelf);
+        Assert.Equal((-112f, 112f), (alert.buttonOne.transform.parent.localPosition.x, alert.buttonTwo.transform.parent.localPosition.x));
+    }
+
     static GameAgeGateManagerView OpenAgeGate(IInjectionBinder binder)
     {
         binder.GetInstance<GameMainController>().ShowAgeGatePopup();
@@ -284,6 +298,8 @@ public class CommonUITests
         Assert.Equal((1, 0, "", "", ""), (empty.version, empty.lockDefault, empty.person, empty.scene, empty.tag));
         var full = new GeniricPropertyDataExtension("{\"person\":\"girl\",\"version\":3,\"lockDefault\":1,\"scene\":\"Dress\"}");
         Assert.Equal((3, 1, "girl", "Dress", ""), (full.version, full.lockDefault, full.person, full.scene, full.tag));
+        var copy = (GeniricPropertyDataExtension)full.Clone();
+        Assert.Equal((3, 1, "girl", "Dress", ""), (copy.version, copy.lockDefault, copy.person, copy.scene, copy.tag));
 
         Assert.Equal(new[] { "Dressup", "DressupBoy", "Spa", "null" }, new[] { GameSceneID.Dress, GameSceneID.DressBoy, GameSceneID.Spa, GameSceneID.None }.Select(id => id.GetSceneName()));
         Assert.Equal(new[] { "Dress", "Home", "null" }, new[] { GameSceneID.Dress, GameSceneID.Shaping, GameSceneID.CoverShoot }.Select(id => id.GetFlurrySceneName()));

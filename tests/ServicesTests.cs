@@ -210,6 +210,16 @@ public class ServicesTests
     }
 
     [Fact]
+    public void RecordCloneKeepsProgressAchievementsAndFloatEntries()
+    {
+        var data = new GameRecordData { styleProgress = 0.9f, boyname = "Tom" };
+        data.floatKeyValueDic["volume"] = 0.5f;
+        data.gymAchievementsList.Add("gym_01");
+        var copy = (GameRecordData)data.Clone();
+        Assert.Equal((0.9f, "Tom", 0.5f, "gym_01"), (copy.styleProgress, copy.boyname, copy.floatKeyValueDic["volume"], copy.gymAchievementsList.Single()));
+    }
+
+    [Fact]
     public void RateUsPopupClosesWithItsSignal()
     {
         IInjectionBinder binder = Host.Boot();

@@ -146,7 +146,7 @@ namespace UnityEngine
         }
 
         // The field types Unity serializes.
-        static bool Serializable(Type t)
+        internal static bool Serializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType()) && !t.GetElementType().IsArray;
