@@ -67,6 +67,7 @@ public class GameContactGiftItem : CCDragButton
         CocoSignals.CocoUIButtonSignal.RemoveListener(OnBtnClick);
         CocoSignals.ContactGiftButtonClick.RemoveListener(OnRoleItemGiftBtnClick);
         CocoSignals.refreshButtonRvSignal.RemoveListener(RefreshLoackStatus);
+        rewardAdResultSignal.RemoveListener(RewardResultEvent);
         base.RemoveListeners();
     }
 

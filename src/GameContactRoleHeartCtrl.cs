@@ -72,6 +72,8 @@ public class GameContactRoleHeartCtrl : GameView
             m_HeartProcressImage.fillAmount = val / 100f;
             m_HeartProcressText.text = string.Format("{0}/{1}", Mathf.RoundToInt(val), 100);
         });
+
+        yield return new WaitForSeconds(1f);
     }
 
     private IEnumerator ProcressUp(float pHeart)

@@ -23,6 +23,8 @@ public class GameContactRoleSkillItemCtrl : MonoBehaviour
     {
         float tMin = transform.GetSiblingIndex() * mSkillIndexSpacing;
         float tMax = (transform.GetSiblingIndex() + 1) * mSkillIndexSpacing;
+        m_Half.SetActive(false);
+        m_Full.SetActive(false);
 
         if (tIndex >= tMax)
         {

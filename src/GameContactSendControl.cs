@@ -20,8 +20,8 @@ public class GameContactSendControl : GameView
         base.Start();
 
         m_Img001.SetSize(new Vector2(0, m_Img001.GetSize().y));
-        m_Img002.SetSize(new Vector2(0, m_Img001.GetSize().y));
-        m_Img003.SetSize(new Vector2(0, m_Img001.GetSize().y));
+        m_Img002.SetSize(new Vector2(0, m_Img002.GetSize().y));
+        m_Img003.SetSize(new Vector2(0, m_Img003.GetSize().y));
     }
 
     public IEnumerator PlayAnim()

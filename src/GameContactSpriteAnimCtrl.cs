@@ -34,8 +34,10 @@ public class GameContactSpriteAnimCtrl : GameView
     public SoundManager soundManager { get; set; }
 
     //Start is called before the first frame update
-    private void Start()
+    protected override void Start()
     {
+        base.Start();
+
         InitImage();
 
         m_MaskImage.enabled = false;
