@@ -4,7 +4,7 @@ using TabTale;
 
 // The nail brush: it follows the finger and paints the nail under its tip through the controller's nail step,
 // as GameMakeupDragToolView does for the face.
-public class GameNailDragToolView : GameView
+public class GameNailDragToolView : GameView, IPointerDownHandler, IPointerUpHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
     [Inject]
     public GamePlayerDressController dressController { get; set; }

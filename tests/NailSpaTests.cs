@@ -148,6 +148,12 @@ public class NailSpaTests
         Assert.Equal("hand_001", controller.NailTarget.name);
         Assert.InRange(MakeupTests.Painted(controller.mNailKit, 8), 65 * 65, TallenorMakeupPaintKit.CanvasSize * TallenorMakeupPaintKit.CanvasSize / 4);
         Assert.Equal(new Vector3(0.054f, 1.498f, 0.27f), Camera.main.transform.localPosition);
+        // the brush itself paints too, as the player drags it over the nail
+        controller.mNailKit.Reset();
+        GameObject brush = GameObject.Find("DragToolButton");
+        Send(brush, ExecuteEvents.dragHandler, 580f, 384f);
+        Send(brush, ExecuteEvents.endDragHandler, 580f, 384f);
+        Assert.True(MakeupTests.Painted(controller.mNailKit, 8) > 0);
 
         Send(items[3].gameObject, ExecuteEvents.pointerClickHandler, 0f, 0f);
         Host.Frames(2);
