@@ -36,6 +36,7 @@ public class ClinicCloseBoneGameView : GameView,  IPointerDownHandler, IPointerC
 
     public void OnPointerUp(PointerEventData eventData)
     {
+        LeanTween.cancel(gameObject);
         transform.localScale = Vector3.one;
     }
 

@@ -150,7 +150,7 @@ public class ClinicSceneManager : GameSceneManagerBase {
 	void PlayAnimAudio()
 	{
 		if(audioSource == null) return;
-		if (soundManager.IsLayerMuted (SoundLayer.Main) &&audioSource.isPlaying) {
+		if (soundManager.IsLayerMuted (SoundLayer.Main)) {
 			audioSource.Stop();
 			return;
 		}

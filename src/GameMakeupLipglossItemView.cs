@@ -67,6 +67,7 @@ public class GameMakeupLipglossItemView : GameView, IPointerDownHandler, IPointe
         CocoSignals.InitUICategoryItemButtonSignal.RemoveListener(Init);
         CocoSignals.UICategoryItemButtonSelectSignal.RemoveListener(ItemButtonSelectedEvent);
         CocoSignals.refreshButtonRvSignal.RemoveListener(InitLoackStatus);
+        rewardAdResultSignal.RemoveListener(RewardResultEvent);
     }
 
     void Init(CocoAssetData _TargetCocoAsseTData)
@@ -209,6 +210,8 @@ public class GameMakeupLipglossItemView : GameView, IPointerDownHandler, IPointe
         gameMakeupDragToolView.OnPointerUp(eventData);
         if (NoDrag && !mIsUnlocked)
         {
+            mTargetImage.transform.localScale = Vector3.one;
+            mTargetImage2.transform.localScale = Vector3.one;
             if(CocoGlobalDefs.RvIsPlaying)
             {
                 return;

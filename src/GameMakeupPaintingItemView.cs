@@ -62,6 +62,7 @@ public class GameMakeupPaintingItemView : GameView, IPointerDownHandler, IPointe
         base.OnUnRegister();
         CocoSignals.InitUICategoryItemButtonSignal.RemoveListener(Init);
         CocoSignals.refreshButtonRvSignal.RemoveListener(InitLoackStatus);
+        rewardAdResultSignal.RemoveListener(RewardResultEvent);
     }
 
     private void Init(CocoAssetData _TargetCocoAsseTData)
@@ -225,6 +226,7 @@ public class GameMakeupPaintingItemView : GameView, IPointerDownHandler, IPointe
 
         if (NoDrag && !mIsUnlocked)
         {
+            mTargetImage.transform.localScale = scale;
             if (CocoGlobalDefs.RvIsPlaying) return;
 
             eventsys.enabled = false;

@@ -145,6 +145,7 @@ public class GameNailPaintingItemView : GameView, IPointerDownHandler, IPointerU
 		TallenorSignals.InitUICategoryItemButtonSignal.RemoveListener(Init);
 		TallenorSignals.UICategoryItemButtonSelectSignal.RemoveListener(ItemButtonSelectedEvent);
 		TallenorSignals.refreshButtonRvSignal.RemoveListener(InitLoackStatus);
+		rewardAdResultSignal.RemoveListener(RewardResultEvent);
 	}
 
 	private void Init(TallenorAssetData _TargetTallenorAsseTData)

@@ -70,6 +70,7 @@ public class HairSalonSceneManager : GameSceneManagerBase
 
 
     private bool isPlayingIdle;
+    private Coroutine characterAnimCoroutine;
     private List<int> idleAnimationList;
     private string IdleLookAniName = "Base Layer.Stand_look";
     private string Mirror01AniName = "Base Layer.Mirror_01";
@@ -152,8 +153,9 @@ public class HairSalonSceneManager : GameSceneManagerBase
         Destroy(m_FakeHair);
 
         HairSalonCurlerData.curlyAnimList.Clear();
-        StopCoroutine(PlayCharacterAnimation(false));
-        StopCoroutine(PlayIdleAnima());
+        if (characterAnimCoroutine != null)
+            StopCoroutine(characterAnimCoroutine);
+        StopCoroutine("PlayIdleAnima");
 
         characterAnimator.runtimeAnimatorController = null;
         targetAnimatorController = null;
@@ -347,7 +349,7 @@ public class HairSalonSceneManager : GameSceneManagerBase
             }
             else
             {
-                StartCoroutine(PlayCharacterAnimation(false));
+                characterAnimCoroutine = StartCoroutine(PlayCharacterAnimation(false));
                 if (isHairType)
                 {
                     PlayParicleEffect(false);
@@ -368,7 +370,7 @@ public class HairSalonSceneManager : GameSceneManagerBase
             }
             else
             {
-                StartCoroutine(PlayCharacterAnimation(false));
+                characterAnimCoroutine = StartCoroutine(PlayCharacterAnimation(false));
             }
             
 
@@ -549,7 +551,7 @@ public class HairSalonSceneManager : GameSceneManagerBase
                 mainController.SetHairSalonAchievements(1);
             }
             TallenorSignals.GenerateStarSingal.Dispatch(GameGenerateItemCount[(GameSalonItemId)currStepIndex], GameGenerateItemValue[(GameSalonItemId)currStepIndex]);
-            StartCoroutine(PlayCharacterAnimation(isChangeItem));
+            characterAnimCoroutine = StartCoroutine(PlayCharacterAnimation(isChangeItem));
         }
     }
 

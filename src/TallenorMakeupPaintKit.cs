@@ -113,12 +113,16 @@ public class TallenorMakeupPaintKit
 
     public void ResetCurrentLayer()
     {
+        if (mLayers.ContainsKey(mCurrentLayer))
+            Object.Destroy(mLayers[mCurrentLayer]);
         mLayers.Remove(mCurrentLayer);
         mPainting = false;
     }
 
     public void Reset()
     {
+        foreach (Texture2D tLayer in mLayers.Values)
+            Object.Destroy(tLayer);
         mLayers.Clear();
         mPainting = false;
     }
