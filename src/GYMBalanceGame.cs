@@ -26,6 +26,8 @@ public class GYMBalanceGame : TabTale.GameView
     public bool IsDouble = false;
 
     private Coroutine balanceCoroutine;
+    private Coroutine buildCoroutine;
+    private Coroutine endCoroutine;
     private bool isGaming = false;
     private bool isBalancing = false;
 
@@ -42,7 +44,7 @@ public class GYMBalanceGame : TabTale.GameView
 
     public void LaunchGame()
     {
-        StartCoroutine(OnBuildGame());
+        buildCoroutine = StartCoroutine(OnBuildGame());
         TallenorSignals.GymMissSignal.AddListener(OnMissHandler);
     }
 
@@ -121,7 +123,10 @@ public class GYMBalanceGame : TabTale.GameView
     private System.Collections.IEnumerator OverGame()
     {
         StopCoroutine(StartGame());
-        StopCoroutine(EndGame());
+        if (endCoroutine != null)
+        {
+            StopCoroutine(endCoroutine);
+        }
 
         gameData.isCanCreateGymBtn = false;
         isGaming = false;
@@ -129,7 +134,11 @@ public class GYMBalanceGame : TabTale.GameView
 
         if (IsDouble)
         {
-            StopCoroutine(balanceCoroutine);
+            StopCoroutine(buildCoroutine);
+            if (balanceCoroutine != null)
+            {
+                StopCoroutine(balanceCoroutine);
+            }
             charaterAnimator.SetBool("BalanceEnd", true);
             boyCharaterAnimator.SetBool("BalanceEnd", true);
         }
@@ -170,12 +179,12 @@ public class GYMBalanceGame : TabTale.GameView
                     StopCoroutine(balanceCoroutine);
                     charaterAnimator.SetBool("BalanceFailed", true);
                     boyCharaterAnimator.SetBool("BalanceFailed", true);
-                    StartCoroutine(EndGame());
+                    endCoroutine = StartCoroutine(EndGame());
                 }
             }
             else if (charaterAnimator.GetCurrentAnimatorStateInfo(0).IsName("gym_balance_ing"))
             {
-                StartCoroutine(EndGame());
+                endCoroutine = StartCoroutine(EndGame());
             }
         }
     }

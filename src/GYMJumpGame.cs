@@ -29,6 +29,8 @@ public class GYMJumpGame : GameView
 
     private Coroutine jumpCoroutine;
 
+    private Coroutine endCoroutine;
+
     public GameObject countDown;
 
     protected override void OnRegister()
@@ -124,7 +126,10 @@ public class GYMJumpGame : GameView
     {
 
 		StopCoroutine (StartGame ());
-		StopCoroutine (EndGame ());
+		if (endCoroutine != null)
+		{
+			StopCoroutine (endCoroutine);
+		}
         gameData.isCanCreateGymBtn = false;
         isGaming = false;
         isJumping = false;
@@ -167,7 +172,7 @@ public class GYMJumpGame : GameView
                     StopCoroutine(jumpCoroutine);
                     charaterAnimator.SetBool("JumpFailed", true);
                     boyCharaterAnimator.SetBool("JumpFailed", true);
-                    StartCoroutine(EndGame());
+                    endCoroutine = StartCoroutine(EndGame());
                 }
             }
             else
@@ -175,7 +180,7 @@ public class GYMJumpGame : GameView
                 AnimatorStateInfo asi = charaterAnimator.GetCurrentAnimatorStateInfo(0);
                 if (asi.IsName("gym_jump_ing"))
                 {
-                    StartCoroutine(EndGame());
+                    endCoroutine = StartCoroutine(EndGame());
                 }
             }
         }

@@ -19,6 +19,8 @@ public class GYMRotateGame : GameView
 
     private Coroutine rotateCoroutine;
 
+    private Coroutine endCoroutine;
+
     [HideInInspector]
     public Animator charaterAnimator;
 
@@ -83,7 +85,7 @@ public class GYMRotateGame : GameView
         if (IsDouble)
         {
             AnimatorStateInfo asi = charaterAnimator.GetCurrentAnimatorStateInfo(0);
-            while (asi.IsName("gym_rotate_failed"))
+            while (!asi.IsName("gym_rotate_failed"))
             {
                 yield return new WaitForEndOfFrame();
                 asi = charaterAnimator.GetCurrentAnimatorStateInfo(0);
@@ -110,7 +112,10 @@ public class GYMRotateGame : GameView
     IEnumerator OverGame()
     {
         StopCoroutine(StartGame());
-        StopCoroutine(EndGame());
+        if (endCoroutine != null)
+        {
+            StopCoroutine(endCoroutine);
+        }
         gameData.isCanCreateGymBtn = false;
         isGaming = false;
         isRotate = false;
@@ -162,7 +167,7 @@ public class GYMRotateGame : GameView
                     }
                     charaterAnimator.SetBool("RotateFailed", true);
                     boyCharaterAnimator.SetBool("RotateFailed", true);
-                     StartCoroutine(EndGame());
+                     endCoroutine = StartCoroutine(EndGame());
                 }
             }
             else
@@ -170,7 +175,7 @@ public class GYMRotateGame : GameView
                 AnimatorStateInfo asi = charaterAnimator.GetCurrentAnimatorStateInfo(0);
                 if (asi.IsName("gym_rotate_ing"))
                 {
-                    StartCoroutine(EndGame());
+                    endCoroutine = StartCoroutine(EndGame());
                 }
             }
         }

@@ -52,6 +52,8 @@ public class GYMSceneManager : GameSceneManagerBase
 
     private GYMType curType;
 
+    private Coroutine loopCoroutine;
+
     private GameObject cameraAnimParent;
 
     public Text nextSceneText;
@@ -283,7 +285,7 @@ public class GYMSceneManager : GameSceneManagerBase
     {
         gameState = GYMGameState.Over;
 
-        StopCoroutine(OnLoop());
+        StopCoroutine(loopCoroutine);
         btnHome.SetActive(true);
         btnPause.SetActive(false);
         TopPanel.SetActive(false);
@@ -451,7 +453,7 @@ public class GYMSceneManager : GameSceneManagerBase
                     gameState = GYMGameState.Start;
                     curType = GYMType.Jump;
                     jumpGame.LaunchGame();
-                    StartCoroutine(OnLoop());
+                    loopCoroutine = StartCoroutine(OnLoop());
                     btnHome.SetActive(false);
                     btnPause.SetActive(true);
                 }

@@ -341,6 +341,26 @@ public class GymTests
     }
 
     [Fact]
+    public void AStageWonWhileItsFailPlaysDoesNotStartAgain()
+    {
+        IInjectionBinder binder = Host.Boot();
+        GYMSceneManager manager = PlaceGym(binder);
+        GameData gameData = binder.GetInstance<GameData>();
+        foreach (dynamic game in new GameView[] { manager.GetComponent<GYMJumpGame>(), manager.GetComponent<GYMBalanceGame>(), manager.GetComponent<GYMRotateGame>() })
+        {
+            game.LaunchGame();
+            Until(() => gameData.isCanCreateGymBtn);
+            for (int i = 0; i < 3; i++)
+                TallenorSignals.GymMissSignal.Dispatch();
+            Until(() => !gameData.isCanCreateGymBtn);
+            Host.Frames(50);
+            game.TerminateGame();
+            Host.Frames(250);
+            Assert.False(gameData.isCanCreateGymBtn);
+        }
+    }
+
+    [Fact]
     public void GoldFliesToTheScoreBarAndCompletesTheScene()
     {
         IInjectionBinder binder = Host.Boot();
