@@ -119,6 +119,7 @@ public class RestMiniGameEgg: GameView
     
     private EggStep crt_step;
     private float cut_pro = 0;
+    private Coroutine ripCoroutine;
     
     private const float EGGTOP_TOP = 1.7f;
     private const float EGGTOP_MID = 1.38f;
@@ -148,10 +149,12 @@ public class RestMiniGameEgg: GameView
                 crtProgress = Mathf.Clamp(crtProgress, 0, 1);
                 if (cut_pro < crtProgress && crtProgress < 1f) {
                     cut_pro = crtProgress;
-                    StartCoroutine(EggRip());
+                    ripCoroutine = StartCoroutine(EggRip());
                 }
                 if (top_pos_y <= EGGTOP_BTM) {
-                    StopCoroutine(EggRip());
+                    if (ripCoroutine != null) {
+                        StopCoroutine(ripCoroutine);
+                    }
                     StartCoroutine(FinishDrag());
                 }
                 break;

@@ -57,9 +57,9 @@ public class RestMiniGameJuice: GameView
     
     private void onUIButtonByNameClick(string btnName){
         if (btnName.Equals("RestaurantMiniGameClose")) {
-            gameData.restaurantJuiceCup = GameObject.Instantiate(gameData.restaurantJuiceCup);
-            gameData.restaurantJuiceStraw = GameObject.Instantiate(gameData.restaurantJuiceStraw);
-            gameData.restaurantJuiceFruit = GameObject.Instantiate(gameData.restaurantJuiceFruit);
+            gameData.restaurantJuiceCup = gameData.restaurantJuiceCup != null ? GameObject.Instantiate(gameData.restaurantJuiceCup) : null;
+            gameData.restaurantJuiceStraw = gameData.restaurantJuiceStraw != null ? GameObject.Instantiate(gameData.restaurantJuiceStraw) : null;
+            gameData.restaurantJuiceFruit = gameData.restaurantJuiceFruit != null ? GameObject.Instantiate(gameData.restaurantJuiceFruit) : null;
             gameData.restaurantJuiceYinying =  GameObject.Instantiate(yinying);
             TallenorSignals.RestaurantFinishGameSignal.Dispatch(GameRestaurantItemId.Juice);
         }

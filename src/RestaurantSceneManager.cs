@@ -42,6 +42,9 @@ public class RestaurantSceneManager : GameSceneManagerBase
 
     private bool isShowCatalog = false;
 
+    private Coroutine idleCoroutine;
+    private Coroutine catalogCoroutine;
+
     private int[] EAT_RANDOM_TYPE = new int[] { 1, 2, 1, 1, 2, 2, 1, 1, 2 };
     private int[] EAT_RANDOM_POSE = new int[] { 1, 2, 3, 2, 1, 3, 2, 3, 1 };
     private int eatIndex = -1;
@@ -54,7 +57,7 @@ public class RestaurantSceneManager : GameSceneManagerBase
         eatIndex = UnityEngine.Random.Range(0, EAT_RANDOM_TYPE.Length);
 
         StartCoroutine(InitCharacter());
-        StartCoroutine(PlayIdle());
+        idleCoroutine = StartCoroutine(PlayIdle());
     }
 
     IEnumerator InitCharacter()
@@ -117,8 +120,11 @@ public class RestaurantSceneManager : GameSceneManagerBase
     protected override void PlayEnd(GameSceneID pSceneId)
     {
         base.PlayEnd(pSceneId);
-        StopCoroutine(PlayIdle());
-        StopCoroutine(doMoveCatalog());
+        StopCoroutine(idleCoroutine);
+        if (catalogCoroutine != null)
+        {
+            StopCoroutine(catalogCoroutine);
+        }
         isPlaingIdle = false;
 
         if (nextButton != null)
@@ -347,10 +353,16 @@ public class RestaurantSceneManager : GameSceneManagerBase
     private IEnumerator EatJuice()
     {
         yield return new WaitForEndOfFrame();
-        Animation ani = gameData.restaurantJuiceCup.GetComponent<Animation>();
+        Animation ani = (gameData.restaurantJuiceCup != null ? gameData.restaurantJuiceCup : gameData.restaurantJuiceYinying).GetComponent<Animation>();
         ani.Play();
-        gameData.restaurantJuiceStraw.GetComponent<Animation>().Play();
-        gameData.restaurantJuiceFruit.GetComponent<Animation>().Play();
+        if (gameData.restaurantJuiceStraw != null)
+        {
+            gameData.restaurantJuiceStraw.GetComponent<Animation>().Play();
+        }
+        if (gameData.restaurantJuiceFruit != null)
+        {
+            gameData.restaurantJuiceFruit.GetComponent<Animation>().Play();
+        }
         gameData.restaurantJuiceYinying.GetComponent<Animation>().Play();
 
         charaterAnimator.Play("EatJuice");
@@ -467,7 +479,7 @@ public class RestaurantSceneManager : GameSceneManagerBase
     private void ShowOrHideCatalog(bool isShow)
     {
         isShowCatalog = isShow;
-        StartCoroutine(doMoveCatalog());
+        catalogCoroutine = StartCoroutine(doMoveCatalog());
     }
 
     IEnumerator doMoveCatalog()

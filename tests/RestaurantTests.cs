@@ -319,6 +319,23 @@ public class RestaurantTests
     }
 
     [Fact]
+    public void JuiceClosedWithOnlyItsCupIsDrunk()
+    {
+        IInjectionBinder binder = Host.Boot();
+        RestaurantSceneManager manager = PlaceRestaurant(binder, 0);
+        var stars = new List<int>();
+        TallenorSignals.GenerateStarSingal.AddListener((count, value) => stars.AddRange(new[] { count, value }));
+        TallenorSignals.RestaurantStartMiniGameSignal.Dispatch(GameRestaurantItemId.Juice);
+        Host.Frames(2);
+        DragItem("Cup", OnScreen("Feed_Game_Juice", "Button_Model"));
+        Host.Frames(50);
+        Click("RestaurantMiniGameClose");
+        Host.Frames(150);
+        Assert.Equal(0, manager.dialogGameParent.transform.childCount);
+        Assert.Equal(new[] { 5, 25 }, stars);
+    }
+
+    [Fact]
     public void OatmealTurnsAndKeepsTheToppingsDroppedOnIt()
     {
         IInjectionBinder binder = Host.Boot();
