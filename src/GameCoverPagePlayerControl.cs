@@ -157,7 +157,10 @@ public class GameCoverPagePlayerControl:GameView
         mLightEffect.transform.localPosition = new Vector3(0, 0.01f, 0);
 
         yield return new WaitForEndOfFrame();
-        mPlayAnim = StartCoroutine(PlayAnim());
+        if (!mIntroClick)
+        {
+            mPlayAnim = StartCoroutine(PlayAnim());
+        }
     }
 
     private void InitSceneAnim()

@@ -275,8 +275,8 @@ public class GameData : TabTale.Zenmenia.GameData
     public DanceAnimData GetDanceAnimDataByIndex(int pDanceIndex, SkatingType pType)
     {
         // DanceAnimData.json: for each skating type, its dances in index order
-        Dictionary<SkatingType, List<DanceAnimData>> tDances = LitJson.JsonMapper.ToObject<Dictionary<SkatingType, List<DanceAnimData>>>(Resources.Load<TextAsset>("DanceAnimData").text);
-        return tDances[pType][pDanceIndex];
+        Dictionary<string, List<DanceAnimData>> tDances = LitJson.JsonMapper.ToObject<Dictionary<string, List<DanceAnimData>>>(Resources.Load<TextAsset>("DanceAnimData").text);
+        return tDances[pType.ToString()][pDanceIndex];
     }
 
     public string GetChangeFrontBackState(int pFromDance, int pToDance, SkatingType pType)

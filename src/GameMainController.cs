@@ -113,7 +113,9 @@ public class GameMainController : MonoBehaviour
     public void SaveImageAndRecord()
     {
         string tPath = "ShowPreview_" + System.DateTime.Now.Ticks + ".png";
-        File.WriteAllBytes(GamePluginManager.Instance.GetTexturePersistentDataPath(tPath), ScreenCapture.CaptureScreenshotAsTexture().EncodeToPNG());
+        Texture2D tTexture = ScreenCapture.CaptureScreenshotAsTexture();
+        File.WriteAllBytes(GamePluginManager.Instance.GetTexturePersistentDataPath(tPath), tTexture.EncodeToPNG());
+        Destroy(tTexture);
         GameData.Instance.curRecordVideoData.preViewTexturePath = tPath;
     }
 

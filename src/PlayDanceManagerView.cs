@@ -77,6 +77,7 @@ public class PlayDanceManagerView : GameView
                 pluginManager.ShowSceneEndDurationFlurry("Competition_Show", false);
                 isProcessingFlurry = false;
             }
+            curName = string.Empty;
             CreateItemsPrefab(string.Empty);
         }
     }
@@ -136,7 +137,8 @@ public class PlayDanceManagerView : GameView
     {
         yield return new WaitForSeconds(0.3f);
         secondTipObj.SetActive(true);
-        handParent.transform.position = targetItemsParent.transform.GetChild(0).GetChild(0).position;
+        if (targetItemsParent != null)
+            handParent.transform.position = targetItemsParent.transform.GetChild(0).GetChild(0).position;
         handParent.SetActive(true);
         gameData.IsTeachStep = true;
         float pTime = Time.time + 2.9f;

@@ -261,6 +261,13 @@ public class PlayDanceTrailEffectView : GameView
 			childEffect = null;
 			temp.transform.SetParent(null);
 			Destroy(temp, 5);
+			if (isLeft)
+			{
+				gameData.leftFootSkating = false;
+			} else
+			{
+				gameData.rightFootSkating = false;
+			}
 		}
 
 	}

@@ -231,6 +231,9 @@ public class ShowFinalUIPopupViw : GameView
             if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError(www.error);
+                if (gameObject.GetComponent<TallenorUIPopupView>() != null)
+                    gameObject.GetComponent<TallenorUIPopupView>().DisappearPopupView();
+                TallenorSignals.processDanceStepSignal.Dispatch(DanceStep.ViewVideo);
                 yield break;
             }
             pPreViewTexture = www.texture;

@@ -123,6 +123,13 @@ public class DanceShowTests
         Assert.Equal("Tip", view.transform.GetChild(0).name);
         gameData.curDanceCategorySelectSignal.Dispatch(DanceStep.PlayDance, "UIPrefabs/Show_Effect_Trails");
         Assert.Equal(80f, view.transform.GetChild(0).localPosition.x);
+
+        // leaving the step and coming back brings the trails again
+        TallenorSignals.processDanceStepSignal.Dispatch(DanceStep.Finished);
+        TallenorSignals.processDanceStepSignal.Dispatch(DanceStep.PlayDance);
+        gameData.showEffectUISingal.Dispatch();
+        Host.Frames(30);
+        Assert.Equal(-200f, view.transform.GetChild(0).localPosition.x, 3);
     }
 
     static void SetStep(Component pView, DanceStep pStep = DanceStep.PlayDance)

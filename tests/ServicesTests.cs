@@ -199,6 +199,8 @@ public class ServicesTests
         binder.GetInstance<SaveImageSignal>().AddListener(saved.Add);
 
         binder.GetInstance<SaveImageSignal>().Dispatch("cover_01.png");
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "cover_01.png")));
+        Host.Frames(1);
         mainCtrl.SaveImageAndRecord();
 
         Texture2D photo = new Texture2D(1, 1);
