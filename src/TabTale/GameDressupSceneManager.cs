@@ -218,11 +218,13 @@ namespace TabTale
 			}	
 
 			mirrorModel.transform.SetParent (mSceneRootTrans);
-			hintObj.transform.SetParent (mCharacterTrans);
 			mBgTextureTrans.SetParent (mSceneRootTrans);
-			hintObj.transform.localPosition = Vector3.zero;
-			hintObj.transform.localScale = Vector3.one*0.8f;
-			hintObj.transform.eulerAngles = new Vector3 (-90,0,0);
+			if (hintObj != null) {
+				hintObj.transform.SetParent (mCharacterTrans);
+				hintObj.transform.localPosition = Vector3.zero;
+				hintObj.transform.localScale = Vector3.one*0.8f;
+				hintObj.transform.eulerAngles = new Vector3 (-90,0,0);
+			}
 
 			while (!mainController.SceneTranstionFinished) {
 				yield return new WaitForEndOfFrame ();

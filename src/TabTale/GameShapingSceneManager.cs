@@ -290,6 +290,7 @@ namespace TabTale
                     render.enabled = false;
                 }
             }
+            glass = null;
             if (dressController.mCharacterController.GetDressupStatusRef(AssetCategoryType.Dressup_Hairdeco) != null)
             {
                 glass = dressController.mCharacterController.GetDressupStatusRef(AssetCategoryType.Dressup_Hairdeco);
