@@ -80,6 +80,7 @@ public class GameDressupItemView : GameView, IPointerClickHandler,IPointerDownHa
         CocoSignals.InitUICategoryItemButtonSignal.RemoveListener(Init);
         CocoSignals.UICategoryItemButtonSelectSignal.RemoveListener(ItemButtonSelectEvent);
         CocoSignals.refreshButtonRvSignal.RemoveListener(InitLoackStatus);
+        rewardAdResultSignal.RemoveListener(RewardResultEvent);
     }
 	#endregion
 

@@ -70,6 +70,7 @@ public class GameMakeupClickItemView : GameView
         TallenorSignals.UICategoryItemButtonSelectSignal.RemoveListener(ItemButtonSelectedEvent);
 
 		TallenorSignals.refreshButtonRvSignal.RemoveListener(InitLoackStatus);
+		rewardAdResultSignal.RemoveListener(RewardResultEvent);
     }
 
     #region EventHandle

@@ -91,6 +91,10 @@ public static class GameSceneIDExtensions {
 				return "MakeUp";
 			case GameSceneID.HairSalon:
 				return "HairSalon";
+			case GameSceneID.PaintGame:
+				return "PaintGame";
+			case GameSceneID.CoverShoot:
+				return "CoverShoot";
 			case GameSceneID.DressBoy:
 				return "DressupBoy";
 		}

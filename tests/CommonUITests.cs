@@ -302,7 +302,7 @@ public class CommonUITests
         Assert.Equal((3, 1, "girl", "Dress", ""), (copy.version, copy.lockDefault, copy.person, copy.scene, copy.tag));
 
         Assert.Equal(new[] { "Dressup", "DressupBoy", "Spa", "null" }, new[] { GameSceneID.Dress, GameSceneID.DressBoy, GameSceneID.Spa, GameSceneID.None }.Select(id => id.GetSceneName()));
-        Assert.Equal(new[] { "Dress", "Home", "null" }, new[] { GameSceneID.Dress, GameSceneID.Shaping, GameSceneID.CoverShoot }.Select(id => id.GetFlurrySceneName()));
+        Assert.Equal(new[] { "Dress", "Home", "null" }, new[] { GameSceneID.Dress, GameSceneID.Shaping, GameSceneID.None }.Select(id => id.GetFlurrySceneName()));
         Assert.Equal(GameSceneID.DressBoy, GameSceneIDExtensions.GetSceneID("DressupBoy"));
         Assert.Equal(GameSceneID.None, GameSceneIDExtensions.GetSceneID("Dress"));
 
